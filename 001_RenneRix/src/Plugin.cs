@@ -159,7 +159,7 @@ namespace RenneRix
 
                             // Only poles are taken from the loaded ground line; other child
                             // elements in the file are ignored.
-                            foreach (PPLElement child in CurrentGroundLine.Children)
+                            foreach (PPLElement child in CurrentGroundLine.Children.ToArray())
                             {
                                 if (child is PPLPole)
                                 {

@@ -1,0 +1,55 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+
+namespace Tests
+{
+    /// <summary>Answers the modal dialogs an action opens, as a user would: each answer "text|Button" types the text
+    /// into the dialog's editable box (a file name, a value) and presses the button; "Button" alone only presses it.
+    /// A dialog beyond the answers is closed. Returns the caption of every dialog it met.</summary>
+    public static class HostDriver
+    {
+        public static List<string> Answer(Form pMain, Action pAction, params string[] pAnswers)
+        {
+            List<string> lCaptions = new List<string>();
+            Queue<string> lAnswers = new Queue<string>(pAnswers);
+            Timer lTimer = new Timer { Interval = 200 };
+            lTimer.Tick += delegate
+            {
+                Form lDialog = null;
+                foreach (Form lForm in Application.OpenForms)
+                    if (lForm != pMain && lForm.Visible && lForm.Modal) lDialog = lForm;
+                if (lDialog == null) return;
+                lCaptions.Add(lDialog.Text);
+                if (lAnswers.Count == 0) { lDialog.Close(); return; }
+                string[] lParts = lAnswers.Dequeue().Split('|');
+                if (lParts.Length > 1) Find<Control>(lDialog, c => c is TextBox || c.GetType() == typeof(ComboBox) && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown).Text = lParts[0];
+                Find<Button>(lDialog, b => b.Text == lParts[lParts.Length - 1]).PerformClick();
+            };
+            lTimer.Start();
+            try { pAction(); }
+            finally { lTimer.Stop(); lTimer.Dispose(); }
+            return lCaptions;
+        }
+
+        public static T Find<T>(Control pParent, Func<T, bool> pMatch) where T : Control
+        {
+            foreach (Control lChild in pParent.Controls)
+            {
+                if (lChild is T && pMatch((T)lChild)) return (T)lChild;
+                T lFound = Find(lChild, pMatch);
+                if (lFound != null) return lFound;
+            }
+            return null;
+        }
+
+        public static ToolStripItem FindItem(ToolStrip pStrip, string pText)
+        {
+            foreach (ToolStripItem lTop in pStrip.Items)
+                if (lTop is ToolStripDropDownItem)
+                    foreach (ToolStripItem lItem in ((ToolStripDropDownItem)lTop).DropDownItems)
+                        if (lItem.Text == pText) return lItem;
+            return null;
+        }
+    }
+}

@@ -1,1 +1,0 @@
-public class Smoke { [Xunit.Fact] public void T() { System.Console.WriteLine(typeof(System.Windows.Forms.Form)); } }
