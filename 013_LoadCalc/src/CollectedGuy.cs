@@ -8,7 +8,7 @@ namespace LoadCalc
     /// </summary>
     public class CollectedGuy : Serializer
     {
-        public enum GuyType { DOWN, SIDEWALK, SPAN_HEAD, PUSHBRACE };
+        public enum GuyType { DOWN, SIDEWALK, SPAN_OR_HEAD, PUSHBRACE };
 
         public GuyType Type { get; set; }
         public string Key { get; set; }
@@ -21,7 +21,7 @@ namespace LoadCalc
         /// <summary>
         /// Default strut height is 10 ft (120 in) measured up from the groundline.
         /// </summary>
-        public HeightSpecification StrutHeightSpecification = new HeightSpecification() { DistanceInFeet=10, Type=HeightSpecification.MeasurementType.GROUNDLINE_UP };
+        public HeightSpecification StrutHeightSpecification = new HeightSpecification() { DistanceInFeet=10, Type=HeightSpecification.MeasurementType.CLIP };
         public DistanceBearingPair DistanceAndBearing = new DistanceBearingPair();
 
         public CollectedGuy()

@@ -9,8 +9,8 @@ namespace LoadCalc
     /// </summary>
     public class CollectedSpan : Serializer
     {
-        public enum ConstructionCode { ON_POLE, CROSSARM_X1, CROSSARM_X2, ALLEY_ARM_X1, ALLEY_ARM_X2, COMM_ARM, DAVIT, EXTENSION, SAME_ARM };
-        public enum OrientationCode { UNSET, CURB_SIDE, STREET_SIDE };
+        public enum ConstructionCode { TIE, CROSSARM, CROSSARM_X2, CROSSARM_ALLEY, CROSSARM_COMM, CROSSARM_X2_COMM, POLETOP, CROSSARM_EXTEN, SAME };
+        public enum OrientationCode { UNSET, CURB_SIDE, STREET_SIDE, DIAGONAL };
 
         public string SpanTypeKey { get; set; }
         public string SpanSizeKey { get; set; }
@@ -30,7 +30,7 @@ namespace LoadCalc
             SpanTypeKey = string.Empty;
             SpanSizeKey = string.Empty;
             Count = 0;
-            Construction = ConstructionCode.ON_POLE;
+            Construction = ConstructionCode.TIE;
             Orientation = OrientationCode.UNSET;
             Insulator = "Unset";
             Owner = string.Empty;
@@ -46,7 +46,7 @@ namespace LoadCalc
             SpanTypeKey = pTemplate.Parent.Name;
             SpanSizeKey = pTemplate.SizeKey;
             Count = 1;
-            Construction = ConstructionCode.ON_POLE;
+            Construction = ConstructionCode.TIE;
             Orientation = OrientationCode.UNSET;
             Insulator = "Unset";
 
@@ -183,7 +183,7 @@ namespace LoadCalc
             }
             catch
             {
-                Construction = ConstructionCode.ON_POLE;
+                Construction = ConstructionCode.TIE;
             }
             try
             {

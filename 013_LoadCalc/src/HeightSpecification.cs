@@ -9,14 +9,15 @@ namespace LoadCalc
     public class HeightSpecification : Serializer
     {
 
-        public enum MeasurementType { GROUNDLINE_UP, TIP_DOWN };
+        // CLIP is measured up from the groundline, TIP down from the tip.
+        public enum MeasurementType { CLIP, TIP };
         public enum MeasurementAccuracy { MEASURED, ESTIMATED };
 
 
         public HeightSpecification()
             : base()
         {
-            Type = MeasurementType.GROUNDLINE_UP;
+            Type = MeasurementType.CLIP;
             Accuracy = MeasurementAccuracy.ESTIMATED;
             DistanceInFeet = 0.0;
         }
@@ -101,12 +102,12 @@ namespace LoadCalc
         }
 
         /// <summary>
-        /// TIP_DOWN is converted using the pole's length above groundline. With 480 in above ground
+        /// TIP is converted using the pole's length above groundline. With 480 in above ground
         /// and 60 in down from the tip, this returns 420 in.
         /// </summary>
         public double AbsHeightInches(Analysis pAnalysis)
         {
-            if (Type == MeasurementType.GROUNDLINE_UP)
+            if (Type == MeasurementType.CLIP)
             {
                 return DistanceInInches;
             }
@@ -127,12 +128,12 @@ namespace LoadCalc
         }
 
         /// <summary>
-        /// The result keeps the current Type. For TIP_DOWN on 480 in above ground, setting 35 ft
+        /// The result keeps the current Type. For TIP on 480 in above ground, setting 35 ft
         /// stores 480 - 420 = 60 in.
         /// </summary>
         public void SetAbsHeightFeet(Analysis pAnalysis, double pHeightInFt)
         {
-            if (Type == MeasurementType.GROUNDLINE_UP)
+            if (Type == MeasurementType.CLIP)
             {
                 DistanceInInches = pHeightInFt * 12;
             }

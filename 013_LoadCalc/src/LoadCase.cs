@@ -41,9 +41,9 @@ namespace LoadCalc
             AnalysisEnvironment.Add("PoleStrengthFactor", string.Empty);
             AnalysisEnvironment.Add("PoleWindLoadFactor", string.Empty);
             AnalysisEnvironment.Add("VerticalLoadFactor", string.Empty);
-            AnalysisEnvironment.Add("WireTensionLoadFactor", string.Empty);
-            AnalysisEnvironment.Add("WireTransverseLoadFactor", string.Empty);
-            AnalysisEnvironment.Add("WireDeadendLoadFactor", string.Empty);
+            AnalysisEnvironment.Add("WireUnguyedTangentLoadFactor", string.Empty);
+            AnalysisEnvironment.Add("WireGuyedAngleOrJunctionTensionLF", string.Empty);
+            AnalysisEnvironment.Add("WireGuyedDeadendLoadFactor", string.Empty);
             AnalysisEnvironment.Add("ConstructionGrade", string.Empty);
             AnalysisEnvironment.Add("AtCrossing", string.Empty);
             AnalysisEnvironment.Add("WindRuleToApply", string.Empty);

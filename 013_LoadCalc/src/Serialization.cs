@@ -45,7 +45,7 @@ namespace LoadCalc
     public abstract class SerializationReader
     {
 
-        public enum ReaderState { Other, BlockStart }
+        public enum ReaderState { Other, BlockStart, BlockEnd }
 
         public abstract ReaderState State { get; }
 
@@ -368,11 +368,15 @@ namespace LoadCalc
         {
             get
             {
-                // Only element starts count as BlockStart. End elements, text and whitespace are
-                // Other.
+                // Element starts count as BlockStart and end tags as BlockEnd. Text and
+                // whitespace are Other.
                 if (this.cReader.NodeType == XmlNodeType.Element)
                 {
                     return ReaderState.BlockStart;
+                }
+                else if (this.cReader.NodeType == XmlNodeType.EndElement)
+                {
+                    return ReaderState.BlockEnd;
                 }
                 else
                 {

@@ -147,13 +147,13 @@ namespace LoadCalcEngine
                 if (!pSchema.LoadCases.TryGet(pAnalysis.EnvironmentKey, out lc)) throw new Exception("Unable to get load case " + pAnalysis.EnvironmentKey);
                 string s; 
                 if (!lc.AnalysisEnvironment.TryGetValue("StandardsBody", out s)) throw new Exception("Unable to get standards body from LoadCase");
-                OCalcLE_Engine.LoadCase.STANDARDS_BODY b = OCalcLE_Engine.LoadCase.STANDARDS_BODY.ANSI;
-                // Any stored standards body text containing "95" is treated as CSA and everything
-                // else as ANSI, so an exact enum name is not required here.
-                if (s.Contains("95")) b = OCalcLE_Engine.LoadCase.STANDARDS_BODY.CSA;
+                OCalcLE_Engine.LoadCase.STANDARDS_BODY b = OCalcLE_Engine.LoadCase.STANDARDS_BODY.NESC;
+                // Any stored standards body text containing "95" is treated as GO 95 and everything
+                // else as NESC, so an exact enum name is not required here.
+                if (s.Contains("95")) b = OCalcLE_Engine.LoadCase.STANDARDS_BODY.GO_95;
                 // The default depth always uses soil class 4, whatever soil class the load case
                 // holds.
-                OCalcLE_Engine.LoadCase.SOIL_CLASS soilClass = OCalcLE_Engine.LoadCase.SOIL_CLASS.Class4;
+                OCalcLE_Engine.LoadCase.SOIL_CLASS soilClass = OCalcLE_Engine.LoadCase.SOIL_CLASS.Class_4;
                 return OCalcLE_Engine.Pole.GetDefaultDepth(totalInch, b, soilClass);
             }
             public static double GetDefaultLengthAglIn(LoadCalc.Analysis pAnalysis, LoadCalc.Schema pSchema, bool pVerifyPoleSpecs = true)
@@ -229,7 +229,7 @@ namespace LoadCalcEngine
                             }
                         }
                     }
-                    if (pVerify) throw new ArgumentException(Species + " is not a valid CSA species");
+                    if (pVerify) throw new ArgumentException(Species + " is not a valid species for CSA : " + pKey);
                 }
                 else
                 {
@@ -329,7 +329,7 @@ namespace LoadCalcEngine
             public Boolean HasCrossarms()
             {
                 foreach (var span in cAnalysis.Spans)
-                    if ((span.Construction != LoadCalc.CollectedSpan.ConstructionCode.NONE) && (span.Construction != LoadCalc.CollectedSpan.ConstructionCode.NEUTRAL))
+                    if ((span.Construction != LoadCalc.CollectedSpan.ConstructionCode.TIE) && (span.Construction != LoadCalc.CollectedSpan.ConstructionCode.POLETOP))
                         return true;
                 return false;
             }
@@ -355,24 +355,24 @@ namespace LoadCalcEngine
                 }
                 if (cAnalysis.Guys.Count > 0)
                 {
-                    // With guys present, a single tensioned direction maps to direct embed guyed
-                    // and anything else, including no tensioned spans, to butt embed guyed.
-                    if (angles.Count == 1) return OCalcLE_Engine.LoadCase.STRUCTURE_TYPE.DIRECT_EMBED_GUYED;
-                    return OCalcLE_Engine.LoadCase.STRUCTURE_TYPE.BUTT_EMBED_GUYED;
+                    // With guys present, a single tensioned direction maps to guyed deadend
+                    // and anything else, including no tensioned spans, to guyed angle or junction.
+                    if (angles.Count == 1) return OCalcLE_Engine.LoadCase.STRUCTURE_TYPE.GuyedDeadend;
+                    return OCalcLE_Engine.LoadCase.STRUCTURE_TYPE.GuyedAngleOrJunction;
                 }
-                if (angles.Count > 2) return OCalcLE_Engine.LoadCase.STRUCTURE_TYPE.BUTT_EMBED_GUYED;
+                if (angles.Count > 2) return OCalcLE_Engine.LoadCase.STRUCTURE_TYPE.GuyedAngleOrJunction;
                 if (angles.Count == 2)
                 {
                     // Two directions within 10 degrees of straight through (between 171 and 189
-                    // degrees apart) are the only case reported as highly unbalanced; for example,
+                    // degrees apart) are the only case reported as tangent; for example,
                     // bearings 0 and 180 differ by 180.
                     int angle = Math.Abs(angles[0] - angles[1]);
                     // The difference is not wrapped around 360, so bearings 5 and 355 give 350
                     // here and take this branch.
-                    if ((angle <= 170) || (angle >= 190)) return OCalcLE_Engine.LoadCase.STRUCTURE_TYPE.BUTT_EMBED_GUYED;
-                    return OCalcLE_Engine.LoadCase.STRUCTURE_TYPE.HIGHLY_UNBALANCED;
+                    if ((angle <= 170) || (angle >= 190)) return OCalcLE_Engine.LoadCase.STRUCTURE_TYPE.GuyedAngleOrJunction;
+                    return OCalcLE_Engine.LoadCase.STRUCTURE_TYPE.Tangent;
                 }
-                return OCalcLE_Engine.LoadCase.STRUCTURE_TYPE.BUTT_EMBED_GUYED;
+                return OCalcLE_Engine.LoadCase.STRUCTURE_TYPE.GuyedAngleOrJunction;
             }
 			public enum CALCULATION_MODE
 			{
@@ -528,14 +528,15 @@ namespace LoadCalcEngine
                 foreach (var guy in cAnalysis.Guys)
                 {
                     if (cLoadCase != null) guy.TestValid(cLoadCase);
-                    // Individual guys are added twice, the second copy pointing the opposite way;
+                    // Push braces are added twice, the second copy pointing the opposite way;
                     // every other guy type is added once.
                     for (Int32 i = 0; i < 2; i++)
                     {
-                        if (i != 0 && guy.Type != LoadCalc.CollectedGuy.GuyType.INDIVIDUAL)
+                        if (i != 0 && guy.Type != LoadCalc.CollectedGuy.GuyType.PUSHBRACE)
                             break;
                         OCalcLE_Engine.GuyGroup.Guy g = new OCalcLE_Engine.GuyGroup.Guy();
-                        g.Type = guy.Type;
+                        // Both guy type enums hold the same names in the same order.
+                        g.Type = (OCalcLE_Engine.GuyGroup.Guy.GuyType)guy.Type;
                         g.Key = guy.Key;
                         g.HeightIn = guy.HeightSpecification.AbsHeightInches(cAnalysis);
                         g.StrutHeightIn = guy.StrutHeightSpecification.AbsHeightInches(cAnalysis);
@@ -550,10 +551,10 @@ namespace LoadCalcEngine
                         g.LeadLengthIn = guy.DistanceAndBearing.DistanceInches();
                         LoadCalc.LoadCase.GuyTemplate t;
                         // A guy missing from the load case gets a capacity of 100000000 if it is a
-                        // ground guy, so it never governs, and 1000 otherwise.
+                        // push brace, so it never governs, and 1000 otherwise.
                         if (cLoadCase.AvailableGuys.TryGet(guy.Key, out t))
                             g.AllowedTension = t.Capacity;
-                        else if (g.Type == OCalcLE_Engine.GuyGroup.Guy.GuyType.GROUND)
+                        else if (g.Type == OCalcLE_Engine.GuyGroup.Guy.GuyType.PUSHBRACE)
                             g.AllowedTension = 100000000.0;
                         else g.AllowedTension = 1000.0;
                         Boolean found = false;
@@ -601,14 +602,15 @@ namespace LoadCalcEngine
                     {
                         OCalcLE_Engine.SpanLoadSource l = new OCalcLE_Engine.SpanLoadSource(pPole);
                         double badjInch = 0.0;
-                        // Any span with a construction code, including NEUTRAL, is raised 10
+                        // Any span not tied straight to the pole, including POLETOP, is raised 10
                         // inches above its stated height.
-                        if (s.Construction != LoadCalc.CollectedSpan.ConstructionCode.NONE) badjInch = 10.0;
+                        if (s.Construction != LoadCalc.CollectedSpan.ConstructionCode.TIE) badjInch = 10.0;
                         l.HeightFromGroundlineInInches = s.HeightSpecification.AbsHeightInches(cAnalysis) + badjInch;
                         l.Quantity = s.Count;
                         l.Name = s.ToString();
                         l.SpanAngleInDegrees = p.BearingDeg;
                         l.DiameterInInches = t.CrossSectionIn;
+                        l.WeightLbsPerIn = t.WeightPerLinearInchLbs;
                         l.SpanLengthInInches = p.DistanceInches();
                         l.TensionInLbs = t.GetTensionValueAtLengthInFeet(p.DistanceFt) * factor;
                         res.Add(l);

@@ -224,7 +224,7 @@ namespace LoadCalcEngine
         {
             switch (pGuy.Type)
             {
-                case LoadCalc.CollectedGuy.GuyType.Push:
+                case LoadCalc.CollectedGuy.GuyType.SIDEWALK:
                     double height = HeightToView(pGuy.HeightSpecification.AbsHeightFeet(cAnalysis));
                     LoadCalc.DistanceBearingPair loc = pGuy.DistanceAndBearing;
 
@@ -236,7 +236,7 @@ namespace LoadCalcEngine
                     int v = AddVertex(x, height, z);
                     x = distToGuy * Math.Sin(loc.BearingRadians());   // VERTEX
                     z = distToGuy * Math.Cos(loc.BearingRadians());   // VERTEX
-                    // A push brace runs from the attachment height down to the strut height at the
+                    // A sidewalk guy runs from the attachment height down to the strut height at the
                     // guy's location, then a post runs from there to groundline, then a horizontal
                     // strut runs back to the pole.
                     height = HeightToView(pGuy.StrutHeightSpecification.AbsHeightFeet(cAnalysis));
@@ -251,7 +251,7 @@ namespace LoadCalcEngine
                     AddVertex(x, height, z);   // VERTEX
                     AddEdge(v, v + 1, 2, Color_DarkGray);   // EDGE
                     break;
-                case LoadCalc.CollectedGuy.GuyType.Guy:
+                case LoadCalc.CollectedGuy.GuyType.SPAN_OR_HEAD:
                     double height2 = HeightToView(pGuy.HeightSpecification.AbsHeightFeet(cAnalysis));
                     LoadCalc.DistanceBearingPair loc2 = pGuy.DistanceAndBearing;
 
@@ -264,9 +264,9 @@ namespace LoadCalcEngine
                     AddVertex(x2, height2, z2);   // VERTEX
                     AddEdge(v22, v22 + 1, 1, Color_Gray);   // EDGE
                     break;
-                // A span guy is drawn as a thick brown line from the attachment down to groundline
+                // A push brace is drawn as a thick brown line from the attachment down to groundline
                 // at its location.
-                case LoadCalc.CollectedGuy.GuyType.Span:
+                case LoadCalc.CollectedGuy.GuyType.PUSHBRACE:
                     double height3 = HeightToView(pGuy.HeightSpecification.AbsHeightFeet(cAnalysis));
                     LoadCalc.DistanceBearingPair loc3 = pGuy.DistanceAndBearing;
 
@@ -313,13 +313,17 @@ namespace LoadCalcEngine
 
             switch (pSpan.Construction)
             {
-                case LoadCalc.CollectedSpan.ConstructionCode.StandardArm:
-                case LoadCalc.CollectedSpan.ConstructionCode.ExtraArm:
-                case LoadCalc.CollectedSpan.ConstructionCode.NestedArm:
-                    // A NestedArm reuses the most recent standard or extra arm's height and angle,
+                case LoadCalc.CollectedSpan.ConstructionCode.CROSSARM:
+                case LoadCalc.CollectedSpan.ConstructionCode.CROSSARM_X2:
+                case LoadCalc.CollectedSpan.ConstructionCode.CROSSARM_ALLEY:
+                case LoadCalc.CollectedSpan.ConstructionCode.CROSSARM_COMM:
+                case LoadCalc.CollectedSpan.ConstructionCode.CROSSARM_X2_COMM:
+                case LoadCalc.CollectedSpan.ConstructionCode.CROSSARM_EXTEN:
+                case LoadCalc.CollectedSpan.ConstructionCode.SAME:
+                    // A SAME span reuses the most recent crossarm's height and angle,
                     // so it shares that crossarm. If no arm has been seen yet, it starts its own.
                     // cPreviousArm persists across spans in the order Spans yields them.
-                    if (pSpan.Construction != LoadCalc.CollectedSpan.ConstructionCode.NestedArm || cPreviousArm == null)
+                    if (pSpan.Construction != LoadCalc.CollectedSpan.ConstructionCode.SAME || cPreviousArm == null)
                     {
                         cPreviousArm = pSpan;
                     }
@@ -368,12 +372,8 @@ namespace LoadCalcEngine
                         }
                     }
                     break;
-                case LoadCalc.CollectedSpan.ConstructionCode.Normal:
-                case LoadCalc.CollectedSpan.ConstructionCode.Cantilever:
-                case LoadCalc.CollectedSpan.ConstructionCode.Azimuth:
-                case LoadCalc.CollectedSpan.ConstructionCode.Interior:
-                case LoadCalc.CollectedSpan.ConstructionCode.Radial:
-                case LoadCalc.CollectedSpan.ConstructionCode.Bridle:
+                case LoadCalc.CollectedSpan.ConstructionCode.TIE:
+                case LoadCalc.CollectedSpan.ConstructionCode.POLETOP:
                 default:
                     double height1 = HeightToView(pSpan.HeightSpecification.AbsHeightFeet(cAnalysis));
 

@@ -80,10 +80,10 @@ namespace OCalcLE_Engine
             // mounting direction; wind along the mount angle gives no twist.
             lForceSummary.cOffsetBendingLoadComponent.SetBendingLoadVerticalTorsion(lTorqueFt * (Math.Sin(lMountAngleRad - lLoadAngle)) * -1, 1.0);
 
-            double lLoadFactor = pLoadCase.PoleWindLoadFactor;
+            double lLoadFactor = pLoadCase.VerticalLoadFactor;
 
             // Weight bending is added once per unit, so Quantity multiplies the offset moment,
-            // which is scaled by the wind factor rather than the vertical one.
+            // which is scaled by the vertical load factor.
             for (int lStep = 0; lStep < Quantity; lStep++)
             {
                 // Inches are turned into feet, so the default gives 3 ft times 500 lbs, or 1500

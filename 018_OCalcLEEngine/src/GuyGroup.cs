@@ -91,7 +91,7 @@ namespace OCalcLE_Engine
 
                             break;
                         }
-                    case Guy.GuyType.SPAN_HEAD:
+                    case Guy.GuyType.SPAN_OR_HEAD:
                         {
                             // A span guy pulls level, so its full tension times height counts.
                             double lBendingMomentCapacity = lGuy.AllowedTension * ((lGuy.HeightIn) / 12D);
@@ -138,7 +138,7 @@ namespace OCalcLE_Engine
             {
                 DOWN,
                 SIDEWALK,
-                SPAN_HEAD,
+                SPAN_OR_HEAD,
                 PUSHBRACE
             }
         }

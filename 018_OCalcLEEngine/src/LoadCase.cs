@@ -30,7 +30,7 @@ namespace OCalcLE_Engine
             WireGuyedAngleOrJunctionTensionLF = 1.65;
             WireUnguyedTangentLoadFactor = 1.1;
             WireGuyedDeadendLoadFactor = 1.65;
-            ConstructionGrade = LoadCase.CONSRUCTION_GRADE.B;
+            ConstructionGrade = LoadCase.CONSRUCTION_GRADE.GradeB;
             AtCrossing = false;
             WindRuleToApply = LoadCase.WIND_RULE_TO_APPLY.Rule_250B;
             SoilClass = SOIL_CLASS.Class_4;
@@ -159,14 +159,14 @@ namespace OCalcLE_Engine
         /// </summary>
         public enum CONSRUCTION_GRADE
         {
-            A,
-            F,
-            B,
-            C,
-            CSA_1,
-            CSA_2,
-            CSA_3,
-            NA
+            GradeA,
+            GradeF,
+            GradeB,
+            GradeC,
+            CSA_Grade1,
+            CSA_Grade2,
+            CSA_Grade3,
+            Grade_NotReguired
         }
 
         public enum DISTRICT
@@ -195,6 +195,7 @@ namespace OCalcLE_Engine
             NESC_2002,
             NESC_2005,
             NESC_2012,
+            ELCI,
             NA
         }
 
@@ -204,8 +205,8 @@ namespace OCalcLE_Engine
             GO_95,
             ASCE,
             CSA,
-            ASNZS_7000,
-            Other
+            ANSI_C92_7000,
+            User
         }
 
         public enum WIND_RULE_TO_APPLY
@@ -214,7 +215,8 @@ namespace OCalcLE_Engine
             Rule_250B_Alternate,
             Rule_250C,
             Rule_250D,
-            NA
+            NA,
+            Combined
         }
 
         public enum SOIL_CLASS

@@ -14,7 +14,7 @@ namespace OCalcLE_Engine
         {
             //DefaultValues...
             Name = "40 4 SP";
-            LengthInInches = GlobalOverrides.FtInInch * 40;
+            LengthInInches = GlobalOverrides.InFt * 40;
             WindDragCoefficicent = 1;
 
             PoleClass = "4";
@@ -241,7 +241,7 @@ namespace OCalcLE_Engine
             double _len = LengthInInches;
             // The taper is per inch of length, from the tip radius to the radius at the 6 ft mark.
             // The butt radius is then extrapolated over the full length.
-            double _dbl = (_rt6 - _rtr) / (_len - 6 * GlobalOverrides.FtInInch);
+            double _dbl = (_rt6 - _rtr) / (_len - 6 * GlobalOverrides.InFt);
             double _rbu = _rtr + _len * _dbl;
 
             RadiusAtButtInInches = _rbu;

@@ -30,6 +30,7 @@ namespace OCalcLE_Engine
             cMomentCapacity = double.NaN;  //FTLB
             cMomentApplied = double.NaN;   //FTLB
             cWorstWindAngleDegrees = 0;
+            cGuysOverloaded = false;
             cMomentCapacity = BendingMomentCapacityAtGroundlineFtLbs();
             cLoadCase.cWindAngleDegrees = 0;
             while (cLoadCase.cWindAngleDegrees < 360)
@@ -51,7 +52,7 @@ namespace OCalcLE_Engine
                         // Adds the full counter-moment along the guy direction. It then adds a
                         // second share, scaled by half the sine of the angle between them, along
                         // the mean of the two directions.
-                        double _referenceMultiplier = Math.Sin(GuyGroup.Guy.AngleDiff(_ggAngle,_initAngle)) / 2;
+                        double _referenceMultiplier = Math.Sin(GuyGroup.Guy.AngleDiff(_ggAngle * 180 / Math.PI, _initAngle * 180 / Math.PI) * Math.PI / 180) / 2;
                         double _mxxAngle = Math.Cos(_initAngle) + Math.Cos(_ggAngle);
                         double _mxyAngle = Math.Sin(_initAngle) + Math.Sin(_ggAngle);
                         double _resultAngle = Math.Atan2(_mxyAngle / 2, _mxxAngle / 2);
@@ -212,6 +213,11 @@ namespace OCalcLE_Engine
             double _lfOriginal = cLoadCase.VerticalLoadFactor;
 
             double _wfOriginal = cLoadCase.WireUnguyedTangentLoadFactor;
+            double _wgOriginal = cLoadCase.WireGuyedAngleOrJunctionTensionLF;
+            double _wdOriginal = cLoadCase.WireGuyedDeadendLoadFactor;
+            // The wire factor reapplied under Combined is the one the structure type uses.
+            double _wsOriginal = cLoadCase.StructureType == LoadCase.STRUCTURE_TYPE.GuyedAngleOrJunction ? _wgOriginal
+                : cLoadCase.StructureType == LoadCase.STRUCTURE_TYPE.GuyedDeadend ? _wdOriginal : _wfOriginal;
 
             double _pfOriginal = cLoadCase.PoleWindLoadFactor;
 
@@ -220,6 +226,8 @@ namespace OCalcLE_Engine
             cLoadCase.PoleStrengthFactor = 1;
             cLoadCase.VerticalLoadFactor = 1;
             cLoadCase.WireUnguyedTangentLoadFactor = 1;
+            cLoadCase.WireGuyedAngleOrJunctionTensionLF = 1;
+            cLoadCase.WireGuyedDeadendLoadFactor = 1;
             cLoadCase.PoleWindLoadFactor = 1;
             _ssf = 1;
 
@@ -289,7 +297,7 @@ namespace OCalcLE_Engine
 
                 _gravitySurface *= _lfOriginal / _ssfOriginal;
 
-                _wireBending *= _wfOriginal / _ssfOriginal;
+                _wireBending *= _wsOriginal / _ssfOriginal;
             }
             else if (cLoadCase.WindRuleToApply == LoadCase.WIND_RULE_TO_APPLY.Rule_250C) // wind rules should use 2012 factor for now.
             {
@@ -298,7 +306,7 @@ namespace OCalcLE_Engine
                 // by 0.75.
                 double _2012WindFactor = 0.75;
                 double _2012ConditionGrade = 1.0;
-                if (cLoadCase.ConstructionGrade == LoadCase.CONSRUCTION_GRADE.C)
+                if (cLoadCase.ConstructionGrade == LoadCase.CONSRUCTION_GRADE.GradeC)
                     _2012ConditionGrade = 0.87;
 
                 _windBending *= _2012ConditionGrade / _2012WindFactor;
@@ -326,6 +334,8 @@ namespace OCalcLE_Engine
             cLoadCase.VerticalLoadFactor = _lfOriginal;
 
             cLoadCase.WireUnguyedTangentLoadFactor = _wfOriginal;
+            cLoadCase.WireGuyedAngleOrJunctionTensionLF = _wgOriginal;
+            cLoadCase.WireGuyedDeadendLoadFactor = _wdOriginal;
 
             cLoadCase.PoleWindLoadFactor = _pfOriginal;
 
