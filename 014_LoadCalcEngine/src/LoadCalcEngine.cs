@@ -552,7 +552,7 @@ namespace LoadCalcEngine
                         LoadCalc.LoadCase.GuyTemplate t;
                         // A guy missing from the load case gets a capacity of 100000000 if it is a
                         // push brace, so it never governs, and 1000 otherwise.
-                        if (cLoadCase.AvailableGuys.TryGet(guy.Key, out t))
+                        if (cLoadCase != null && cLoadCase.AvailableGuys.TryGet(guy.Key, out t))
                             g.AllowedTension = t.Capacity;
                         else if (g.Type == OCalcLE_Engine.GuyGroup.Guy.GuyType.PUSHBRACE)
                             g.AllowedTension = 100000000.0;
