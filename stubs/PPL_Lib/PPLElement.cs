@@ -148,3 +148,11 @@ namespace PPL_Lib
         public PPLSpan(PPLSchema pSchema) : base(pSchema) { }
     }
 }
+
+namespace PPL_Lib
+{
+    public class PPLLatticeStructure : PPLPole
+    {
+        public PPLLatticeStructure(PPLSchema pSchema) : base(pSchema) { }
+    }
+}

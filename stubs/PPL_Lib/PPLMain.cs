@@ -43,6 +43,7 @@ namespace PPL_Lib
             AddMenu("Edit").DropDownItems.Add("Undo", null, delegate { Undo(); });
             AddMenu("View").DropDownItems.Add("Refresh", null, delegate { RebuildInventory(); });
             AddMenu("Structure").DropDownItems.Add("Expand All", null, delegate { cTree.ExpandAll(); });
+            BuildReportsMenu();
 
             SplitContainer lSplit = new SplitContainer { Dock = DockStyle.Fill };
             Load += delegate { lSplit.SplitterDistance = lSplit.Width / 2; };
@@ -225,7 +226,7 @@ namespace PPL_Lib
             catch (Exception ex) { PPLMessageBox.Show(ex, "Save"); return false; }
         }
 
-        /// <summary>Creates every plug-in class found in the assemblies of the folder and joins it to this window.
+        /// <summary>Creates every plug-in and report class found in the assemblies of the folder and joins it to this window.
         /// A plug-in that fails to load is reported on the console and skipped.</summary>
         public void LoadPlugins(string pFolder)
         {
@@ -238,8 +239,12 @@ namespace PPL_Lib
                 catch (Exception) { continue; }
                 foreach (Type lType in lTypes)
                 {
-                    if (lType == null || lType.IsAbstract || !typeof(PPLPluginInterface).IsAssignableFrom(lType)) continue;
-                    try { AddPlugin((PPLPluginInterface)Activator.CreateInstance(lType)); }
+                    if (lType == null || lType.IsAbstract) continue;
+                    try
+                    {
+                        if (typeof(PPLPluginInterface).IsAssignableFrom(lType)) AddPlugin((PPLPluginInterface)Activator.CreateInstance(lType));
+                        else if (typeof(ReportTemplate).IsAssignableFrom(lType)) AddReportClass(lType);
+                    }
                     catch (Exception ex) { Console.Error.WriteLine("Plug-in " + lType.FullName + " in " + Path.GetFileName(lFile) + " failed to load: " + ex.Message); }
                 }
             }
