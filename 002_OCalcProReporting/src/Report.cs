@@ -1,9 +1,9 @@
 using System;
 using System.Data;
 using System.Drawing;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
-using MigraDoc.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel.Shapes;
 using PPL_Lib;
 using System.Linq;
 
@@ -19,8 +19,8 @@ namespace OCalcProReporting
         /// </summary>
         class TextColor
         {
-            public MigraDoc.DocumentObjectModel.Color cColor = Colors.Black;
-            public TextColor(MigraDoc.DocumentObjectModel.Color pColor)
+            public MigraDocCore.DocumentObjectModel.Color cColor = Colors.Black;
+            public TextColor(MigraDocCore.DocumentObjectModel.Color pColor)
             {
                 cColor = pColor;
             }

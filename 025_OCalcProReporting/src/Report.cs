@@ -6,12 +6,12 @@ using System.IO;
 using System.Data;
 
 using PPL_Lib;
-using PPL_Lib.PPLGridModel;
 using PPLAttribute = PPL_Lib.PPLGridModel.Attribute;
 
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Shapes;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel.MigraDoc.DocumentObjectModel.Shapes;
 using DrataTix;
 
 namespace OCalcProReporting
@@ -21,7 +21,7 @@ namespace OCalcProReporting
     /// before AddPole, because AddPole writes into the section and document that CreateReport
     /// makes.
     /// </summary>
-    public class Report : ReportTemplate
+    public partial class Report : ReportTemplate
     {
         private const int typeWidthCols = 2;
 
@@ -125,8 +125,8 @@ namespace OCalcProReporting
             cDocument.LastSection.AddParagraph("\n");
         }
 
-        MigraDoc.DocumentObjectModel.Color Green = Colors.DarkGreen;
-        MigraDoc.DocumentObjectModel.Color Red = Colors.Red;      
+        MigraDocCore.DocumentObjectModel.Color Green = Colors.DarkGreen;
+        MigraDocCore.DocumentObjectModel.Color Red = Colors.Red;      
         Color Yellow = Colors.LightYellow;
         Color White = Colors.White;
         ParagraphAlignment JustifyRight = ParagraphAlignment.Right;
@@ -141,8 +141,8 @@ namespace OCalcProReporting
             Column column;
 
             // Create footer
-            MigraDoc.DocumentObjectModel.HeaderFooter footer = new MigraDoc.DocumentObjectModel.HeaderFooter();
-            MigraDoc.DocumentObjectModel.Tables.Table table = footer.AddTable();
+            MigraDocCore.DocumentObjectModel.HeaderFooter footer = new MigraDocCore.DocumentObjectModel.HeaderFooter();
+            MigraDocCore.DocumentObjectModel.Tables.Table table = footer.AddTable();
             column = table.Columns.AddColumn();
             column.Width = Unit.FromInch(3.5);
             column.Format.Alignment = ParagraphAlignment.Left;
@@ -606,8 +606,8 @@ namespace OCalcProReporting
             // The image file name is built from the batch pole file name, so each pole in a batch
             // writes its own temp image. With no name, the file is just "Pole3D.png".
             string lFullPath = Path.GetTempPath();
-            if (!lFullPath.EndsWith("\\"))
-                lFullPath += "\\";
+            if (!lFullPath.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()))
+                lFullPath += System.IO.Path.DirectorySeparatorChar;
 
             string lFileNameNoPathOrExtension = string.Empty;
             try
@@ -647,10 +647,10 @@ namespace OCalcProReporting
             for (int i = 4; i < 6; i++)
             {
                 cCurrentTable.Rows[0].Cells[i].MergeDown = cCurrentTable.Rows.Count - 1;
-                cCurrentTable.Rows[0].Cells[i].VerticalAlignment = MigraDoc.DocumentObjectModel.Tables.VerticalAlignment.Top;
+                cCurrentTable.Rows[0].Cells[i].VerticalAlignment = MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment.Top;
             }
             
-            Image image = cCurrentTable.Rows[0].Cells[5].AddImage(lFullPath);
+            Image image = cCurrentTable.Rows[0].Cells[5].AddImage(ImageSource.FromFile(lFullPath));
             image.Width = new Unit(lMomentsWidth, UnitType.Inch);
             image.Height = new Unit(3.03, UnitType.Inch);
             // A negative top distance moves the 3D image up into the header padding.
@@ -763,10 +763,10 @@ namespace OCalcProReporting
         /// margin, fits within cellWidth inches. If even the bare dots do not fit, the last try,
         /// just the dots, is returned.
         /// </summary>
-        private string AddEllipses(string sInputString, MigraDoc.DocumentObjectModel.Font textFont, double cellWidth)
+        private string AddEllipses(string sInputString, MigraDocCore.DocumentObjectModel.Font textFont, double cellWidth)
         {
             string truncatedString = string.Empty;
-            var m_textMeasure = new MigraDoc.DocumentObjectModel.TextMeasurement(textFont);
+            var m_textMeasure = new MigraDocCore.DocumentObjectModel.TextMeasurement(PdfSharpCore.Drawing.XGraphics.CreateMeasureContext(new PdfSharpCore.Drawing.XSize(2000, 2000), PdfSharpCore.Drawing.XGraphicsUnit.Point, PdfSharpCore.Drawing.XPageDirection.Downwards), textFont);
             var textsize = m_textMeasure.MeasureString(sInputString, UnitType.Inch);
 
             if (cellWidth <= textsize.Width)
@@ -795,7 +795,7 @@ namespace OCalcProReporting
 
         void SetDocumentStyles()
         {
-            MigraDoc.DocumentObjectModel.Style style = cDocument.Styles["Normal"];
+            MigraDocCore.DocumentObjectModel.Style style = cDocument.Styles["Normal"];
             style.Font.Name = ReportFont.cFontName;
             style.Font.Size = new Unit(10, UnitType.Point);
         }
@@ -1134,7 +1134,7 @@ namespace OCalcProReporting
                     cCurrentTable.Borders.Visible = true;
 
                     cCurrentTable.AddRow().Height = new Unit(ReportFont.cPageWidth / lBmpFactor, UnitType.Inch);
-                    Image image = cCurrentTable.Rows[0].Cells[0].AddImage(lImagePath);
+                    Image image = cCurrentTable.Rows[0].Cells[0].AddImage(ImageSource.FromFile(lImagePath));
                     image.Width = new Unit(ReportFont.cPageWidth - 0.05, UnitType.Inch);
                     image.Height = new Unit(ReportFont.cPageWidth / lBmpFactor - 0.05, UnitType.Inch);
 
@@ -1313,8 +1313,8 @@ namespace OCalcProReporting
 
 
             string lFullPath = Path.GetTempPath();
-            if (!lFullPath.EndsWith("\\"))
-                lFullPath += "\\";
+            if (!lFullPath.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()))
+                lFullPath += System.IO.Path.DirectorySeparatorChar;
 
             string lFileNameNoPathOrExtension = string.Empty;
             try
@@ -1350,9 +1350,9 @@ namespace OCalcProReporting
             // rows, so this has to run after padding.
             int h = cCurrentTable.Columns.Count - lSpacerColumn;
             cCurrentTable.Rows[0].Cells[h].MergeDown = cCurrentTable.Rows.Count - 1;
-            cCurrentTable.Rows[0].Cells[h].VerticalAlignment = MigraDoc.DocumentObjectModel.Tables.VerticalAlignment.Top;
+            cCurrentTable.Rows[0].Cells[h].VerticalAlignment = MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment.Top;
 
-            Image image = cCurrentTable.Rows[0].Cells[h].AddImage(lFullPath);
+            Image image = cCurrentTable.Rows[0].Cells[h].AddImage(ImageSource.FromFile(lFullPath));
             image.Width = new Unit(2.85, UnitType.Inch);
             image.Height = new Unit(2.75, UnitType.Inch);
             image.WrapFormat.DistanceTop = Unit.FromInch(-0.1);
@@ -1394,49 +1394,6 @@ namespace OCalcProReporting
         #endregion
         #region Additional
 
-        public class DetailLoadColumn
-        {
-            public string ColumnTableName;
-            /// <summary>
-            /// Puts the unit on a second line. For example, "Load (lbs)" becomes "Load\n(lbs)".
-            /// Headers with no '(' are returned unchanged and untrimmed.
-            /// </summary>
-            public string ColumnHeaderName
-            {
-                //Convert the "(unit)" part of the column header to "\n(unit)", to allow
-                //font sizes to hold it on the same line as other column headers
-                get
-                {
-                    if (cColumnHeaderName.Contains('('))
-                    {
-                        string lTempStr = cColumnHeaderName.Trim().Replace(" (", "\n(");
-                        return lTempStr;
-                    }
-                    else
-                        return cColumnHeaderName;
-                }
-                set { cColumnHeaderName = value; }
-            }
-            protected string cColumnHeaderName = string.Empty;
-            public int ColumnSizeMultiplier;
-            public string StringFormat;
-            public ParagraphAlignment ColumnAlignment;
-            public bool BlankIfZero;
-
-            public DetailLoadColumn Clone(bool pBlankIfZero = false)
-            {
-                return new DetailLoadColumn()
-                {
-                    BlankIfZero = pBlankIfZero
-                    , ColumnTableName = ColumnTableName
-                    , cColumnHeaderName = cColumnHeaderName
-                    , ColumnSizeMultiplier = ColumnSizeMultiplier
-                    , StringFormat = StringFormat
-                    , ColumnAlignment = ColumnAlignment
-                };
-            }
-        }
-
 
         //This is an internal class for constructing report's cells
         private class CellDefinition
@@ -1472,16 +1429,6 @@ namespace OCalcProReporting
             }
         }
 
-        //This class is used to allow shortened declaration of different colored text ie "Red" or "White"
-        private class TextColor
-        {
-            public Color cColor = Colors.Black;
-
-            public TextColor(Color pColor)
-            {
-                cColor = pColor;
-            }
-        }
 
         //Create a string representation of the pole's image
         private string PoleImage()

@@ -4,8 +4,10 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Collections.Specialized;
 
-using MigraDoc.DocumentObjectModel;
-using Shapes = MigraDoc.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel;
+using Shapes = MigraDocCore.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel.MigraDoc.DocumentObjectModel.Shapes;
+using Orientation = MigraDocCore.DocumentObjectModel.Orientation;
 
 
 using PPL_Lib;
@@ -130,7 +132,7 @@ namespace OCalcProReporting
 						img.ZoomToFit();
 
 						string	tempPath    = System.IO.Path.GetTempPath();
-						if (tempPath.EndsWith("\\") == false) tempPath += "\\";
+						if (tempPath.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()) == false) tempPath += System.IO.Path.DirectorySeparatorChar;
 
 						string	poleFile    = string.Empty;
 						// When the loaded batch path is missing or unreadable, the name prefix
@@ -192,7 +194,7 @@ namespace OCalcProReporting
 					{
 						section.PageSetup.Orientation       = Orientation.Landscape;
 
-						Shapes.Image    imgPole         = paragraph.AddImage(i);
+						Shapes.Image    imgPole         = paragraph.AddImage(ImageSource.FromFile(i));
 						paragraph.Format.Alignment      = ParagraphAlignment.Center;
 
 						// These ratios pick whichever side constrains the fit. For a 4000x2000
@@ -207,7 +209,7 @@ namespace OCalcProReporting
 					{
 						section.PageSetup.Orientation       = Orientation.Portrait;
 
-						Shapes.Image    imgPole         = paragraph.AddImage(i);
+						Shapes.Image    imgPole         = paragraph.AddImage(ImageSource.FromFile(i));
 						paragraph.Format.Alignment      = ParagraphAlignment.Center;
 
 						// For portrait pages the page dimensions are swapped, so the short page

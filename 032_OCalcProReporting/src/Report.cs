@@ -1,18 +1,15 @@
 using PPL_Lib;
-using PPL_Lib.Exceptions;
-using PPL_Lib.PoleLoadCalculations;
-using PPL_Lib.PoleLoadCalculations.Calculations;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using DrataTix;
 using System.Text;
 using System.Linq;
 using System.Drawing;
-using Color = MigraDoc.DocumentObjectModel.Color;
-using Font = MigraDoc.DocumentObjectModel.Font;
+using Color = MigraDocCore.DocumentObjectModel.Color;
+using Font = MigraDocCore.DocumentObjectModel.Font;
 
 namespace OCalcProReporting {
     /// <summary>
@@ -21,7 +18,7 @@ namespace OCalcProReporting {
     /// the pole's working data store so that a pole analysed under two load cases can show both
     /// rows.
     /// </summary>
-    public class Report : ReportTemplate {
+    public partial class Report : ReportTemplate {
 
         /////////                                              SUBREPORT DEFINTIONS                      /////////////
 
@@ -78,78 +75,6 @@ namespace OCalcProReporting {
 
 
             #endregion
-
-        }
-
-        /// <summary>
-        /// Wraps a colour so that Cell can tell text colour from background colour, since a bare
-        /// Color argument is taken as the background.
-        /// </summary>
-        private class TextColor {
-            #region Public Members
-
-            public Color cColor = Colors.Black;
-
-            #endregion
-
-            #region Constructors
-
-            public TextColor(Color pColor) {
-                this.cColor = pColor;
-            }
-
-            #endregion
-        }
-
-
-        #endregion
-
-        #region Public Members
-        /// <summary>
-        /// Describes a column of a detail load table: its data table name, its relative width, its
-        /// format string and its alignment.
-        /// </summary>
-        public class DetailLoadColumn {
-         
-            public string ColumnTableName;
-            public int ColumnSizeMultiplier;
-            public string StringFormat;
-            public ParagraphAlignment ColumnAlignment;
-            public bool BlankIfZero;
-
-            protected String cColumnHeaderName = String.Empty;
-
-            public String ColumnHeaderName {
-                set { cColumnHeaderName = value; }
-                // A parenthesised unit moves to its own line. For example, "Load (lbs)" is
-                // returned as "Load\n(lbs)". The name is trimmed only when it contains '('.
-                get {
-
-                    // If the column name contains a parenthesis, put a "\n" before it for wrapping purposes
-                    if (cColumnHeaderName.Contains('(')) {
-                        return cColumnHeaderName.Trim().Replace(" (", "\n(");
-                    }
-                    return cColumnHeaderName;
-                    
-                }
-            }
-
-            /// <summary>
-            /// Copies the raw header name rather than the wrapped form, so the line break is not
-            /// applied twice. BlankIfZero comes from the argument and is not copied from this
-            /// column.
-            /// </summary>
-            public DetailLoadColumn Clone(Boolean pBlankIfZero = false) {
-                return new DetailLoadColumn {
-                    BlankIfZero = pBlankIfZero,
-                    ColumnTableName = this.ColumnTableName,
-                    cColumnHeaderName = this.cColumnHeaderName,
-                    ColumnSizeMultiplier = this.ColumnSizeMultiplier,
-                    StringFormat = this.StringFormat,
-                    ColumnAlignment = this.ColumnAlignment,
-                };
-
-            }
 
         }
 
@@ -587,11 +512,11 @@ namespace OCalcProReporting {
 
             String sOutputString;
 
-            TextMeasurement textMeasurement = new TextMeasurement(textFont);
+            TextMeasurement textMeasurement = new TextMeasurement(PdfSharpCore.Drawing.XGraphics.CreateMeasureContext(new PdfSharpCore.Drawing.XSize(2000, 2000), PdfSharpCore.Drawing.XGraphicsUnit.Point, PdfSharpCore.Drawing.XPageDirection.Downwards), textFont);
 
             sOutputString = String.Empty;
 
-            SizeF sizeF = textMeasurement.MeasureString(sInputString, UnitType.Inch);
+            var sizeF = textMeasurement.MeasureString(sInputString, UnitType.Inch);
 
             if (cellWidth <= (sizeF.Width)) {
 
@@ -699,7 +624,7 @@ namespace OCalcProReporting {
         }
 
         public override Boolean IsApplicableForType(PPLMain.POLE_TYPE pType) {
-            return !this.Filtered && !(pType == PPLMain.POLE_TYPE.PL_LATTICE);
+            return !this.Filtered && !(pType == PPLMain.POLE_TYPE.POLE_LATTICE_STRUCTURE);
         }
 
         /// <summary>
@@ -899,10 +824,10 @@ namespace OCalcProReporting {
                 if (Child is PPLEnvironment)
                     nOfClear++;
             }
-            // The count is of PPLEnvironment children. With 1, or more than 2, the previous
+            // The count is of PPLEnvironment children. With none, 1, or more than 2, the previous
             // results are cleared and only the current case is shown. Exactly 2 uses the stored
-            // results so that both cases can appear. A count of 0 adds no rows.
-            if ((nOfClear == 1) || (nOfClear > 2)) {
+            // results so that both cases can appear.
+            if (nOfClear != 2) {
                 ResetDataStore(pPole);
 
                 AddRow(Cell("Loading Results", LoadTotalCells, JustifyCenter), Cell("", SpaceCells, JustifyLeft),

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.MigraDoc.DocumentObjectModel.Shapes;
 using DrataTix;
 using PPL_Lib;
 using PPLSagTension;
@@ -164,9 +165,9 @@ namespace OCalcProReporting
                 PPLSpan lSpan = (PPLSpan)lElem;
 
                 String lImagePath = Path.GetTempPath();
-                if (!lImagePath.EndsWith("\\"))
+                if (!lImagePath.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()))
                 {
-                    lImagePath += "\\";
+                    lImagePath += System.IO.Path.DirectorySeparatorChar;
                 }
                 // A new GUID per span gives each chart its own file. The document only records the
                 // path, so every image must stay on disk until the document is rendered.
@@ -230,8 +231,8 @@ namespace OCalcProReporting
                 // A square image takes the portrait branch.
                 if (lWidth > lHeight)
                 {
-                    lSection.PageSetup.Orientation = MigraDoc.DocumentObjectModel.Orientation.Landscape;
-                    var lImg = lP.AddImage(pImagePath);
+                    lSection.PageSetup.Orientation = MigraDocCore.DocumentObjectModel.Orientation.Landscape;
+                    var lImg = lP.AddImage(ImageSource.FromFile(pImagePath));
                     lP.Format.Alignment = ParagraphAlignment.Center;
                     var lWidthRatio = lPageWidth / lWidth;
                     var lHeightRatio = lPageHeight / lHeight;
@@ -249,8 +250,8 @@ namespace OCalcProReporting
                 }
                 else
                 {
-                    lSection.PageSetup.Orientation = MigraDoc.DocumentObjectModel.Orientation.Portrait;
-                    var lImg = lP.AddImage(pImagePath);
+                    lSection.PageSetup.Orientation = MigraDocCore.DocumentObjectModel.Orientation.Portrait;
+                    var lImg = lP.AddImage(ImageSource.FromFile(pImagePath));
                     lP.Format.Alignment = ParagraphAlignment.Center;
                     // Example: a 600x950 image gives 6.76/600 ≈ 0.0113 against 9.75/950 ≈ 0.0103,
                     // so the height branch is taken.

@@ -11,7 +11,7 @@ namespace PPL_Lib
     {
     }
 
-    public class PPLElement
+    public partial class PPLElement
     {
         private readonly List<string> cKeys = new List<string>();
         private readonly Dictionary<string, object> cValues = new Dictionary<string, object>();
@@ -92,12 +92,12 @@ namespace PPL_Lib
         }
     }
 
-    public class PPLGroundLine : PPLElement
+    public partial class PPLGroundLine : PPLElement
     {
         public PPLGroundLine(PPLSchema pSchema) : base(pSchema) { }
     }
 
-    public class PPLPole : PPLElement
+    public partial class PPLPole : PPLElement
     {
         public PPLPole(PPLSchema pSchema) : base(pSchema) { }
 
@@ -133,7 +133,7 @@ namespace PPL_Lib
         public PPLWoodPole(PPLSchema pSchema) : base(pSchema) { }
     }
 
-    public class PPLCrossArm : PPLElement
+    public partial class PPLCrossArm : PPLElement
     {
         public PPLCrossArm(PPLSchema pSchema) : base(pSchema) { }
     }
@@ -143,7 +143,7 @@ namespace PPL_Lib
         public PPLInsulator(PPLSchema pSchema) : base(pSchema) { }
     }
 
-    public class PPLSpan : PPLElement
+    public partial class PPLSpan : PPLElement
     {
         public PPLSpan(PPLSchema pSchema) : base(pSchema) { }
     }

@@ -1,0 +1,146 @@
+// Stand-in for the host's element kinds and element members the report parts read (PPL_Lib): anchors, span bundles,
+// taps, equipment, an element's real-world place on its pole, and the working data store
+// a report keeps its results in. Plain: everything is read from the element's attributes and those of its parents.
+using System;
+using System.Collections.Generic;
+
+namespace PPL_Lib
+{
+    public partial class PPLElement
+    {
+        private readonly Dictionary<string, string> cWorkingDataStore = new Dictionary<string, string>();
+
+        /// <summary>Keeps a value with the element for this session (not written to the file).</summary>
+        public void WriteWorkingDataStore(string pKey, string pValue)
+        {
+            cWorkingDataStore[pKey] = pValue;
+        }
+
+        /// <summary>The value kept under the key, or null when there is none.</summary>
+        public string ReadWorkingDataStore(string pKey)
+        {
+            string lValue;
+            return cWorkingDataStore.TryGetValue(pKey, out lValue) ? lValue : null;
+        }
+
+        /// <summary>The element's "Type" attribute, else its kind (class name without "PPL").</summary>
+        public string TypeString
+        {
+            get
+            {
+                string lType = GetValueString("Type");
+                return lType != "" ? lType : GetType().Name.Replace("PPL", "");
+            }
+        }
+
+        /// <summary>The pole the element stands on (itself for a pole), or null.</summary>
+        public PPLPole OwningPole()
+        {
+            PPLElement lElement = this;
+            while (lElement != null && !(lElement is PPLPole)) lElement = lElement.Parent;
+            return lElement as PPLPole;
+        }
+
+        /// <summary>Inches above the butt of the pole: the element's CoordinateZ plus those of the elements it hangs on.</summary>
+        public double GetRealWorldHeightFromButt()
+        {
+            double lHeight = 0;
+            for (PPLElement lElement = this; lElement != null && !(lElement is PPLPole); lElement = lElement.Parent)
+                lHeight += lElement.GetValueDouble("CoordinateZ");
+            return lHeight;
+        }
+
+        /// <summary>Inches above the ground line: the height from the butt less the pole's bury depth.</summary>
+        public double GetRealWorldHeightFromGL()
+        {
+            PPLPole lPole = OwningPole();
+            return GetRealWorldHeightFromButt() - (lPole == null ? 0 : lPole.GetValueDouble("BuryDepthInInches"));
+        }
+
+        /// <summary>Direction around the pole in radians: the element's CoordinateA plus those of the elements it hangs on.</summary>
+        public double GetRealWorldCoordinateA()
+        {
+            double lAngle = 0;
+            for (PPLElement lElement = this; lElement != null && !(lElement is PPLPole); lElement = lElement.Parent)
+                lAngle += lElement.GetValueDouble("CoordinateA");
+            return lAngle;
+        }
+    }
+
+    public partial class PPLCrossArm
+    {
+        public double LengthInInches
+        {
+            get { return GetValueDouble("LengthInInches"); }
+        }
+    }
+
+    public partial class PPLSpan
+    {
+        /// <summary>The tap a span of a bundle stops at: the first PPLTap among the bundle's elements.</summary>
+        public PPLTap GetTap()
+        {
+            if (Parent == null) return null;
+            foreach (PPLElement lSibling in Parent.Children)
+                if (lSibling is PPLTap) return (PPLTap)lSibling;
+            return null;
+        }
+    }
+
+    public class PPLAnchor : PPLElement
+    {
+        public PPLAnchor(PPLSchema pSchema) : base(pSchema) { }
+
+        /// <summary>True when this anchor was merged into the given one (its "MergedWith" attribute holds that anchor's Guid).</summary>
+        public bool MergedWithAnchor(PPLAnchor pAnchor)
+        {
+            return pAnchor != null && pAnchor != this && GetValueString("MergedWith") == pAnchor.Guid.ToString();
+        }
+    }
+
+    public class PPLGuy : PPLElement
+    {
+        public PPLGuy(PPLSchema pSchema) : base(pSchema) { }
+    }
+
+    public class PPLSpanBundle : PPLElement
+    {
+        public PPLSpanBundle(PPLSchema pSchema) : base(pSchema) { }
+    }
+
+    public class PPLTap : PPLElement
+    {
+        public PPLTap(PPLSchema pSchema) : base(pSchema) { }
+    }
+
+    public class PPLTransformer : PPLElement
+    {
+        public PPLTransformer(PPLSchema pSchema) : base(pSchema) { }
+    }
+
+    public class PPLStreetlight : PPLElement
+    {
+        public PPLStreetlight(PPLSchema pSchema) : base(pSchema) { }
+    }
+
+    public class PPLGenericEquipment : PPLElement
+    {
+        public PPLGenericEquipment(PPLSchema pSchema) : base(pSchema) { }
+    }
+
+    public partial class PPLGroundLine
+    {
+        /// <summary>Where the pole stands: from the ground line's "Latitude", "Longitude" and "Elevation" (metres).</summary>
+        public PoleLocation cPoleLocation
+        {
+            get { return new PoleLocation { Latitude = GetValueDouble("Latitude"), Longitude = GetValueDouble("Longitude"), Elevation = GetValueDouble("Elevation") }; }
+        }
+
+        public class PoleLocation
+        {
+            public double Latitude;
+            public double Longitude;
+            public double Elevation;
+        }
+    }
+}
