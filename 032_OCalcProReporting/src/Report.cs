@@ -297,15 +297,15 @@ namespace OCalcProReporting {
 
                     Double value = 0.0;
                     String ToParse = (String)O;
-                    // Strings of 8 characters or fewer are shown exactly as given. Longer strings
-                    // have their surrounding quotes stripped. Longer strings that are not quoted
-                    // but parse as numbers are shown in scientific notation. For example,
-                    // "123456789" becomes "1.23e+8", and "-123456789" becomes "-1.2e+8". This is
-                    // why some header values are wrapped in quotes.
-                    if (ToParse.Length > 8) {
-                        if (ToParse.Length > 1 && ToParse.StartsWith("\"") && ToParse.EndsWith("\"")) {
-                            ToParse = ToParse.Substring(1, ToParse.Length - 2);
-                        } else if (Double.TryParse(ToParse, out value)) {
+                    // Quoted strings have their surrounding quotes stripped. Longer strings
+                    // (over 8 characters) that are not quoted but parse as numbers are shown in
+                    // scientific notation. For example, "123456789" becomes "1.23e+8", and
+                    // "-123456789" becomes "-1.2e+8". This is why some header values are wrapped
+                    // in quotes.
+                    if (ToParse.Length > 1 && ToParse.StartsWith("\"") && ToParse.EndsWith("\"")) {
+                        ToParse = ToParse.Substring(1, ToParse.Length - 2);
+                    } else if (ToParse.Length > 8) {
+                        if (Double.TryParse(ToParse, out value)) {
                             if (value < 0) {
                                 ToParse = value.ToString("0.0e+0");
                             } else {
