@@ -202,7 +202,7 @@ namespace OCalcProReporting
 						// that gets set.
 						double          hFactorPole     = pageWidth  / imageWidth;
 						double          vFactorPole     = pageHeight / imageHeight;
-						if (hFactorPole < vFactorPole)	imgPole.Width  = new Unit(10d,        UnitType.Inch);
+						if (hFactorPole < vFactorPole)	imgPole.Width  = new Unit(pageWidth,  UnitType.Inch);
 						else                            imgPole.Height = new Unit(pageHeight, UnitType.Inch);
 					}
 					else
@@ -216,8 +216,8 @@ namespace OCalcProReporting
 						// side is compared with the image width.
 						double          hFactorPole     = pageHeight / imageWidth;
 						double          vFactorPole     = pageWidth  / imageHeight;
-						if (hFactorPole < vFactorPole)	imgPole.Width  = new Unit(7.5d, UnitType.Inch);
-						else                            imgPole.Height = new Unit(10d,  UnitType.Inch);
+						if (hFactorPole < vFactorPole)	imgPole.Width  = new Unit(pageHeight, UnitType.Inch);
+						else                            imgPole.Height = new Unit(pageWidth, UnitType.Inch);
 					}
 				}
 			}

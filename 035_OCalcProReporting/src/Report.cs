@@ -241,7 +241,7 @@ namespace OCalcProReporting
                     // it.
                     if (lWidthRatio < lHeightRatio)
                     {
-                        lImg.Width = new Unit(10, UnitType.Inch);
+                        lImg.Width = new Unit(lPageWidth, UnitType.Inch);
                     }
                     else
                     {
@@ -259,11 +259,11 @@ namespace OCalcProReporting
                     var lHeightRatio = lPageWidth / lHeight;
                     if (lWidthRatio < lHeightRatio)
                     {
-                        lImg.Width = new Unit(7.5, UnitType.Inch);
+                        lImg.Width = new Unit(lPageHeight, UnitType.Inch);
                     }
                     else
                     {
-                        lImg.Height = new Unit(10, UnitType.Inch);
+                        lImg.Height = new Unit(lPageWidth, UnitType.Inch);
                     }
                 }
             }
