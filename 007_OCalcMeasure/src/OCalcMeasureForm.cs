@@ -10,6 +10,7 @@ using System.Text;
 using System.Windows.Forms;
 
 using DrataTix;
+using PPL_Lib;
 using System.Xml;
 using Microsoft.Win32;
 using System.Drawing.Imaging;
@@ -424,17 +425,17 @@ namespace OCalcMeasure
 
                 // The first left release after leaving Calibrate mode is consumed and records
                 // nothing. cCalibrate is set by any release made in Calibrate mode.
-                if (corvusImageWrapper1.cMode != CorvusImageControl.MEASURE_MODE.Calibrate && cCalibrate)
+                if (corvusImageWrapper1.cMode != CorvusImageControl.MEASURE_MODE.CALIBRATE && cCalibrate)
                 {
                     cCalibrate = false;
                     return;
                 }
 
-                if (corvusImageWrapper1.cMode == CorvusImageControl.MEASURE_MODE.Calibrate)
+                if (corvusImageWrapper1.cMode == CorvusImageControl.MEASURE_MODE.CALIBRATE)
                 {
                     cCalibrate = true;
                 }
-                else if (corvusImageWrapper1.cMode == CorvusImageControl.MEASURE_MODE.Height)
+                else if (corvusImageWrapper1.cMode == CorvusImageControl.MEASURE_MODE.HEIGHT)
                 {
                     bool hasControlPoint = false;
                     if (corvusImageWrapper1.GetCurrentImageData().cDecorations != null)
@@ -521,7 +522,7 @@ namespace OCalcMeasure
                         }
                     }
                 }
-                else if (corvusImageWrapper1.cMode == CorvusImageControl.MEASURE_MODE.Arbitrary)
+                else if (corvusImageWrapper1.cMode == CorvusImageControl.MEASURE_MODE.ARBITRARY)
                 {
                     bool addNum;
                     string desc = Description("Arbitrary", "Arb", out addNum);
@@ -549,7 +550,7 @@ namespace OCalcMeasure
                     {
                     }
                 }
-                else if (corvusImageWrapper1.cMode == CorvusImageControl.MEASURE_MODE.Angle)
+                else if (corvusImageWrapper1.cMode == CorvusImageControl.MEASURE_MODE.ANGLE)
                 {
                     // The angle is recorded only on the release that completes the three-point
                     // angle.
@@ -585,7 +586,7 @@ namespace OCalcMeasure
                         corvusImageWrapper1.ReDraw();
                     }
                 }
-                else if (corvusImageWrapper1.cMode == CorvusImageControl.MEASURE_MODE.Ground)
+                else if (corvusImageWrapper1.cMode == CorvusImageControl.MEASURE_MODE.DIAMETER)
                 {
                     bool addNum;
                     string desc = Description("Cond Diam", "Dia", out addNum);
@@ -658,8 +659,7 @@ namespace OCalcMeasure
                 CorvusImageData data = new CorvusImageData();
                 data.cImagePath = cImages.cSelectedPath;
                 // Joins with a separator whether or not cSelectedPath already ends in one.
-                if (!data.cImagePath.EndsWith("\\")) data.cImagePath += "\\";
-                data.cImagePath += itm.Text;
+                data.cImagePath = Path.Combine(data.cImagePath, itm.Text);
                 data.LoadCalibrationPoints();
                 corvusImageWrapper1.AddImage(data);
             }
@@ -703,19 +703,19 @@ namespace OCalcMeasure
             if (listView1.Items.Count > 0)
             {
                 listView1.Items.RemoveAt(listView1.Items.Count - 1);
-                if (corvusImageWrapper1.cMode == CorvusImageControl.MEASURE_MODE.Height)
+                if (corvusImageWrapper1.cMode == CorvusImageControl.MEASURE_MODE.HEIGHT)
                 {
                     --cHeightNumber;   
                 }
-                else if (corvusImageWrapper1.cMode == CorvusImageControl.MEASURE_MODE.Arbitrary)
+                else if (corvusImageWrapper1.cMode == CorvusImageControl.MEASURE_MODE.ARBITRARY)
                 {
                     --cArbitraryNumber;
                 }
-                else if (corvusImageWrapper1.cMode == CorvusImageControl.MEASURE_MODE.Angle)
+                else if (corvusImageWrapper1.cMode == CorvusImageControl.MEASURE_MODE.ANGLE)
                 {
                     --cAngleNumber;
                 }
-                else if (corvusImageWrapper1.cMode == CorvusImageControl.MEASURE_MODE.Ground)
+                else if (corvusImageWrapper1.cMode == CorvusImageControl.MEASURE_MODE.DIAMETER)
                 {
                     --cCondNumber;
                 }
@@ -739,7 +739,7 @@ namespace OCalcMeasure
         {
             try
             {
-                string uniquePath = Path.GetTempPath() + @"\Measurements" + idx.ToString() + ".txt";
+                string uniquePath = Path.Combine(Path.GetTempPath(), "Measurements" + idx.ToString() + ".txt");
                 ++idx;
                 try
                 {
@@ -1002,7 +1002,7 @@ namespace OCalcMeasure
                     {
                         if (!file.Contains("_THUMB."))
                         {
-                            dirAdds.Add(file);
+                            dirAdds.Add(f);
                         }
                     }
                 }
@@ -1104,7 +1104,7 @@ namespace OCalcMeasure
             try
             {
                 string tmpPath = Path.GetTempPath();
-                if (!tmpPath.EndsWith("\\")) tmpPath += "\\";
+                if (!tmpPath.EndsWith(Path.DirectorySeparatorChar.ToString())) tmpPath += Path.DirectorySeparatorChar;
 
                 using (XmlTextReader xr = new XmlTextReader(path))
                 {

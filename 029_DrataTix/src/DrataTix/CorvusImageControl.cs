@@ -18,11 +18,10 @@ namespace DrataTix
 {
     public partial class CorvusImageControl : UserControl
     {
-        [DllImport("user32.dll", EntryPoint = "SetCapture")]
-        static private extern IntPtr SetCapture(IntPtr hWnd);
+        // Mouse capture through Windows Forms (user32 is not there under Mono).
+        private IntPtr SetCapture(IntPtr hWnd) { this.Capture = true; return hWnd; }
 
-        [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "ReleaseCapture")]
-        static private extern IntPtr ReleaseCapture();
+        private IntPtr ReleaseCapture() { this.Capture = false; return IntPtr.Zero; }
 
         [DllImport("user32", EntryPoint = "TrackPopupMenu")]
         public static extern int TrackPopupMenu(IntPtr hMenu, int wFlags, int x, int y, int nReserved, IntPtr hwnd, IntPtr lprc);
@@ -754,20 +753,14 @@ namespace DrataTix
             string cvtFolder = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
             // Target definitions are read from "SupportedCVTs", and camera definitions from the
             // sibling "SupportedCameras" folder under the same root.
-            if (!cvtFolder.EndsWith("\\")) cvtFolder += "\\";
-            cvtFolder += "Galrovik" + "\\";
+            cvtFolder = Path.Combine(cvtFolder, "Galrovik");
             // An alternate path replaces the whole common-app-data root, not only the subfolder.
             if (cAlternateCameraCVTpath != String.Empty)
             {
                 cvtFolder = cAlternateCameraCVTpath;
             }
-            if (!cvtFolder.EndsWith("\\"))
-            {
-                cvtFolder += "\\";
-            }
-            string alternateCVTfolder = cvtFolder;
-            cvtFolder += "SupportedCVTs" + @"\";
-            alternateCVTfolder += "SupportedCameras" + @"\";
+            string alternateCVTfolder = Path.Combine(cvtFolder, "SupportedCameras");
+            cvtFolder = Path.Combine(cvtFolder, "SupportedCVTs");
             string[] filesCVT = null;
             try
             {
@@ -1322,7 +1315,7 @@ namespace DrataTix
                 imageData.cCVT_Used = string.Empty;
                 // The calibration file sits next to the image with the same base name and the
                 // extension .imcl.
-                string calD = System.IO.Path.GetDirectoryName(imageData.cImagePath) + "\\" + System.IO.Path.GetFileNameWithoutExtension(imageData.cImagePath) + ".imcl";
+                string calD = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(imageData.cImagePath), System.IO.Path.GetFileNameWithoutExtension(imageData.cImagePath) + ".imcl");
                 if (System.IO.File.Exists(calD))
                 {
                     System.IO.File.Delete(calD);
@@ -1627,7 +1620,7 @@ namespace DrataTix
                                                 }
                                                 if (di == d.cPoints.Length - 1)
                                                 {
-                                                    using (Font f = new Font("Arial", d.cFontSize))
+                                                    using (Font f = new Font("Arial", (float)d.cFontSize))
                                                     {
                                                         SizeF s = pGraphics.MeasureString(d.cText, f);
                                                         RectangleF l = new RectangleF(p.X + 20, p.Y - (s.Height / 2), s.Width, s.Height);
@@ -1755,7 +1748,7 @@ namespace DrataTix
                                     Point p = this.ImageToView(d.cPoints[di]);
                                     if (di == d.cPoints.Length - 1)
                                     {
-                                        using (Font f = new Font("Arial", d.cFontSize))
+                                        using (Font f = new Font("Arial", (float)d.cFontSize))
                                         {
                                             SizeF s = g.MeasureString(d.cText, f);
                                             RectangleF l = new RectangleF(p.X + 20, p.Y - (s.Height / 2), s.Width, s.Height);
@@ -2456,8 +2449,11 @@ namespace DrataTix
             return 2.25 * Math.PI / 180.0;
         }
         #region menu stuff
-        [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "SetFocus")]
-        public static extern bool SetFocus(IntPtr hWnd);
+        public static bool SetFocus(IntPtr hWnd)
+        {
+            Control c = Control.FromHandle(hWnd);
+            return c != null && c.Focus();
+        }
         #endregion
         public void CorvusImageMeasureForm_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
         {

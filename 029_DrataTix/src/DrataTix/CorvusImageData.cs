@@ -113,7 +113,7 @@ namespace DrataTix
         {
             try
             {
-                string mFileName = Path.GetDirectoryName(this.cImagePath) + "\\" + Path.GetFileNameWithoutExtension(this.cImagePath) + ".imcl";
+                string mFileName = Path.Combine(Path.GetDirectoryName(this.cImagePath), Path.GetFileNameWithoutExtension(this.cImagePath) + ".imcl");
                 FileInfo mFileInfo = new FileInfo(mFileName);
 
                 if (mFileInfo.Exists)
@@ -276,7 +276,7 @@ namespace DrataTix
         {
             try
             {
-                string mFileName = Path.GetDirectoryName(this.cImagePath) + "\\" + Path.GetFileNameWithoutExtension(this.cImagePath) + ".imcl";
+                string mFileName = Path.Combine(Path.GetDirectoryName(this.cImagePath), Path.GetFileNameWithoutExtension(this.cImagePath) + ".imcl");
 
                 if (this.cHasBeenCalibrated)
                 {
@@ -408,7 +408,7 @@ namespace DrataTix
         {
             try
             {
-                string mFileName = Path.GetDirectoryName(this.cImagePath) + "\\" + Path.GetFileNameWithoutExtension(this.cImagePath) + ".imcl";
+                string mFileName = Path.Combine(Path.GetDirectoryName(this.cImagePath), Path.GetFileNameWithoutExtension(this.cImagePath) + ".imcl");
 
                 if (this.cHasBeenCalibrated)
                 {
