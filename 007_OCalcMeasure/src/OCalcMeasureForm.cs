@@ -695,14 +695,18 @@ namespace OCalcMeasure
         }
 
         /// <summary>
-        /// Removes only the last list row. The counter stepped back is the one for the current
-        /// mode.
+        /// Removes the last list row and its label, the last one added to the current image that
+        /// is not a control point. The counter stepped back is the one for the current mode.
         /// </summary>
         private void undoToolStripMenuItem_Click(object sender, EventArgs e)
         {
             if (listView1.Items.Count > 0)
             {
                 listView1.Items.RemoveAt(listView1.Items.Count - 1);
+                CorvusImageData cid = corvusImageWrapper1.GetCurrentImageData();
+                Decoration last = cid == null || cid.cDecorations == null ? null : cid.cDecorations.FindLast(d => !d.cIsControlPoint);
+                if (last != null) corvusImageWrapper1.RemoveDecoration(last);
+                corvusImageWrapper1.ReDraw();
                 if (corvusImageWrapper1.cMode == CorvusImageControl.MEASURE_MODE.HEIGHT)
                 {
                     --cHeightNumber;   
@@ -1355,6 +1359,7 @@ namespace OCalcMeasure
                                 d.cExternalId = sr.ReadLine();
                             }
                         }
+                        corvusImageWrapper1.Reset();
                         foreach (var img in images)
                         {
                             // Calibration points are loaded only after the whole file has parsed.

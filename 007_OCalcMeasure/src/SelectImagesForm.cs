@@ -54,7 +54,6 @@ namespace OCalcMeasure
             cancel.SetBounds(555, 445, 75, 25);
             ok.Anchor = cancel.Anchor = AnchorStyles.Right | AnchorStyles.Bottom;
             this.Controls.AddRange(new Control[] { cFolder, browse, corvusThumbnailListView1, ok, cancel });
-            this.AcceptButton = ok;
             this.CancelButton = cancel;
         }
 

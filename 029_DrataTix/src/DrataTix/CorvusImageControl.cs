@@ -2730,10 +2730,11 @@ namespace DrataTix
                                     this.cCalibrationUpper.AorE = CalibrationPoint.ActualOrEstimated.ACTUAL;
                                     this.cCalibrationMiddle.AorE = CalibrationPoint.ActualOrEstimated.ACTUAL;
                                     this.cCalibrationLower.AorE = CalibrationPoint.ActualOrEstimated.ACTUAL;
-                                    if (this.cCalibrationAux == null)
-                                    {
-                                        this.cCalibrationAux = new CalibrationPoint(0, 0, CalibrationPoint.ActualOrEstimated.ESTIMATED);
-                                    }
+                                }
+                                // A target without aux marks (or a placeholder) leaves Aux unset.
+                                if (this.cCalibrationAux == null)
+                                {
+                                    this.cCalibrationAux = new CalibrationPoint(0, 0, CalibrationPoint.ActualOrEstimated.ESTIMATED);
                                 }
                                 cCalibrationStage = 5;
                                 CorvusImageData img = (CorvusImageData)this.thumbnailsListBox.Items[this.thumbnailsListBox.SelectedIndex];
