@@ -1,0 +1,105 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using DrataTix;
+using OCalcMeasure;
+using Xunit;
+
+namespace Tests.OCalcMeasureTests
+{
+    [Collection("WinForms")]
+    public class OCalcMeasureTests
+    {
+        /// <summary>
+        /// A 1600x1200 photo of a pole standing on row 1100, its three targets 2 px per inch apart
+        /// at 84, 120 and 156 inches (rows 932, 860, 788), its top at row 284 (408 in).
+        /// </summary>
+        static string MakePhoto(string pDir)
+        {
+            Directory.CreateDirectory(pDir);
+            string path = Path.Combine(pDir, "Pole.jpg");
+            using (Bitmap b = new Bitmap(1600, 1200))
+            using (Graphics g = Graphics.FromImage(b))
+            {
+                g.Clear(Color.SkyBlue);
+                g.FillRectangle(Brushes.SaddleBrown, 790, 284, 20, 816);
+                foreach (int y in new[] { 788, 860, 932 }) g.FillEllipse(Brushes.Red, 792, y - 8, 16, 16);
+                b.Save(path, ImageFormat.Jpeg);
+            }
+            return path;
+        }
+        static T Field<T>(object o, string pName)
+        {
+            return (T)o.GetType().GetField(pName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+        }
+        static void Call(object o, Type t, string pName, params object[] pArgs)
+        {
+            t.GetMethod(pName, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, pArgs);
+        }
+        /// <summary>
+        /// Presses at one image point and releases at another, as the mouse does on the viewer.
+        /// </summary>
+        static void Drag(CorvusImageControl w, float x0, float y0, float x1, float y1)
+        {
+            Point p0 = w.ImageToView(new PointF(x0, y0));
+            Point p1 = w.ImageToView(new PointF(x1, y1));
+            Call(w, typeof(Control), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, p0.X, p0.Y, 0));
+            Call(w, typeof(Control), "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, p1.X, p1.Y, 0));
+            Call(w, typeof(Control), "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, p1.X, p1.Y, 0));
+            Application.DoEvents();
+        }
+        static double Feet(ListViewItem pRow)
+        {
+            return Convert.ToDouble(pRow.SubItems[1].Text.TrimEnd('\''));
+        }
+
+        [Fact]
+        public void CalibrateMeasureAndUndo()
+        {
+            CorvusImage_MessageBox.cSuppressMessageBoxes = true;
+            CorvusImageControl.cAlternateCameraCVTpath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Galrovik");
+            string dir = Path.Combine(Path.GetTempPath(), "ocm" + Guid.NewGuid().ToString("N"));
+            string photo = MakePhoto(dir);
+            using (OCalcMeasureForm f = new OCalcMeasureForm())
+            {
+                f.Show();
+                Application.DoEvents();
+                CorvusImageControl w = Field<CorvusImageControl>(f, "corvusImageWrapper1");
+                ListView rows = Field<ListView>(f, "listView1");
+
+                // The photo is dropped onto the viewer; its path keeps its case.
+                DataObject data = new DataObject(DataFormats.FileDrop, new[] { photo });
+                Call(f, typeof(OCalcMeasureForm), "corvusImageWrapper1_DragDrop", w, new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+                Assert.Equal(1, w.GetImageCount());
+                Assert.Equal(photo, w.CurrentImagePath);
+
+                // Calibrate on the three targets: the file is saved beside the photo.
+                Assert.Equal(CorvusImageControl.MEASURE_MODE.CALIBRATE, w.cMode);
+                foreach (int y in new[] { 788, 860, 932 }) Drag(w, 800, y, 800, y);
+                Assert.True(File.Exists(Path.Combine(dir, "Pole.imcl")));
+                Assert.Equal(CorvusImageControl.MEASURE_MODE.HEIGHT, w.cMode);
+
+                Drag(w, 800, 284, 800, 284);
+                Assert.Single(rows.Items);
+                Assert.EndsWith("Height 1", rows.Items[0].Text);
+                Assert.InRange(Feet(rows.Items[0]), 33.5, 34.5);
+
+                w.buttonMeasureArbitrary.PerformClick();
+                Drag(w, 700, 600, 900, 600);
+                Assert.Equal(2, rows.Items.Count);
+                Assert.InRange(Feet(rows.Items[1]), 8.0, 8.7);
+                Assert.Equal(2, w.GetCurrentImageData().cDecorations.Count);
+
+                // Undo takes the row and its label.
+                Call(f, typeof(OCalcMeasureForm), "undoToolStripMenuItem_Click", null, EventArgs.Empty);
+                Assert.Single(rows.Items);
+                Assert.Single(w.GetCurrentImageData().cDecorations);
+                Assert.Contains("Height 1 ", w.GetCurrentImageData().cDecorations[0].cText);
+            }
+            Directory.Delete(dir, true);
+        }
+    }
+}
