@@ -88,6 +88,8 @@ namespace Tests.DrataTixTests
             s.cCalibrationAux2BC = new FPOINT(0, 0);
             s.cImageOriginBC = new FPOINT(0, 0);
             s.cImageExtentsBC = new FPOINT(1600, 1200);
+            // Points picked on their targets are the ones fitted.
+            s.cCalibrationUpperBC.AorE = s.cCalibrationMiddleBC.AorE = s.cCalibrationLowerBC.AorE = CP.ActualOrEstimated.ACTUAL;
             s.cImage_Width = 1600;
             s.cImage_Height = 1200;
             s.SolveScene();

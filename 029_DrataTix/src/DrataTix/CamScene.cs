@@ -329,8 +329,7 @@ namespace DrataTix
                 destPts[1].Y += (float)(sourceRect.Height * Math.Abs(cPerspective));
             }
             
-            myTestPath.Warp(destPts, sourceRect, null, WarpMode.Perspective, .25f);
-            foreach (PointF p in myTestPath.PathPoints)
+            foreach (PointF p in PerspectiveMap(myTestPath.PathPoints, destPts, sourceRect))
             {
                 retList.Add(p);
             }
@@ -401,14 +400,38 @@ namespace DrataTix
                 destPts[3].X += (float)(sourceRect.Width * Math.Abs(cPerspectiveHorizontal));
             }
 
-            // Uses the default flatness here, while Flatten used 0.25.
-            myTestPath.Warp(destPts, sourceRect, null, WarpMode.Perspective);
-
-            foreach (PointF p in myTestPath.PathPoints)
+            foreach (PointF p in PerspectiveMap(myTestPath.PathPoints, destPts, sourceRect))
             {
                 retList.Add(p);
             }
             return retList;
+        }
+
+        /// <summary>
+        /// The perspective warp of GraphicsPath.Warp (which libgdiplus leaves undone under Mono):
+        /// the projective map taking pSource's corners to pDest (upper-left, upper-right,
+        /// lower-left, lower-right), applied to each point.
+        /// </summary>
+        private static PointF[] PerspectiveMap(PointF[] pPoints, PointF[] pDest, RectangleF pSource)
+        {
+            double x0 = pDest[0].X, y0 = pDest[0].Y, x1 = pDest[1].X, y1 = pDest[1].Y;
+            double x2 = pDest[3].X, y2 = pDest[3].Y, x3 = pDest[2].X, y3 = pDest[2].Y;
+            double sx = x0 - x1 + x2 - x3, sy = y0 - y1 + y2 - y3, g = 0, h = 0;
+            if (sx != 0 || sy != 0)
+            {
+                double den = (x1 - x2) * (y3 - y2) - (x3 - x2) * (y1 - y2);
+                g = (sx * (y3 - y2) - (x3 - x2) * sy) / den;
+                h = ((x1 - x2) * sy - sx * (y1 - y2)) / den;
+            }
+            double a = x1 - x0 + g * x1, b = x3 - x0 + h * x3, d = y1 - y0 + g * y1, e = y3 - y0 + h * y3;
+            PointF[] ret = new PointF[pPoints.Length];
+            for (int i = 0; i < pPoints.Length; i++)
+            {
+                double u = (pPoints[i].X - pSource.X) / pSource.Width, v = (pPoints[i].Y - pSource.Y) / pSource.Height;
+                double w = g * u + h * v + 1;
+                ret[i] = new PointF((float)((a * u + b * v + x0) / w), (float)((d * u + e * v + y0) / w));
+            }
+            return ret;
         }
 
         /// <summary>
