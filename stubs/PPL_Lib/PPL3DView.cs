@@ -1,5 +1,5 @@
 // Stand-in for the host's 3-D view (PPL_Lib.PPLMain.c3DView, OpenGL in the host) and for the main window members the
-// report parts call beside it (batch path, element lookup, inventory selection). The view is plain: it
+// report parts call beside it (batch path, file delete, element lookup, inventory selection). The view is plain: it
 // draws the pole it is given, seen from the side at an angle or from above, as lines (pole, crossarms, spans going
 // out along their direction, guys) and marks (insulators, equipment) placed from the elements' heights and angles.
 using System;
@@ -47,6 +47,11 @@ namespace PPL_Lib
         public string LoadedPolePathBatch
         {
             get { return LoadedPolePath; }
+        }
+
+        public static void FileDelete(string pPath)
+        {
+            if (File.Exists(pPath)) File.Delete(pPath);
         }
 
         /// <summary>The element with the Guid at or below pScope, or null.</summary>
