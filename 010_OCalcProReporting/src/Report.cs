@@ -5,12 +5,15 @@ using System.IO;
 
 using PPL_Lib;
 
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 
 namespace OCalcProReporting
 {
     public class Report : ReportTemplate
     {
+        private PPLMain cPPLMain;
+        private Document cDocument;
+
         public override REPORT_TYPE Type
         {
             get {return REPORT_TYPE.PPL_VIEWER;}

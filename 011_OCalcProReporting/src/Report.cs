@@ -1,4 +1,4 @@
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 using PPL_Lib;
 using System;
 using System.Collections.Generic;
@@ -123,8 +123,8 @@ namespace OCalcProReporting
 
             cDocument = new Document();
 
-            Section cMySection = cPPLMain.BuildStandardReportHeader(cDocument, "Pole Notes", true);
-            cMySection.PageSetup.Orientation = MigraDoc.DocumentObjectModel.Orientation.Portrait;
+            Section cMySection = cPPLMain.BuildStandardReportHeader(cDocument, Name, true);
+            cMySection.PageSetup.Orientation = MigraDocCore.DocumentObjectModel.Orientation.Portrait;
         }
 
 
@@ -148,11 +148,11 @@ namespace OCalcProReporting
 
                         // Draw a blue top border line with some space below it
                         var rgbParagraph = cDoc.LastSection.AddParagraph("\n");
-                        rgbParagraph.Format.Borders.Top.Color = MigraDoc.DocumentObjectModel.Colors.Blue;
+                        rgbParagraph.Format.Borders.Top.Color = MigraDocCore.DocumentObjectModel.Colors.Blue;
                         // The rule under each note is 0.025 inch thick and is drawn as the top
                         // border of a paragraph holding only a line break.
                         rgbParagraph.Format.Borders.Top.Width = new Unit(Convert.ToDouble(0.025), UnitType.Inch);
-                        rgbParagraph.Format.Alignment = MigraDoc.DocumentObjectModel.ParagraphAlignment.Center;
+                        rgbParagraph.Format.Alignment = MigraDocCore.DocumentObjectModel.ParagraphAlignment.Center;
 
                         // Insert some description info
                         rgbParagraph = cDoc.LastSection.AddParagraph();

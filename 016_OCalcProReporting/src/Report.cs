@@ -1,4 +1,4 @@
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 using PPL_Lib;
 using System;
 using System.Collections.Generic;
@@ -54,10 +54,10 @@ namespace OCalcProReporting
             Section aDoc_Section = cPPLMain.BuildStandardReportHeader(cDocument, Name, true);
 
             //--
-            cDocument.DefaultPageSetup.Orientation = MigraDoc.DocumentObjectModel.Orientation.Portrait;
+            cDocument.DefaultPageSetup.Orientation = MigraDocCore.DocumentObjectModel.Orientation.Portrait;
             // Set on the last section too, because the section from the header builder already has
             // its own page setup.
-            cDocument.LastSection.PageSetup.Orientation = MigraDoc.DocumentObjectModel.Orientation.Portrait;
+            cDocument.LastSection.PageSetup.Orientation = MigraDocCore.DocumentObjectModel.Orientation.Portrait;
 
             //--
 
@@ -362,14 +362,12 @@ namespace OCalcProReporting
 
         void ProcessChildren(PPLElement pElem1, PPLElement pElem2)
         {
-            // Holds the first-version children as well, since GUIDs can be shared between
-            // versions; an element with the same GUID in the second version then cannot be matched
-            // again.
+            // Holds the second-version children already matched; GUIDs can be shared between
+            // versions (a version copied from the other), so first-version GUIDs are not held.
             HashSet<Guid> aAlreadyMatched = new HashSet<Guid>();
 
             foreach (PPLElement aChild1 in pElem1.Children)
             {
-                aAlreadyMatched.Add(aChild1.Guid);
                 // Each first-version child takes at most one second-version child, and once taken
                 // that child is excluded from later searches.
                 PPLElement aChild2 = FindMatch(pElem2, aChild1, aAlreadyMatched);

@@ -13,7 +13,7 @@ namespace OCalcProReporting
         /// </summary>
         static public double cPageWidth = 10.5;
         static public string cFontName = "Arial";
-        static public MigraDoc.DocumentObjectModel.Unit cFontSizeLarge = MigraDoc.DocumentObjectModel.Unit.FromPoint(9.75);
-        static public MigraDoc.DocumentObjectModel.Unit cFontSizeSmall = MigraDoc.DocumentObjectModel.Unit.FromPoint(7.85);
+        static public MigraDocCore.DocumentObjectModel.Unit cFontSizeLarge = MigraDocCore.DocumentObjectModel.Unit.FromPoint(9.75);
+        static public MigraDocCore.DocumentObjectModel.Unit cFontSizeSmall = MigraDocCore.DocumentObjectModel.Unit.FromPoint(7.85);
     }
 }

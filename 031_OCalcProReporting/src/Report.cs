@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.MigraDoc.DocumentObjectModel.Shapes;
 using PPL_Lib;
 using System.IO;
 using ZXing.Common;
@@ -71,7 +72,7 @@ namespace OCalcProReporting
                 // until the document is rendered.
                 String lStr = System.IO.Path.GetTempFileName() + ".png";
                 bMap.Save(lStr);
-                par.AddImage(lStr);
+                par.AddImage(ImageSource.FromFile(lStr));
                 par.Format.Alignment = ParagraphAlignment.Center;
             }
             catch {

@@ -11,7 +11,7 @@ namespace PPL_Lib
     {
     }
 
-    public class PPLElement
+    public partial class PPLElement
     {
         private readonly List<string> cKeys = new List<string>();
         private readonly Dictionary<string, object> cValues = new Dictionary<string, object>();
@@ -97,7 +97,7 @@ namespace PPL_Lib
         public PPLGroundLine(PPLSchema pSchema) : base(pSchema) { }
     }
 
-    public class PPLPole : PPLElement
+    public partial class PPLPole : PPLElement
     {
         public PPLPole(PPLSchema pSchema) : base(pSchema) { }
 

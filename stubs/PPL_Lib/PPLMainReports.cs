@@ -5,7 +5,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.MigraDoc.DocumentObjectModel.Shapes;
 using MigraDocCore.Rendering;
+using PdfSharpCore.Utils;
+using SixLabors.ImageSharp.PixelFormats;
 
 namespace PPL_Lib
 {
@@ -62,9 +65,11 @@ namespace PPL_Lib
             return lReports;
         }
 
-        /// <summary>Runs a report on the loaded pole and returns the document it built.</summary>
+        /// <summary>Runs a report on the loaded pole and returns the document it built. Images reports add from files
+        /// are read through the package's image source.</summary>
         public Document RunReport(ReportTemplate pReport)
         {
+            if (ImageSource.ImageSourceImpl == null) ImageSource.ImageSourceImpl = new ImageSharpImageSource<Rgba32>();
             PPLPole lPole = GetMainStructure();
             List<FileInfo> lFiles = new List<FileInfo>();
             if (LoadedPolePath != "") lFiles.Add(new FileInfo(LoadedPolePath));

@@ -1,0 +1,162 @@
+// Stand-in for what the host's element model (PPL_Lib) gives reports: display names and values, the schema
+// attributes of an element (one for each attribute it holds), pole versions, every element of a pole, and notes.
+// Written from how the parts call it.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using MigraDocCore.DocumentObjectModel;
+
+namespace PPL_Lib
+{
+    /// <summary>How the host changes the display of one attribute of one element; null is no change.</summary>
+    public class AttributeDisplayModification
+    {
+    }
+
+    public class PPLElementCollection : List<PPLElement>
+    {
+    }
+
+    public partial class PPLElement
+    {
+        public enum DISPLAY_NAME_MODE
+        {
+            STANDARD,
+            CONCISE,
+            FULL_NAME
+        }
+
+        public string DescriptionString
+        {
+            get { return GetValueString("Description"); }
+        }
+
+        /// <summary>STANDARD is the element's own name; the other modes put its kind before it.</summary>
+        public virtual string DisplayedName(DISPLAY_NAME_MODE pMode)
+        {
+            string lKind = GetType().Name.StartsWith("PPL") ? GetType().Name.Substring(3) : GetType().Name;
+            string lName = DescriptionString;
+            if (lName == "") lName = GetValueString("Pole Number");
+            if (lName == "") lName = GetValueString("Name");
+            if (lName == "") return lKind;
+            return pMode == DISPLAY_NAME_MODE.STANDARD ? lName : lKind + " " + lName;
+        }
+
+        public string GetValueAndConvertToString(string pAttrName)
+        {
+            return GetValueString(pAttrName);
+        }
+
+        public virtual string GetSchemaKey()
+        {
+            return GetType().Name;
+        }
+
+        /// <summary>The element's attributes as the grid shows them; the version flag is the host's own and hidden.</summary>
+        public PPLGridModel.Object Object
+        {
+            get
+            {
+                PPLGridModel.Object lObject = new PPLGridModel.Object();
+                foreach (string lKey in Keys)
+                {
+                    object lValue = GetValue(lKey);
+                    lObject.cAttributes.Add(new PPLGridModel.Attribute
+                    {
+                        cAttrName = lKey,
+                        cVisible = lKey != "ActiveVersion",
+                        cAttrType = lValue is double ? PPLGridModel.Attribute.ATTR_TYPE.DOUBLE : lValue is int ? PPLGridModel.Attribute.ATTR_TYPE.INTEGER
+                            : lValue is bool ? PPLGridModel.Attribute.ATTR_TYPE.BOOLEAN : PPLGridModel.Attribute.ATTR_TYPE.STRING
+                    });
+                }
+                return lObject;
+            }
+        }
+
+        public virtual AttributeDisplayModification ModifyAttributeDisplay(PPLGridModel.Attribute pAttribute)
+        {
+            return null;
+        }
+
+        public string DisplayedValue(PPLGridModel.Attribute pAttribute)
+        {
+            return GetValueAndConvertToString(pAttribute.cAttrName);
+        }
+    }
+
+    public partial class PPLPole
+    {
+        /// <summary>The number of versions of this pole: the poles of its ground line.</summary>
+        public int VersionsCount
+        {
+            get
+            {
+                if (Parent == null) return 1;
+                int lCount = 0;
+                foreach (PPLElement lSibling in Parent.Children)
+                    if (lSibling is PPLPole) lCount++;
+                return lCount;
+            }
+        }
+
+        /// <summary>Every element on the pole, at any depth.</summary>
+        public PPLElementCollection GetElementList()
+        {
+            PPLElementCollection lList = new PPLElementCollection();
+            AddDescendants(this, lList);
+            return lList;
+        }
+
+        private static void AddDescendants(PPLElement pElement, PPLElementCollection pList)
+        {
+            foreach (PPLElement lChild in pElement.Children)
+            {
+                pList.Add(lChild);
+                AddDescendants(lChild, pList);
+            }
+        }
+
+        /// <summary>The photos taken of the pole.</summary>
+        public PoleImageSet cImages = new PoleImageSet();
+
+        public class PoleImageSet
+        {
+            public List<PoleImage> cImages = new List<PoleImage>();
+
+            public class PoleImage
+            {
+                public string cImagePath = "";
+            }
+        }
+    }
+
+    /// <summary>A note on a pole: Description, Owner, Author, Date and its text in Contents.</summary>
+    public partial class PPLNotes : PPLElement
+    {
+        public PPLNotes(PPLSchema pSchema) : base(pSchema) { }
+
+        /// <summary>Writes the note's text into the paragraph, a line break for each line.</summary>
+        public void ToMigradoc(Paragraph pParagraph)
+        {
+            string[] lLines = GetValueString("Contents").Replace("\r\n", "\n").Split('\n');
+            for (int lIndex = 0; lIndex < lLines.Length; lIndex++)
+            {
+                if (lIndex > 0) pParagraph.AddLineBreak();
+                pParagraph.AddText(lLines[lIndex]);
+            }
+        }
+    }
+
+    public partial class PPLMain
+    {
+        public PPLPole GetPole()
+        {
+            return GetMainStructure();
+        }
+
+        public static void FileDelete(string pPath)
+        {
+            if (File.Exists(pPath)) File.Delete(pPath);
+        }
+    }
+}
