@@ -1,6 +1,6 @@
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Shapes;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel.Tables;
 using PPL_Lib;
 using System;
 using System.Collections.Generic;
@@ -11,8 +11,8 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Text;
 using Component = PPL_Lib.LoadComponent;
-using Color = MigraDoc.DocumentObjectModel.Color;
-using Font = MigraDoc.DocumentObjectModel.Font;
+using Color = MigraDocCore.DocumentObjectModel.Color;
+using Font = MigraDocCore.DocumentObjectModel.Font;
 
 namespace OCalcProReporting
 {
@@ -25,13 +25,13 @@ namespace OCalcProReporting
         private ParagraphAlignment JustifyRight = ParagraphAlignment.Right;
 
         private Font SmallFont = new Font(ReportFont.cFontName, ReportFont.cFontSizeSmall);
-        private MigraDoc.DocumentObjectModel.Font
+        private MigraDocCore.DocumentObjectModel.Font
             StandardFont = new Font(ReportFont.cFontName, ReportFont.cFontSizeLarge);
         private FontModifier Bold = new FontModifier(true, false, false);
-        private MigraDoc.DocumentObjectModel.Document cDocument;
+        private MigraDocCore.DocumentObjectModel.Document cDocument;
         private PPLMain cPPLMain;
-        private MigraDoc.DocumentObjectModel.Tables.Table cCurrentTable;
-        private MigraDoc.DocumentObjectModel.Tables.Row cCurrentRow;
+        private MigraDocCore.DocumentObjectModel.Tables.Table cCurrentTable;
+        private MigraDocCore.DocumentObjectModel.Tables.Row cCurrentRow;
         private int cIndentStore;
         private Unit cMaxRowHeight = 0;
 
@@ -39,13 +39,13 @@ namespace OCalcProReporting
         {
             public string cText = string.Empty;
             public int cWidthInCells = 1;
-            public MigraDoc.DocumentObjectModel.Font cFont = new MigraDoc.DocumentObjectModel.Font(ReportFont.cFontName, Unit.FromPoint(10f));
+            public MigraDocCore.DocumentObjectModel.Font cFont = new MigraDocCore.DocumentObjectModel.Font(ReportFont.cFontName, Unit.FromPoint(10f));
             public bool cFontBold = false;
             public bool cFontUnderline = false;
 	 public bool cFontItalic = false;
-            public MigraDoc.DocumentObjectModel.Color cTextColor = Colors.Black;
-            public MigraDoc.DocumentObjectModel.Color cBackgroundColor = Colors.White;
-            public MigraDoc.DocumentObjectModel.ParagraphAlignment cAllignment = ParagraphAlignment.Left;
+            public MigraDocCore.DocumentObjectModel.Color cTextColor = Colors.Black;
+            public MigraDocCore.DocumentObjectModel.Color cBackgroundColor = Colors.White;
+            public MigraDocCore.DocumentObjectModel.ParagraphAlignment cAllignment = ParagraphAlignment.Left;
             public CellDefinition(int pWidthInCells)
             {
                 cWidthInCells = pWidthInCells;
@@ -67,8 +67,8 @@ namespace OCalcProReporting
 
         private class TextColor
         {
-            public MigraDoc.DocumentObjectModel.Color cColor = Colors.Black;
-            public TextColor(MigraDoc.DocumentObjectModel.Color pColor)
+            public MigraDocCore.DocumentObjectModel.Color cColor = Colors.Black;
+            public TextColor(MigraDocCore.DocumentObjectModel.Color pColor)
             {
                 cColor = pColor;
             }
@@ -271,7 +271,7 @@ namespace OCalcProReporting
                 lZedGraphControl1.Width = 640;
                 lZedGraphControl1.Height = 500;
                 lZedGraphControl1.AxisChange();
-                System.Drawing.Image lImage = lZedGraphControl1.ImageRender();
+                System.Drawing.Image lImage = lZedGraphControl1.GetImage();
                 {
                     // Get Temp File
                     string lTempPath = Path.GetTempFileName() + ".jpg";
@@ -294,7 +294,7 @@ namespace OCalcProReporting
                         // gives 4.875 in high; only Height is set, so the width follows from the
                         // image's aspect ratio.
                         double lTgtHeightInInches = lTgtWidthInInches * 3 / 4;
-                        MigraDoc.DocumentObjectModel.Shapes.Image lPictureObject = lParagraph.AddImage(lTempPath);
+                        MigraDocCore.DocumentObjectModel.Shapes.Image lPictureObject = lParagraph.AddImage(MigraDocCore.DocumentObjectModel.MigraDoc.DocumentObjectModel.Shapes.ImageSource.FromFile(lTempPath));
                         lParagraph.Format.Alignment = ParagraphAlignment.Center;
                         // Calculate image size:
                         lPictureObject.Height = new Unit(lTgtHeightInInches, UnitType.Inch);
@@ -524,8 +524,8 @@ namespace OCalcProReporting
                     lCellDefinition.cBackgroundColor = (Color)pParam;
                 else if (pParam is ParagraphAlignment)
                     lCellDefinition.cAllignment = (ParagraphAlignment)pParam;
-                else if (pParam is MigraDoc.DocumentObjectModel.Font)
-                    lCellDefinition.cFont = (MigraDoc.DocumentObjectModel.Font)pParam;
+                else if (pParam is MigraDocCore.DocumentObjectModel.Font)
+                    lCellDefinition.cFont = (MigraDocCore.DocumentObjectModel.Font)pParam;
                 else if (pParam is FontModifier)
                 {
                     FontModifier lFontModifier = (FontModifier)pParam;
@@ -607,8 +607,8 @@ namespace OCalcProReporting
         private string AddEllipses(string sInputString, Font textFont, double cellWidth)
         {
             string sResultString = string.Empty;
-            TextMeasurement textMeas = new TextMeasurement(textFont);
-            SizeF stringSize = textMeas.MeasureString(sInputString, UnitType.Inch);
+            TextMeasurement textMeas = new TextMeasurement(PdfSharpCore.Drawing.XGraphics.CreateMeasureContext(new PdfSharpCore.Drawing.XSize(2000, 2000), PdfSharpCore.Drawing.XGraphicsUnit.Point, PdfSharpCore.Drawing.XPageDirection.Downwards), textFont);
+            PdfSharpCore.Drawing.XSize stringSize = textMeas.MeasureString(sInputString, UnitType.Inch);
             if (cellWidth > stringSize.Width)
                 return sInputString;
 

@@ -95,6 +95,7 @@ namespace PPL_Lib
 
         private void DrawElement(Graphics pGraphics, Font pFont, PPLElement pElement, double pX, double pSpanLength, Func<double, double, PointF> pAt)
         {
+            if (pElement is PPLNotes) return;
             double lX = pX + pElement.GetValueDouble("CoordinateX");
             double lZ = pElement.HeightAboveGroundInInches();
             PointF lPoint = pAt(lX, lZ);
