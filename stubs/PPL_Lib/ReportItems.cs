@@ -49,6 +49,7 @@ namespace PPL_Lib
             lRP.Pole_Vertical_Factor_Of_Safety = 1 / lRP.Pole_Strength_Factor;
             lRP.Pole_Allowable_Moment_GL = AllowableMoment(lPole, 0, lRP.Pole_Strength_Factor);
 
+            if (lLAC != null) SetWindPressure(pPoleLoadInfo);
             BuildTables(lPole, pPoleLoadInfo, lLAC, lRP);
         }
 
@@ -184,7 +185,7 @@ namespace PPL_Lib
             return lTable;
         }
 
-        public class ReportParameters
+        public partial class ReportParameters
         {
             public string Pole_ID, Pole_Code, Pole_Class, Pole_Species, Pole_Installation_Or_Replacement, Pole_Construction_Grade, Pole_Loading_District;
             public string Pole_Aux_Data_1, Pole_Aux_Data_2, Pole_Aux_Data_3, Pole_Aux_Data_4, Pole_Aux_Data_5, Pole_Aux_Data_6, Pole_Aux_Data_7, Pole_Aux_Data_8;
