@@ -13,6 +13,12 @@ namespace Tests.OCalcMeasureTests
     [Collection("WinForms")]
     public class OCalcMeasureTests
     {
+        static OCalcMeasureTests()
+        {
+            // The viewer's messages stay unshown, and it reads the target files shipped with it.
+            CorvusImage_MessageBox.cSuppressMessageBoxes = true;
+            CorvusImageControl.cAlternateCameraCVTpath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Galrovik");
+        }
         /// <summary>
         /// A 1600x1200 photo of a pole standing on row 1100, its three targets 2 px per inch apart
         /// at 84, 120 and 156 inches (rows 932, 860, 788), its top at row 284 (408 in).
@@ -93,8 +99,6 @@ namespace Tests.OCalcMeasureTests
         [Fact]
         public void CalibrateMeasureAndUndo()
         {
-            CorvusImage_MessageBox.cSuppressMessageBoxes = true;
-            CorvusImageControl.cAlternateCameraCVTpath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Galrovik");
             string dir = Path.Combine(Path.GetTempPath(), "ocm" + Guid.NewGuid().ToString("N"));
             string photo = MakePhoto(dir);
             using (OCalcMeasureForm f = new OCalcMeasureForm())
@@ -145,6 +149,30 @@ namespace Tests.OCalcMeasureTests
                 Assert.StartsWith(odmt, w.CurrentImagePath);
                 Assert.True(w.GetCurrentImageData().cHasBeenCalibrated);
                 Assert.Contains("Height 1 ", w.GetCurrentImageData().cDecorations[0].cText);
+            }
+            Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void DroppedPoleFileBringsItsPhotos()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "ocm" + Guid.NewGuid().ToString("N"));
+            string photo = MakePhoto(dir);
+            string imcl = "800,788,800,860,800,932\nWhite 13 Foot\n";
+            string pplx = Path.Combine(dir, "pole.pplx");
+            File.WriteAllText(pplx, "<PPL><ATTRIBUTES><VALUE NAME=\"ImagePath\" TYPE=\"String\">C:\\p\\x.jpg</VALUE>" +
+                "<VALUE NAME=\"Embedded\">True</VALUE><VALUE NAME=\"Image\">" + Convert.ToBase64String(File.ReadAllBytes(photo)) + "</VALUE>" +
+                "<VALUE NAME=\"Thumbnail\"></VALUE><VALUE NAME=\"Calibration\">" + Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes(imcl)) + "</VALUE></ATTRIBUTES></PPL>");
+            using (OCalcMeasureForm f = new OCalcMeasureForm())
+            {
+                f.Show();
+                CorvusImageControl w = Field<CorvusImageControl>(f, "corvusImageWrapper1");
+                DataObject data = new DataObject(DataFormats.FileDrop, new[] { pplx });
+                Call(f, typeof(OCalcMeasureForm), "corvusImageWrapper1_DragDrop", w, new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+                Assert.Equal(1, w.GetImageCount());
+                Assert.StartsWith(Path.Combine(Path.GetTempPath(), "IMAGE_"), w.CurrentImagePath);
+                Assert.True(w.GetCurrentImageData().cHasBeenCalibrated);
+                Assert.Equal(CorvusImageControl.MEASURE_MODE.HEIGHT, w.cMode);
             }
             Directory.Delete(dir, true);
         }
