@@ -41,7 +41,9 @@ namespace PPL_Lib
             lFile.DropDownItems.Add(new ToolStripSeparator());
             lFile.DropDownItems.Add("Exit", null, delegate { Close(); });
             AddMenu("Edit").DropDownItems.Add("Undo", null, delegate { Undo(); });
-            AddMenu("View").DropDownItems.Add("Refresh", null, delegate { RebuildInventory(); });
+            ToolStripDropDownButton lView = AddMenu("View");
+            lView.DropDownItems.Add("Refresh", null, delegate { RebuildInventory(); });
+            lView.DropDownItems.Add("Photos", null, delegate { ShowPhotos(); });
             AddMenu("Structure").DropDownItems.Add("Expand All", null, delegate { cTree.ExpandAll(); });
             BuildReportsMenu();
 
@@ -239,11 +241,17 @@ namespace PPL_Lib
                 catch (Exception) { continue; }
                 foreach (Type lType in lTypes)
                 {
-                    if (lType == null || lType.IsAbstract) continue;
+                    bool lIsPlugin, lIsReport;
                     try
                     {
-                        if (typeof(PPLPluginInterface).IsAssignableFrom(lType)) AddPlugin((PPLPluginInterface)Activator.CreateInstance(lType));
-                        else if (typeof(ReportTemplate).IsAssignableFrom(lType)) AddReportClass(lType);
+                        lIsPlugin = lType != null && !lType.IsAbstract && typeof(PPLPluginInterface).IsAssignableFrom(lType);
+                        lIsReport = lType != null && !lType.IsAbstract && typeof(ReportTemplate).IsAssignableFrom(lType);
+                    }
+                    catch (Exception) { continue; }
+                    try
+                    {
+                        if (lIsPlugin) AddPlugin((PPLPluginInterface)Activator.CreateInstance(lType));
+                        else if (lIsReport) AddReportClass(lType);
                     }
                     catch (Exception ex) { Console.Error.WriteLine("Plug-in " + lType.FullName + " in " + Path.GetFileName(lFile) + " failed to load: " + ex.Message); }
                 }
