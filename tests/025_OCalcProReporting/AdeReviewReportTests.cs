@@ -12,7 +12,7 @@ namespace Tests
         [Fact]
         public void ReportsPoleCapacityElementsGuysAndOwnersWithViews()
         {
-            using (PPLMain lMain = DocumentText.Host("reports.pplx"))
+            using (PPLMain lMain = ReportDocument.Host("reports.pplx"))
             {
                 P025::OCalcProReporting.Report lReport = new P025::OCalcProReporting.Report();
                 Assert.True(lReport.IsApplicable(lMain, lMain.GetMainStructure()));

@@ -34,7 +34,7 @@ namespace Tests
             lCalibration.SetAuxCalibrationPoint(new CP());
             lCalibration.SetAux2CalibrationPoint(new CP());
             lCalibration.SaveCalibrationPoints(true);
-            using (PPLMain lMain = DocumentText.Host("sample.pplx"))
+            using (PPLMain lMain = ReportDocument.Host("sample.pplx"))
             {
                 PPLPole lPole = lMain.GetMainStructure();
                 lPole.SetValue("Image 1", lPhoto);

@@ -11,7 +11,7 @@ namespace Tests
         [Fact]
         public void ShowsPoleHeaderAndLoadCaseVerdict()
         {
-            using (PPLMain lMain = DocumentText.Host("reports.pplx"))
+            using (PPLMain lMain = ReportDocument.Host("reports.pplx"))
             {
                 P032::OCalcProReporting.Report lReport = new P032::OCalcProReporting.Report();
                 Assert.True(lReport.IsApplicable(lMain, lMain.GetMainStructure()));
@@ -30,7 +30,7 @@ namespace Tests
         [Fact]
         public void PoleWithoutLoadCasesStillGetsItsPage()
         {
-            using (PPLMain lMain = DocumentText.Host("reports.pplx"))
+            using (PPLMain lMain = ReportDocument.Host("reports.pplx"))
             {
                 PPLPole lPole = lMain.GetMainStructure();
                 lPole.Children.FindAll(e => e is PPLEnvironment).ForEach(lPole.RemoveChild);

@@ -13,7 +13,7 @@ namespace Tests
         [Fact]
         public void AllSpansGetAPageWithTheirSagChart()
         {
-            using (PPLMain lMain = DocumentText.Host("reports.pplx"))
+            using (PPLMain lMain = ReportDocument.Host("reports.pplx"))
             {
                 P035::OCalcProReporting.Report lReport = new P035::OCalcProReporting.Report { SubtypeIndex = 1 };
                 Assert.True(lReport.IsApplicable(lMain, lMain.GetMainStructure()));
@@ -30,7 +30,7 @@ namespace Tests
         [Fact]
         public void SelectedSpansFollowTheInventorySelection()
         {
-            using (PPLMain lMain = DocumentText.Host("reports.pplx"))
+            using (PPLMain lMain = ReportDocument.Host("reports.pplx"))
             {
                 P035::OCalcProReporting.Report lReport = new P035::OCalcProReporting.Report { SubtypeIndex = 0 };
                 PPLPole lPole = lMain.GetMainStructure();
