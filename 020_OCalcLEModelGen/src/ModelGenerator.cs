@@ -364,9 +364,7 @@ namespace OCalcLE_ModelGen
             cPole.SetValue("Pole Number", SVal(cAnalysis.PoleID));
             cPPLMain.cCurrentGroundlineElement.AddChild(cPole);
 
-            // Aux data is written on the template pole and not on the copy that was added to the
-            // model.
-            RecordAuxData(cAnalysis.Aux, lTemplatePole);
+            RecordAuxData(cAnalysis.Aux, cPole);
 
             if (ElementCreated != null)
             {
@@ -434,15 +432,12 @@ namespace OCalcLE_ModelGen
                                 lNoteText.Append(lField.Name);
                                 lNoteText.AppendLine(" :");
 
-                                if (lField.FieldType == LoadCalc.LoadCase.UserDefinedRecordTemplate.UserDataFieldDefinition.TYPE.CHECKED_LIST)
+                                if (lField.FieldType == LoadCalc.LoadCase.UserDefinedRecordTemplate.UserDataFieldDefinition.TYPE.CheckList)
                                 {
                                     lXMLwriter.WriteStartElement("Field");
                                     lXMLwriter.WriteAttributeString("Name", lField.Name);
                                     lXMLwriter.WriteAttributeString("Type", lField.FieldType.ToString());
 
-                                    // A checked list with no ListItems writes a Field start
-                                    // element but never closes it, which leaves the XML nesting
-                                    // unbalanced.
                                     if (lField.ListItems != null)
                                     {
                                         // Checked-list values are split on a backtick and matched
@@ -459,8 +454,8 @@ namespace OCalcLE_ModelGen
                                             lNoteText.AppendLine(lValues[lIndex1]);
                                             lXMLwriter.WriteEndElement();
                                         }
-                                        lXMLwriter.WriteEndElement();
                                     }
+                                    lXMLwriter.WriteEndElement();
                                 }
                                 else
                                 {
@@ -988,14 +983,13 @@ cAnalysis.Guys)
                     {
                         lCrossArm.SetValue("Owner", lEquipment.Owner);
                     }
-                    // A count greater than 1 sets Count to 1, and any other count sets it to 2.
                     if (lEquipment.Count > 1)
                     {
-                        lCrossArm.SetValue("Count", 1);
+                        lCrossArm.SetValue("Count", 2);
                     }
                     else
                     {
-                        lCrossArm.SetValue("Count", 2);
+                        lCrossArm.SetValue("Count", 1);
                     }
 
                     RecordAuxData(lEquipment.Aux, lCrossArm);
@@ -1302,7 +1296,7 @@ cAnalysis.Guys)
 
         protected double DeltaHeightInches(LoadCalc.HeightSpecification pH1, LoadCalc.HeightSpecification pH2)
         {
-            if (pH1.Type == LoadCalc.HeightSpecification.MeasurementType.TipHeight)
+            if (pH1.Type == LoadCalc.HeightSpecification.MeasurementType.TIP)
             {
                 // For tip-height measurements the sign is flipped because those heights are
                 // measured downward.

@@ -22,7 +22,7 @@ namespace PPL_Lib
         }
 
         public Guid Guid { get; set; }
-        public PPLElement Parent { get; private set; }
+        public PPLElement Parent { get; set; }
         public List<PPLElement> Children { get; } = new List<PPLElement>();
         public IEnumerable<string> Keys { get { return cKeys; } }
 
@@ -138,7 +138,7 @@ namespace PPL_Lib
         public PPLCrossArm(PPLSchema pSchema) : base(pSchema) { }
     }
 
-    public class PPLInsulator : PPLElement
+    public partial class PPLInsulator : PPLElement
     {
         public PPLInsulator(PPLSchema pSchema) : base(pSchema) { }
     }

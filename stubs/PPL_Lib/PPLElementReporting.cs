@@ -24,7 +24,8 @@ namespace PPL_Lib
             STANDARD,
             CONCISE,
             FULL_NAME,
-            ClassName
+            ClassName,
+            SHOW_ALL
         }
 
         public string DescriptionString

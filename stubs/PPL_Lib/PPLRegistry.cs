@@ -4,7 +4,7 @@ namespace PPL_Lib
 {
     public partial class PPLMain
     {
-        public static class PPLRegistry
+        public static partial class PPLRegistry
         {
             public static class Registry
             {

@@ -31,6 +31,7 @@ namespace PPL_Lib
                 string lType = GetValueString("Type");
                 return lType != "" ? lType : GetType().Name.Replace("PPL", "");
             }
+            set { SetValue("Type", value); }
         }
 
         /// <summary>The pole the element stands on (itself for a pole), or null.</summary>
@@ -69,10 +70,6 @@ namespace PPL_Lib
 
     public partial class PPLCrossArm
     {
-        public double LengthInInches
-        {
-            get { return GetValueDouble("LengthInInches"); }
-        }
     }
 
     public partial class PPLSpan
@@ -87,7 +84,7 @@ namespace PPL_Lib
         }
     }
 
-    public class PPLAnchor : PPLElement
+    public partial class PPLAnchor : PPLElement
     {
         public PPLAnchor(PPLSchema pSchema) : base(pSchema) { }
 
@@ -133,14 +130,16 @@ namespace PPL_Lib
         /// <summary>Where the pole stands: from the ground line's "Latitude", "Longitude" and "Elevation" (metres).</summary>
         public PoleLocation cPoleLocation
         {
-            get { return new PoleLocation { Latitude = GetValueDouble("Latitude"), Longitude = GetValueDouble("Longitude"), Elevation = GetValueDouble("Elevation") }; }
+            get { return new PoleLocation { cGroundLine = this }; }
         }
 
+        /// <summary>Reads and writes the ground line's attributes.</summary>
         public class PoleLocation
         {
-            public double Latitude;
-            public double Longitude;
-            public double Elevation;
+            internal PPLGroundLine cGroundLine;
+            public double Latitude { get { return cGroundLine.GetValueDouble("Latitude"); } set { cGroundLine.SetValue("Latitude", value); } }
+            public double Longitude { get { return cGroundLine.GetValueDouble("Longitude"); } set { cGroundLine.SetValue("Longitude", value); } }
+            public double Elevation { get { return cGroundLine.GetValueDouble("Elevation"); } set { cGroundLine.SetValue("Elevation", value); } }
         }
     }
 }

@@ -6,7 +6,7 @@ using System.Xml;
 
 namespace PPL_Lib
 {
-    public class PPLSerializer
+    public partial class PPLSerializer
     {
         private readonly XmlDocument cDocument = new XmlDocument();
         private XmlElement cRoot;
