@@ -220,6 +220,9 @@ namespace PPL_Lib
             }
         }
 
+        /// <summary>The docked plug-in windows, by their persist string.</summary>
+        public readonly Dictionary<string, Form> cDockedPanels = new Dictionary<string, Form>();
+
         public bool GetRegistryValueBool(string pKey, string pName, bool pDefault)
         {
             return PPLRegistry.GetValueBool(pKey, pName, pDefault);
