@@ -91,8 +91,12 @@ namespace Tests
                 lMain.Show();
                 ToolStripMenuItem lImport = (ToolStripMenuItem)HostDriver.FindItem(lMain.cToolStrip, "Import Collected Pole");
                 ToolStripItem Item(string pText) => lImport.DropDownItems.Cast<ToolStripItem>().First(i => i.Text == pText);
+                ToolStripDropDownButton lStructure = (ToolStripDropDownButton)lMain.cToolStrip.Items[3];
+                Func<string, bool> Offered = pText => { lStructure.ShowDropDown(); lImport.ShowDropDown(); bool lOn = Item(pText).Enabled; lStructure.HideDropDown(); return lOn; };
                 Item("Clear Configuration").PerformClick();
+                Assert.False(Offered("Import Analysis"));
                 HostDriver.Answer(lMain, Item("Select Configurations").PerformClick, lConfig + "|Open");
+                Assert.True(Offered("Import Analysis"));
                 HostDriver.Answer(lMain, Item("Import Analysis").PerformClick, lAnalysis + "|Open");
 
                 PPLPole lPole = lMain.GetPole();
@@ -119,7 +123,13 @@ namespace Tests
 
                 // Edit Analysis > Current Analysis opens the LE window on the imported pole
                 ToolStripItem lCurrent = ((ToolStripMenuItem)Item("Edit Analysis")).DropDownItems[0];
+                Assert.True(Offered("Edit Analysis") && lCurrent.Enabled);
                 Assert.Equal(new[] { "LoadCalc Analysis" }, HostDriver.Answer(lMain, lCurrent.PerformClick));
+
+                // The built pole is unsaved (the host asks first); a pole collected under a configuration not loaded is refused with a message, no pole left open
+                WriteAnalysis(Guid.NewGuid());
+                Assert.Equal(3, HostDriver.Answer(lMain, Item("Import Analysis").PerformClick, "No", lAnalysis + "|Open", "OK").Count);
+                Assert.Null(lMain.GetPole());
             }
         }
     }

@@ -16,7 +16,6 @@ using System.Windows.Media.Media3D;
 using PPL_Lib;
 using LoadCalc;
 using PPLSagTension;
-using PPL_Lib.ReportItems;
 
 
 
