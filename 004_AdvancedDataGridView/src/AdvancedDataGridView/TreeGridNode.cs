@@ -91,6 +91,7 @@ namespace AdvancedDataGridView
 						tgv.OnNodeCollapsed(collapsedArgs);
 						tgv.RaiseNodeCollapsed(collapsedArgs);
 					}
+					else return;
 
 				}
 				else if (value && _isExpanded.Equals(false) && DataGridView != null)
@@ -113,22 +114,25 @@ namespace AdvancedDataGridView
 						tgv.OnNodeExpanded(expandedArgs);
 						tgv.RaiseNodeExpanded(expandedArgs);
 					}
+					else return;
 				}
 
-				// The flag takes the requested value even when the change was cancelled or no grid
-				// is attached.
+				// A cancelled change keeps the flag; with no grid attached the flag takes the value.
 				_isExpanded = value;
 			}
 		}
 		#endregion
 		#endregion
 
-		public override int ImageIndex {
+		/// <summary>Index of the node's image in the grid's ImageList; -1 for none.</summary>
+		public int ImageIndex { get; set; } = -1;
+
+		/// <summary>The node whose Nodes hold this one; null for a root node.</summary>
+		public TreeGridNode Parent { get; internal set; }
+
+		public int Level {
 			get {
-				return base.ImageIndex;
-			}
-			set {
-				base.ImageIndex = value;
+				return Parent == null ? 0 : Parent.Level + 1;
 			}
 		}
 
