@@ -11,21 +11,6 @@ using System.Xml;
 
 namespace PPL_Lib
 {
-    public class PPLCatalogFolder : PPLElement
-    {
-        public PPLCatalogFolder(PPLSchema pSchema) : base(pSchema) { }
-    }
-
-    public class PPLGuyBrace : PPLElement
-    {
-        public PPLGuyBrace(PPLSchema pSchema) : base(pSchema) { }
-    }
-
-    public class PPLRiser : PPLElement
-    {
-        public PPLRiser(PPLSchema pSchema) : base(pSchema) { }
-    }
-
     public partial class PPLElement
     {
         /// <summary>The stand-in's schema keeps no definitions, so elements carry none.</summary>
