@@ -117,7 +117,8 @@ namespace PPL_Lib
             catch (Exception ex) { PPLMessageBox.Show(ex, "Error in " + pReport.Name); }
         }
 
-        /// <summary>Adds the standard first section of a report: its title, the pole and the file it comes from.</summary>
+        /// <summary>Adds the standard first section of a report: its title, the pole and the file it comes from, and an
+        /// empty last paragraph that a report may write its own header line into.</summary>
         public Section BuildStandardReportHeader(Document pDocument, string pTitle, bool pNewSection)
         {
             Section lSection = pNewSection || pDocument.LastSection == null ? pDocument.AddSection() : pDocument.LastSection;
@@ -128,6 +129,7 @@ namespace PPL_Lib
             if (lPole != null) lSection.AddParagraph("Pole: " + lPole.GetValueString("Pole Number"));
             if (LoadedPolePath != "") lSection.AddParagraph("File: " + Path.GetFileName(LoadedPolePath));
             lSection.AddParagraph("Date: " + DateTime.Now.ToString("yyyy-MM-dd"));
+            lSection.AddParagraph();
             return lSection;
         }
     }
