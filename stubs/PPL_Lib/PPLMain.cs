@@ -1,5 +1,6 @@
 // Stand-in for the host application's main window (PPL_Lib.PPLMain): opens and saves a structure file (.pplx),
-// shows the element tree and the selected element's attributes, and joins every plug-in found beside it.
+// shows the element tree and the selected element's attributes beside a DockPanel for docked plug-ins, and joins
+// every plug-in found beside it.
 // Written from how the parts call it; not the host's own code.
 using System;
 using System.Collections.Generic;
@@ -7,6 +8,7 @@ using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
+using WeifenLuo.WinFormsUI.Docking;
 
 namespace PPL_Lib
 {
@@ -19,6 +21,9 @@ namespace PPL_Lib
         public string LoadedPolePath = "";
         public readonly List<PPLPluginInterface> cPlugins = new List<PPLPluginInterface>();
         public readonly ToolStrip cToolStrip = new ToolStrip();
+        /// <summary>Docked plug-in panels by their fixed GUID string, shown in cDockPanel.</summary>
+        public readonly Dictionary<string, DockContent> cDockedPanels = new Dictionary<string, DockContent>();
+        public readonly DockPanel cDockPanel = new DockPanel { Dock = DockStyle.Fill, DocumentStyle = DocumentStyle.DockingWindow, Theme = new DockPanelTheme.PlainTheme() };
         private readonly TreeView cTree = new TreeView();
         private readonly ListView cAttributes = new ListView();
         private readonly Stack<string> cUndo = new Stack<string>();
@@ -47,8 +52,8 @@ namespace PPL_Lib
             AddMenu("Structure").DropDownItems.Add("Expand All", null, delegate { cTree.ExpandAll(); });
             BuildReportsMenu();
 
-            SplitContainer lSplit = new SplitContainer { Dock = DockStyle.Fill };
-            Load += delegate { lSplit.SplitterDistance = lSplit.Width / 2; };
+            SplitContainer lSplit = new SplitContainer { Dock = DockStyle.Left, Width = 400, Orientation = Orientation.Horizontal };
+            Load += delegate { lSplit.SplitterDistance = lSplit.Height / 2; };
             cTree.Dock = DockStyle.Fill;
             cTree.HideSelection = false;
             cTree.AfterSelect += delegate { ShowAttributes(cTree.SelectedNode == null ? null : cTree.SelectedNode.Tag as PPLElement); };
@@ -58,6 +63,8 @@ namespace PPL_Lib
             cAttributes.Columns.Add("Value", 300);
             lSplit.Panel1.Controls.Add(cTree);
             lSplit.Panel2.Controls.Add(cAttributes);
+            Controls.Add(cDockPanel);
+            Controls.Add(new Splitter { Dock = DockStyle.Left });
             Controls.Add(lSplit);
             Controls.Add(cToolStrip);
         }
