@@ -23,6 +23,7 @@ namespace Tests
             string lAnalysis = LEImportTests.WriteAnalysis(lSchema.SchemaID);
             using (PPLMain lMain = new PPLMain())
             {
+                lMain.Show();
                 lMain.AddPlugin(new P022::RenneRix.Plugin());
                 Form lWizard = lMain.cDockedPanels["8d01c952-6d97-4b09-815b-ebe6715d2eb3"];
                 Assert.True(lWizard.Visible);
