@@ -202,11 +202,13 @@ namespace RenneRix
                                             sb.AppendLine(str);
                                         }
                                         PPLMessageBox.Show(sb.ToString(), "FEM Creation Errors");
+                                        return;
                                     }
                                 }
                                 else
                                 {
                                     PPLMessageBox.Show("No FEM capable structure");
+                                    return;
                                 }
                             }
                             PPLMessageBox.Show("Frame3DD control file saved to \"" + sfd.FileName + "\"");

@@ -33,7 +33,7 @@ namespace PPL_Lib
         PPLClearance.ClearanceSagProvider GetClearanceSagProvider(PPLMain pMain);
     }
 
-    public static class PPLMessageBox
+    public static partial class PPLMessageBox
     {
         public static DialogResult Show(System.Exception pException, string pCaption)
         {

@@ -147,7 +147,7 @@ namespace PPL_Lib
 
         public PoleLoadInfo CurrentPoleLoadInfo
         {
-            get { return new PoleLoadInfo(GetMainStructure(), CurrentLoadCase(GetMainStructure())); }
+            get { return PoleLoadInfo.For(GetMainStructure(), CurrentLoadCase(GetMainStructure())); }
         }
 
         /// <summary>The pole's own load case (a PPLEnvironment on it) chosen by the ground line's SelectedLoadCase,
