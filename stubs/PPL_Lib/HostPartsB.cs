@@ -361,3 +361,157 @@ namespace PPL_FiniteElementAnalysis
         }
     }
 }
+
+namespace PPL_Lib
+{
+    /// <summary>The schema's object model: one object for each element class of the library, keyed by its schema
+    /// key. The stand-in defines no attributes of its own: an object's attributes are what its elements hold.</summary>
+    public partial class PPLSchema
+    {
+        public PPLGridModel Model
+        {
+            get
+            {
+                PPLGridModel lModel = new PPLGridModel();
+                foreach (Type lType in typeof(PPLElement).Assembly.GetTypes())
+                    if (!lType.IsAbstract && typeof(PPLElement).IsAssignableFrom(lType))
+                        lModel.cObjects[lType.Name] = new PPLGridModel.Object { cObjectName = lType.Name };
+                return lModel;
+            }
+        }
+    }
+
+    public partial class PPLGridModel
+    {
+        public SortedDictionary<string, Object> cObjects = new SortedDictionary<string, Object>();
+
+        public partial class Object
+        {
+            public string cObjectName = "";
+        }
+
+        public partial class Attribute
+        {
+            /// <summary>Core attributes are those a catalogue item shares; the stand-in marks none.</summary>
+            public bool IsCoreAttribute;
+        }
+    }
+
+    public partial class PPLElement
+    {
+        public enum HASH_MODE { ALL }
+
+        /// <summary>The element's current value of each attribute, by name.</summary>
+        public Dictionary<string, object> Data
+        {
+            get
+            {
+                Dictionary<string, object> lData = new Dictionary<string, object>();
+                foreach (string lKey in Keys) lData[lKey] = GetValue(lKey);
+                return lData;
+            }
+        }
+
+        /// <summary>A new element of the class named by the schema key.</summary>
+        public static PPLElement ClassFactory(string pSchemaKey, PPLSchema pSchema)
+        {
+            return (PPLElement)Activator.CreateInstance(typeof(PPLElement).Assembly.GetType("PPL_Lib." + pSchemaKey, true), pSchema);
+        }
+
+        /// <summary>A Guid hashed from the class and every attribute value: equal elements get the same Guid.</summary>
+        public Guid DeterministicGuid(HASH_MODE pMode)
+        {
+            System.Text.StringBuilder lText = new System.Text.StringBuilder(GetSchemaKey());
+            foreach (string lKey in Keys) lText.Append('\n').Append(lKey).Append('=').Append(GetValueString(lKey));
+            using (System.Security.Cryptography.MD5 lMD5 = System.Security.Cryptography.MD5.Create())
+                return new Guid(lMD5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(lText.ToString())));
+        }
+    }
+
+    public partial class PPLGroundLine
+    {
+        public static string SchemaKey = "PPLGroundLine";
+    }
+
+    public partial class PPLNotes
+    {
+        public static string SchemaKey = "PPLNotes";
+    }
+
+    public class PPLCatalogFolder : PPLElement
+    {
+        public static string SchemaKey = "PPLCatalogFolder";
+
+        public PPLCatalogFolder(PPLSchema pSchema) : base(pSchema) { }
+    }
+
+    /// <summary>The host's "please wait" window: a line of text and a progress bar.</summary>
+    public class PPLWorkingDialog : Form
+    {
+        public TextBox textBox1 = new TextBox { Dock = DockStyle.Top, ReadOnly = true };
+        public ProgressBar progressBar1 = new ProgressBar { Dock = DockStyle.Bottom };
+
+        public PPLWorkingDialog(bool pCancel, PPLMain pMain)
+        {
+            Text = "Working";
+            ClientSize = new System.Drawing.Size(400, 60);
+            FormBorderStyle = FormBorderStyle.FixedToolWindow;
+            StartPosition = FormStartPosition.CenterParent;
+            Controls.Add(textBox1);
+            Controls.Add(progressBar1);
+        }
+    }
+
+    public partial class PPLMain
+    {
+        /// <summary>The capacity summary of the main structure under the current load case (lbs, percent).</summary>
+        public CapacitySummary CapacitySummaryData
+        {
+            get
+            {
+                ForceSummary lForces = GetMainStructure() == null ? new ForceSummary() : GetMainStructure().BuildForceSummaryIncludingChildren(CurrentPoleLoadInfo.cLAC, PPLElement.FORCE_SUMMARY_MODE.TRANSFORMED);
+                return new CapacitySummary { HorizontalForce = Math.Sqrt(lForces.ForceAxisA * lForces.ForceAxisA + lForces.ForceAxisB * lForces.ForceAxisB), VerticalForce = lForces.ForceVertical };
+            }
+        }
+
+        public class CapacitySummary
+        {
+            public double HorizontalForce { get; set; }
+            public double VerticalForce { get; set; }
+        }
+
+        /// <summary>Places a tool window over the main window's top left corner.</summary>
+        public void SetToolFormPosition(Form pForm)
+        {
+            pForm.StartPosition = FormStartPosition.Manual;
+            pForm.Location = new System.Drawing.Point(Left + 40, Top + 80);
+        }
+
+        public static void DoEvents(object pSender)
+        {
+            Application.DoEvents();
+        }
+
+        /// <summary>Closes the loaded structure.</summary>
+        public void DoClosePole()
+        {
+            cCurrentGroundlineElement = null;
+            LoadedPolePath = "";
+            RebuildInventory();
+        }
+
+        /// <summary>Shows a structure that was built or changed in place.</summary>
+        public void PoleCreatedOrVersioned()
+        {
+            RebuildInventory();
+        }
+
+        public partial class PPLInventory
+        {
+            public void SortInventory()
+            {
+                cTree.Sort();
+            }
+        }
+    }
+}

@@ -68,7 +68,7 @@ namespace PPL_Lib
         }
 
         /// <summary>The element tree of the main window.</summary>
-        public class PPLInventory
+        public partial class PPLInventory
         {
             private readonly TreeView cTree;
 

@@ -7,7 +7,7 @@ using System.Globalization;
 namespace PPL_Lib
 {
     /// <summary>The host's schema of element kinds; the stand-in keeps no definitions in it.</summary>
-    public class PPLSchema
+    public partial class PPLSchema
     {
     }
 
