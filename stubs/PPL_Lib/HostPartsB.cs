@@ -21,6 +21,11 @@ namespace PPL_Lib
         {
             return MessageBox.Show(pText, pCaption);
         }
+
+        public static DialogResult Show(string pText, string pCaption, MessageBoxButtons pButtons, MessageBoxIcon pIcon)
+        {
+            return MessageBox.Show(pText, pCaption, pButtons, pIcon);
+        }
     }
 
     public partial class PPLMain
