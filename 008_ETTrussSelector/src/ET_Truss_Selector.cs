@@ -4,9 +4,9 @@ using System.Text;
 using System.Windows.Forms;
 using ZedGraph;
 using PPL_Lib;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Shapes;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel.Tables;
 
 
 namespace ET_Truss_Selector
@@ -18,10 +18,10 @@ namespace ET_Truss_Selector
     /// </summary>
     public class ET_Truss_Selector : Form
     {
-        MigraDoc.DocumentObjectModel.Color Yellow = Colors.LightYellow;
-        MigraDoc.DocumentObjectModel.Color White = Colors.White;
-        MigraDoc.DocumentObjectModel.Font cSmallFont = new MigraDoc.DocumentObjectModel.Font("Arial", Unit.FromPoint(7.85));
-        MigraDoc.DocumentObjectModel.Font cStandardFont = new MigraDoc.DocumentObjectModel.Font("Arial", Unit.FromPoint(9.75));
+        MigraDocCore.DocumentObjectModel.Color Yellow = Colors.LightYellow;
+        MigraDocCore.DocumentObjectModel.Color White = Colors.White;
+        MigraDocCore.DocumentObjectModel.Font cSmallFont = new MigraDocCore.DocumentObjectModel.Font("Arial", Unit.FromPoint(7.85));
+        MigraDocCore.DocumentObjectModel.Font cStandardFont = new MigraDocCore.DocumentObjectModel.Font("Arial", Unit.FromPoint(9.75));
         const ParagraphAlignment JustifyRight = ParagraphAlignment.Right;
         const ParagraphAlignment JustifyLeft = ParagraphAlignment.Left;
         const ParagraphAlignment JustifyCenter = ParagraphAlignment.Center;
@@ -251,7 +251,7 @@ namespace ET_Truss_Selector
             ShowInfo("Original MCU", Math.Round(lParams.Sum_MCU, 1).ToString() + "% @" + lParams.Sum_MCU_Height.ToString());
 
             PPL_Lib.BendingComponent lBendingAtGL = this.cPPLMain.CurrentPoleLoadInfo.PoleBendingMomentAtHeight(0);
-            double lDisplayBending = DisplayBending(lBendingAtGL.BendingMagnitude);
+            double lDisplayBending = lBendingAtGL.BendingMagnitude;
 
             // GCU = applied moment at groundline / structure rated capacity × 100. For example,
             // 45,000 / 60,000 gives 75.0%.
@@ -302,11 +302,6 @@ namespace ET_Truss_Selector
             cProcChanges = true;
 
             this.autoSelectTruss_Click(this, new EventArgs());
-
-            // Apply and Report need a real truss selected, which means index 0 ("None") is
-            // excluded.
-            this.applyToPole.Enabled = (selectedTruss.SelectedIndex > 0);
-            this.runReport.Enabled   = (selectedTruss.SelectedIndex > 0);
         }
 
 
@@ -353,7 +348,7 @@ namespace ET_Truss_Selector
             for (int l = 1; l <= cPole.PoleLengthAboveGroundline; l++)
             {
                 PPL_Lib.BendingComponent lBending = lLoadInfo.PoleBendingMomentAtHeight(l);
-                double lAppliedMoment = DisplayBending(lBending.BendingMagnitude);
+                double lAppliedMoment = lBending.BendingMagnitude;
                 double lCapacity = lLoadInfo.BendingMomentCapacityAtHeight(l);
 
                 if (lAppliedMoment > lCapacity)
@@ -468,7 +463,7 @@ namespace ET_Truss_Selector
                 UpdateInfo("Original MCU", Math.Round(lParams.Sum_MCU, 1).ToString() + "% @" + lParams.Sum_MCU_Height.ToString() , false);
 
                 PPL_Lib.BendingComponent lBendingAtGL = this.cPPLMain.CurrentPoleLoadInfo.PoleBendingMomentAtHeight(0);
-                double lDisplayBending = DisplayBending(lBendingAtGL.BendingMagnitude);
+                double lDisplayBending = lBendingAtGL.BendingMagnitude;
 
                 UpdateInfo("Restored GCU", Math.Round(lDisplayBending / cTrussCalcs.cStructureMaxRatedCapacity_C84 * 100, 1).ToString() + "%", false);
 
@@ -683,6 +678,8 @@ namespace ET_Truss_Selector
 
         private void listView1_SizeChanged(object sender, EventArgs e)
         {
+            // The columns are added on Load; the list is scaled and sized before that.
+            if (listView1.Columns.Count < 2) return;
             listView1.Columns[0].Width = listView1.ClientRectangle.Width / 2 - 2;
             listView1.Columns[1].Width = listView1.ClientRectangle.Width / 2 - 2;
         }
@@ -955,6 +952,11 @@ namespace ET_Truss_Selector
             }
             cProcChanges = true;
 
+            // Apply and Report need a real truss selected, which means index 0 ("None") is
+            // excluded.
+            this.applyToPole.Enabled = (selectedTruss.SelectedIndex > 0);
+            this.runReport.Enabled   = (selectedTruss.SelectedIndex > 0);
+
         }
         /// <summary>
         /// This is an alias for cTrussCalcs.cLengthFt. Setting it also changes the length used by
@@ -1132,9 +1134,9 @@ namespace ET_Truss_Selector
             public ParagraphAlignment cAllignment;
             public string cText= string.Empty;
             public int cWidthInCells = 1;
-            public MigraDoc.DocumentObjectModel.Font cFont = new MigraDoc.DocumentObjectModel.Font("Arial", Unit.FromPoint(10.0));
-            public MigraDoc.DocumentObjectModel.Color cTextColor = Colors.Black;
-            public MigraDoc.DocumentObjectModel.Color cBackgroundColor = Colors.White;
+            public MigraDocCore.DocumentObjectModel.Font cFont = new MigraDocCore.DocumentObjectModel.Font("Arial", Unit.FromPoint(10.0));
+            public MigraDocCore.DocumentObjectModel.Color cTextColor = Colors.Black;
+            public MigraDocCore.DocumentObjectModel.Color cBackgroundColor = Colors.White;
 
             public CellDefinition(int pWidthInCells) { cWidthInCells = pWidthInCells; }
         }
@@ -1163,15 +1165,15 @@ namespace ET_Truss_Selector
         /// </summary>
         class TextColor
         {
-            public MigraDoc.DocumentObjectModel.Color cColor = Colors.Black;
+            public MigraDocCore.DocumentObjectModel.Color cColor = Colors.Black;
 
-            public TextColor(MigraDoc.DocumentObjectModel.Color pColor) { cColor = pColor; }
+            public TextColor(MigraDocCore.DocumentObjectModel.Color pColor) { cColor = pColor; }
         }
 
-        MigraDoc.DocumentObjectModel.Document cDocument;
+        MigraDocCore.DocumentObjectModel.Document cDocument;
         Section cSection = null;
-        MigraDoc.DocumentObjectModel.Tables.Table cCurrentTable = null;
-        MigraDoc.DocumentObjectModel.Tables.Row cCurrentRow = null;
+        MigraDocCore.DocumentObjectModel.Tables.Table cCurrentTable = null;
+        MigraDocCore.DocumentObjectModel.Tables.Row cCurrentRow = null;
 
         CellDefinition Cell(params object[] pParams)
         {
@@ -1225,9 +1227,9 @@ namespace ET_Truss_Selector
 
                     continue;
                 }
-                if (lParams is MigraDoc.DocumentObjectModel.Color)
+                if (lParams is MigraDocCore.DocumentObjectModel.Color)
                 {
-                    lPending.cBackgroundColor = (MigraDoc.DocumentObjectModel.Color)lParams;
+                    lPending.cBackgroundColor = (MigraDocCore.DocumentObjectModel.Color)lParams;
                     continue;
                 }
                 if (lParams is ParagraphAlignment)
@@ -1235,9 +1237,9 @@ namespace ET_Truss_Selector
                     lPending.cAllignment = (ParagraphAlignment)lParams;
                     continue;
                 }
-                if (lParams is MigraDoc.DocumentObjectModel.Font)
+                if (lParams is MigraDocCore.DocumentObjectModel.Font)
                 {
-                    lPending.cFont = (MigraDoc.DocumentObjectModel.Font)lParams;
+                    lPending.cFont = (MigraDocCore.DocumentObjectModel.Font)lParams;
                     continue;
                 }
                 if (lParams is FontModifier)
@@ -1306,7 +1308,7 @@ namespace ET_Truss_Selector
                 {
                     cCurrentRow.Cells[lCellIndex].MergeRight = lItemCell.cWidthInCells - 1;
                 }
-                MigraDoc.DocumentObjectModel.FormattedText lFText = cCurrentRow.Cells[lCellIndex].AddParagraph().AddFormattedText(lItemCell.cText);
+                MigraDocCore.DocumentObjectModel.FormattedText lFText = cCurrentRow.Cells[lCellIndex].AddParagraph().AddFormattedText(lItemCell.cText);
 
                 lFText.Bold = lItemCell.cFontBold;
                 lFText.Italic = lItemCell.cFontItalic;
@@ -1339,7 +1341,7 @@ namespace ET_Truss_Selector
             return cCurrentTable;
         }
 
-        private MigraDoc.DocumentObjectModel.Document CreateReport()
+        private MigraDocCore.DocumentObjectModel.Document CreateReport()
         {
             // Each of the 6 logical columns is 3 table columns wide. Rows split as 2+1+2+1 or
             // 1+2+2+1 logical units, or use 3 for a half-width heading.
@@ -1347,14 +1349,12 @@ namespace ET_Truss_Selector
 
             // Document and section
             double lWidth = 6.75; // inches
-            cDocument = new MigraDoc.DocumentObjectModel.Document();
+            cDocument = new MigraDocCore.DocumentObjectModel.Document();
 
             cSection = cPPLMain.BuildStandardReportHeader(cDocument, this.Name, true);
 
-            cDocument.DefaultPageSetup.Orientation = MigraDoc.DocumentObjectModel.Orientation.Landscape;
-            // The standard header section is set to portrait, while later sections default to
-            // landscape.
-            cDocument.LastSection.PageSetup.Orientation = MigraDoc.DocumentObjectModel.Orientation.Portrait;
+            // The report's one section, the standard header section, is set to portrait.
+            cDocument.LastSection.PageSetup.Orientation = MigraDocCore.DocumentObjectModel.Orientation.Portrait;
 
             string lPolePath = cPPLMain.LoadedPolePath;
 
@@ -1450,7 +1450,7 @@ namespace ET_Truss_Selector
                 CellStrictString(lCapacity.ToString(), lStretch, JustifyRight));
 
             PPL_Lib.BendingComponent lBendingAtGL = this.cPPLMain.CurrentPoleLoadInfo.PoleBendingMomentAtHeight(0);
-            double lDisplayBending = DisplayBending(lBendingAtGL.BendingMagnitude);
+            double lDisplayBending = lBendingAtGL.BendingMagnitude;
 
             AddRow(
                 Cell("Original MCU %:", lStretch*2 , JustifyLeft),
@@ -1460,7 +1460,7 @@ namespace ET_Truss_Selector
 
             cCurrentTable.Borders.Visible = false;
             // Inner borders are hidden, and a single box is drawn around the whole table.
-            cCurrentTable.SetEdge(0, 0, cCurrentTable.Columns.Count, cCurrentTable.Rows.Count, Edge.Box, MigraDoc.DocumentObjectModel.BorderStyle.Single, 1, Colors.Black);
+            cCurrentTable.SetEdge(0, 0, cCurrentTable.Columns.Count, cCurrentTable.Rows.Count, Edge.Box, MigraDocCore.DocumentObjectModel.BorderStyle.Single, 1, Colors.Black);
             cCurrentTable.BottomPadding = Unit.FromInch(0.03);
             cCurrentTable.TopPadding = Unit.FromInch(0.03);
 
@@ -1468,7 +1468,7 @@ namespace ET_Truss_Selector
 
             // Renders the chart as it stands on screen, so the report shows the state left by the
             // last ShowTrussInfo.
-            System.Drawing.Image lChartImage = zedGraphControl1.ImageRender();
+            System.Drawing.Image lChartImage = zedGraphControl1.GetImage();
 
             // GetTempFileName creates an empty file. Appending ".jpg" makes a separate name for
             // the chart image.
@@ -1486,13 +1486,13 @@ namespace ET_Truss_Selector
                     lImageHeight = lImage.Height;
                     lImage.Dispose();
                 }
-                MigraDoc.DocumentObjectModel.Paragraph lParagraph = cDocument.LastSection.AddParagraph();
+                MigraDocCore.DocumentObjectModel.Paragraph lParagraph = cDocument.LastSection.AddParagraph();
 
 
                 double lTargetWidth = lWidth;
                 // The chart is set to a 4:3 height. For example, 6.75 in wide gives 5.06 in.
                 double lTargetHeight = lTargetWidth * 3 / 4;
-                MigraDoc.DocumentObjectModel.Shapes.Image lImage1 = lParagraph.AddImage(lTempFileName);
+                MigraDocCore.DocumentObjectModel.Shapes.Image lImage1 = lParagraph.AddImage(MigraDocCore.DocumentObjectModel.MigraDoc.DocumentObjectModel.Shapes.ImageSource.FromFile(lTempFileName));
 
                 lParagraph.Format.Alignment = ParagraphAlignment.Center;
 
@@ -1502,7 +1502,7 @@ namespace ET_Truss_Selector
             catch
             { }
 
-            MigraDoc.DocumentObjectModel.Document lRetDocument;
+            MigraDocCore.DocumentObjectModel.Document lRetDocument;
 
             // The builder fields are cleared so the next report starts from a fresh document.
             lRetDocument = cDocument;

@@ -25,7 +25,7 @@ namespace PPL_Lib
             CONCISE,
             FULL_NAME,
             ClassName,
-            SHOW_ALL
+            SHOW_ALL, DNM_SHORT
         }
 
         public string DescriptionString

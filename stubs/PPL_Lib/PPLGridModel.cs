@@ -33,7 +33,7 @@ namespace PPL_Lib
             public enum UNITS_CONVENTION
             {
                 IMPERIAL,
-                METRIC
+                METRIC, UC_METRIC = METRIC
             }
 
             /// <summary>The units every report and grid shows values in; values are held in inches and pounds.</summary>

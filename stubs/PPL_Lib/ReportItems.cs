@@ -48,6 +48,7 @@ namespace PPL_Lib
             lRP.Pole_Bending_Factor_Of_Safety = 1 / lRP.Pole_Strength_Factor;
             lRP.Pole_Vertical_Factor_Of_Safety = 1 / lRP.Pole_Strength_Factor;
             lRP.Pole_Allowable_Moment_GL = AllowableMoment(lPole, 0, lRP.Pole_Strength_Factor);
+            SetPoleDetails(lPole, lCase, lRP);
 
             if (lLAC != null) SetWindPressure(pPoleLoadInfo);
             BuildTables(lPole, pPoleLoadInfo, lLAC, lRP);
@@ -62,7 +63,7 @@ namespace PPL_Lib
         }
 
         /// <summary>Diameter (in) at a height (in) above the ground line, tapering from the ground line circumference to the top one.</summary>
-        private static double Diameter(PPLPole pPole, double pHeight)
+        internal static double Diameter(PPLPole pPole, double pHeight)
         {
             double lAbove = pPole.GetValueDouble("LengthInInches") - pPole.GetValueDouble("BuryDepthInInches");
             double lGL = pPole.GetValueDouble("CircumferenceGLInInches");
