@@ -268,9 +268,8 @@ namespace RenneRix
                             }
                             else if (form.CreateMode == PPLNewWoodPoleForm.CreateModes.FromElement)
                             {
-                                woodPole = form.Tag as PPLWoodPole;
-                                if (woodPole != null)
-                                    woodPole.ShallowFillFromElement(woodPole);
+                                if (form.Tag is PPLElement)
+                                    woodPole.ShallowFillFromElement(form.Tag as PPLElement);
                             }
                             form.DialogResult = DialogResult.Cancel;
                         }

@@ -128,7 +128,7 @@ namespace PPL_Lib
 
 namespace PPL_Lib
 {
-    public class PPLWoodPole : PPLPole
+    public partial class PPLWoodPole : PPLPole
     {
         public PPLWoodPole(PPLSchema pSchema) : base(pSchema) { }
     }

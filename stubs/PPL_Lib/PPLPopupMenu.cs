@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 namespace PPL_Lib
 {
-    public class PPLPopupMenu
+    public partial class PPLPopupMenu
     {
         private ContextMenuStrip cMenu = new ContextMenuStrip();
 
@@ -34,7 +34,7 @@ namespace PPL_Lib
                 System.Threading.Thread.Sleep(10);
             }
             Application.DoEvents();
-            return chosen;
+            return chosen != 0 ? chosen : cSubChosen;
         }
         public void DestroyMenu()
         {
