@@ -1,5 +1,10 @@
 extern alias P034;
+using System;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
 using System.Windows.Forms;
 using PPL_Lib;
 using Xunit;
@@ -30,6 +35,45 @@ namespace Tests
                 Assert.True(lSummary.Enabled);
                 lMenu.HideDropDown();
                 Assert.Single(HostDriver.Answer(lMain, lSummary.PerformClick));
+            }
+        }
+    
+        /// <summary>Soil Summary at a pole's coordinates asks the soil service (the local stand-in, through
+        /// SOIL_DATA_ACCESS) for the map unit there and its tabular data, and shows the distinct textures of its horizons.</summary>
+        [Fact]
+        public void ShowsTheSoilTexturesAtThePole()
+        {
+            TcpListener lFree = new TcpListener(IPAddress.Loopback, 0);
+            lFree.Start();
+            int lPort = ((IPEndPoint)lFree.LocalEndpoint).Port;
+            lFree.Stop();
+            string lFile = Path.Combine(Path.GetTempPath(), "soil.pplx");
+            File.WriteAllText(lFile, File.ReadAllText(Path.Combine("..", "..", "..", "data", "sample.pplx")).Replace("<VALUE NAME=\"PPLVersion\"",
+                "<VALUE NAME=\"Latitude\" TYPE=\"Double\">33.955</VALUE><VALUE NAME=\"Longitude\" TYPE=\"Double\">-83.375</VALUE><VALUE NAME=\"PPLVersion\""));
+            using (SoilDataAccess.Server lServer = new SoilDataAccess.Server(lPort))
+            using (PPLMain lMain = new PPLMain())
+            {
+                Environment.SetEnvironmentVariable("SOIL_DATA_ACCESS", lServer.Address);
+                lMain.AddPlugin(new P034::RenneRix.Plugin());
+                lMain.Show();
+                lMain.LoadPoleFromFile(lFile);
+                string lText = null;
+                Timer lTimer = new Timer { Interval = 200 };
+                lTimer.Tick += delegate
+                {
+                    Form lBox = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != lMain && f.Modal);
+                    if (lBox == null) return;
+                    Assert.Equal("Soil Texture Summary", lBox.Text);
+                    lText = lBox.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(string))
+                        .Select(f => (string)f.GetValue(lBox)).First(t => t != null && t != lBox.Text);
+                    lBox.Close();
+                };
+                lTimer.Start();
+                try { ((ToolStripMenuItem)HostDriver.FindItem(lMain.cToolStrip, "Soil Data Lookup (NCRS)")).DropDownItems[0].PerformClick(); }
+                finally { lTimer.Dispose(); }
+                // The point's map unit is served the "Houston" soil of the stand-in's table: clay over silty clay.
+                Assert.Equal("Clay, Silty clay", lText);
+                Assert.Equal(2, lServer.Requests);
             }
         }
     }

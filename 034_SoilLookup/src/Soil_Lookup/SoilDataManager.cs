@@ -20,6 +20,8 @@ namespace Soil_Lookup
     public class SoilDataManager
     {
         List<SoilPolygonSet> cCache = new List<SoilPolygonSet>();
+        // The soil data service; the SOIL_DATA_ACCESS environment variable points it elsewhere (e.g. http://127.0.0.1:8642).
+        static readonly string cServer = Environment.GetEnvironmentVariable("SOIL_DATA_ACCESS") ?? "https://SDMDataAccess.sc.egov.usda.gov";
 
         public SoilPolygonSet GetSoilData(double pLatitude, double pLongitude)
         {
@@ -38,7 +40,7 @@ namespace Soil_Lookup
             }
 
             StringBuilder lRequest = new StringBuilder();
-            lRequest.Append("https://SDMDataAccess.sc.egov.usda.gov/Spatial/SDMWGS84Geographic.wfs?");
+            lRequest.Append(cServer + "/Spatial/SDMWGS84Geographic.wfs?");
             lRequest.Append("SERVICE=WFS&");
             lRequest.Append("VERSION=1.1.0&");
             lRequest.Append("REQUEST=GetFeature&");
@@ -60,8 +62,8 @@ namespace Soil_Lookup
             {
                 SoilPolygonSet lSoilPolygonSet = SoilPolygonSet.Create(lXMLReader);
 
-                BasicHttpsBinding lBasicHttpBinding = new BasicHttpsBinding();
-                EndpointAddress lEndpointAddress = new EndpointAddress("https://sdmdataaccess.sc.egov.usda.gov/Tabular/SDMTabularService.asmx");
+                EndpointAddress lEndpointAddress = new EndpointAddress(cServer + "/Tabular/SDMTabularService.asmx");
+                System.ServiceModel.Channels.Binding lBasicHttpBinding = lEndpointAddress.Uri.Scheme == "https" ? (System.ServiceModel.Channels.Binding)new BasicHttpsBinding() : new System.ServiceModel.BasicHttpBinding();
 
                 using (SDMTabularServiceSoapClient lClient = new SDMTabularServiceSoapClient(lBasicHttpBinding, lEndpointAddress))
                 {
