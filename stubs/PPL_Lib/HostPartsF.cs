@@ -192,11 +192,8 @@ namespace PPL_Lib
         }
     }
 
-    /// <summary>The host's new wood pole dialog; only its master pole catalogue is called.</summary>
-    public class PPLNewWoodPoleForm : Form
+    public partial class PPLNewWoodPoleForm
     {
-        public PPLNewWoodPoleForm(PPLMain pPPLMain, PPLWoodPole pPole, bool pNew) { }
-
         /// <summary>The catalogue poles by name; the stand-in host ships no master pole catalogue.</summary>
         public IDictionary<string, PPLPoleClassSolver.SolverPoleData> GetMasterCatalogPoles()
         {
