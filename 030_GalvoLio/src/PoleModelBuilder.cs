@@ -15,7 +15,7 @@ namespace GalvoLio
         #region Pole Definition Class
         public class PoleDefinition
         {
-            public enum CODE { GO95, NESC, NESC_ALTERNATE, OTHER, AS7000 }
+            public enum CODE { GO95, NESC, NESC_ALTERNATE, OTHER, AS7000, ENGINEERING_DISTRIBUTION_ALL }
             public double cPoleLength = 40;
             public string cPoleClass = "4";
             public string cSpecies = "SOUTHERN PINE";
@@ -85,7 +85,7 @@ namespace GalvoLio
         {
             public enum CONSTRUCTION
             {
-                ON_POLE, CROSSARM_1X, CROSSARM_2X, ALLEY_ARM_1X, ALLEY_ARM_2X, COMM_ARM_1X, COMM_ARM_2X
+                ON_POLE, CROSSARM_1X, CROSSARM_2X, ALLEY_ARM_1X, ALLEY_ARM_2X, COMM_ARM_1X, COMM_ARM_2X, DUMMY, RIGID
             }
 
             public enum GUY_ZONE
@@ -319,14 +319,12 @@ namespace GalvoLio
             cPreviousGuyHeight = double.NaN;
             cInterstitialElementList = pInterstitalElementList;
             cPPLMain = pOCalcInstance;
-            // Closes any open pole before the null check below. A null instance therefore throws
-            // NullReferenceException here, not the intended message.
-            cPPLMain.DoClosePole();
             cErrors = new StringCollection();
 
             int lLoadCaseCount = 0;
 
             if (pOCalcInstance == null) throw new Exception("O-Calc instance must be set");
+            cPPLMain.DoClosePole();
 
             VerifyConfig();
 

@@ -24,7 +24,7 @@ namespace PPL_Lib
             STANDARD,
             CONCISE,
             FULL_NAME,
-            ClassName,
+            ClassName, NODETEXT,
             SHOW_ALL
         }
 

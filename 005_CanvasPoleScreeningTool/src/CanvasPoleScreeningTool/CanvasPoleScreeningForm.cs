@@ -287,13 +287,13 @@ namespace CanvasPoleScreeningTool
                                         case "Fore Tension":
                                             try
                                             {
-                                                // An unrecognised tension string falls back to Dull
+                                                // An unrecognised tension string falls back to NORMAL
                                                 // instead of failing.
                                                 lAttachment.cForeSpanTension = PoleModelBuilder.PoleAttachment.StringToTension(lValue);
                                             }
                                             catch
                                             {
-                                                lAttachment.cForeSpanTension = PoleModelBuilder.PoleAttachment.TENSION_TYPE.Dull;
+                                                lAttachment.cForeSpanTension = PoleModelBuilder.PoleAttachment.TENSION_TYPE.NORMAL;
                                             }
                                             break;
                                         case "Back Length":
@@ -311,7 +311,7 @@ namespace CanvasPoleScreeningTool
                                             }
                                             catch
                                             {
-                                                lAttachment.cBackSpanTension = PoleModelBuilder.PoleAttachment.TENSION_TYPE.Dull;
+                                                lAttachment.cBackSpanTension = PoleModelBuilder.PoleAttachment.TENSION_TYPE.NORMAL;
                                             }
                                             break;
                                         case "Note":
@@ -457,7 +457,7 @@ namespace CanvasPoleScreeningTool
                                             break;
                                         case "Size":
                                             if (double.TryParse(lValue, out lNumeric))
-                                                lAttachment.cMeasuredGuyDiameter = Math.Round(lNumeric);
+                                                lAttachment.cMeasuredGuyDiameter = lNumeric;
                                             break;
                                         case "Lead Length":
                                             if (double.TryParse(lValue, out lNumeric))
@@ -502,9 +502,9 @@ namespace CanvasPoleScreeningTool
                             else if (lSectionName == "Riser")
                             {
                                 PoleModelBuilder.PoleAttachment lAttachment = new PoleModelBuilder.PoleAttachment();
-                                // Responses are read from the whole Riser section, not from the
-                                // current group.
-                                XmlNodeList lResponses = lSection.SelectNodes(".//Response");
+                                // Responses are read from the current group of the Riser
+                                // section.
+                                XmlNodeList lResponses = lResponseGroup.SelectNodes(".//Response");
                                 string lAttachmentType = string.Empty;
                                 string lAttachmentSize = string.Empty;
                                 foreach (XmlNode lResponse in lResponses)
@@ -587,8 +587,12 @@ namespace CanvasPoleScreeningTool
                 // shown. Poles built from earlier submissions stay in place.
                 MessageBox.Show("Error creating pole:" + lE.Message + Environment.NewLine + lE.StackTrace);
             }
-            cPPLMain.AutoSummary = lAutoSummary;
-            Status = " ";
+            finally
+            {
+                if (cErrors.Count > 0) PPLMain.ShowTextAsFile(cErrors);
+                cPPLMain.AutoSummary = lAutoSummary;
+                Status = " ";
+            }
         }
     }
 }

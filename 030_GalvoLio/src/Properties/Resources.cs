@@ -1,0 +1,7 @@
+namespace GalvoLio.Properties
+{
+    /// <summary>The library's resources; it holds none.</summary>
+    internal static class Resources
+    {
+    }
+}
