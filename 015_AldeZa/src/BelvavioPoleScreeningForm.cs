@@ -6,7 +6,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Collections.Specialized;
 using Newtonsoft.Json;
-using GalvoLio.PoleModelBuilder;
+using static GalvoLio.PoleModelBuilder;
 using PPL_Lib;
 using PoleScreeningToolBase;
 using System.Collections.Generic;
@@ -1003,7 +1003,7 @@ namespace AldeZa
             // The CSV sits beside the output folder, not in it. An output path of C:\out writes
             // C:\out.csv. FileShare.ReadWrite lets other programs open the file while rows are
             // still being written.
-            StreamWriter sw = new StreamWriter(new FileStream(PhotoPath.Text + ".csv", FileMode.Create, FileAccess.Write, FileShare.ReadWrite));
+            StreamWriter sw = new StreamWriter(new FileStream(photoPath.Text + ".csv", FileMode.Create, FileAccess.Write, FileShare.ReadWrite));
             sw.WriteLine("Plant Number,Location Description,Equipment Number,Equipment Group ID,Equipment Name Code,Suburb Name,Region Name,District Name,Wood Species,Diameter At Ground Line,Area Category Name,Pole Length,Pole Wind REgion,GIS Lattitude,GIS Longitude,Truss Description");
 
             string PlantNumber = "N/A";

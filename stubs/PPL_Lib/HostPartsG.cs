@@ -123,6 +123,14 @@ namespace PPL_Lib
         }
     }
 
+    public static partial class PPLMessageBox
+    {
+        public static DialogResult Show(string pText, string pCaption, MessageBoxButtons pButtons)
+        {
+            return MessageBox.Show(pText, pCaption, pButtons);
+        }
+    }
+
     public partial class PPLElement
     {
         /// <summary>Keeps the element on its pole: a height between butt and top, a bearing within one turn.</summary>
