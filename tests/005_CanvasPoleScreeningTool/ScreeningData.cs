@@ -34,7 +34,7 @@ namespace Tests
                 E("PPLGuyBrace", "Guy", "Type", "Down")), PPLCatalogForm.CATALOG_TYPE.DEFAULT);
             string[] lMap = { "Cross Arm", "Arm", "Alley Arm", "Arm", "Comm Arm", "Arm", "Pole Extension", "Arm", "Pin Insulator", "Pin", "Post Insulator", "Pin",
                 "Deadend Insulator", "Pin", "Underhung Insulator", "Pin", "Davit Insulator", "Pin", "Spool Insulator", "Pin", "Bolt", "Pin", "J-Hook", "Pin",
-                "Guy Anchor", "Anchor", "Default LoadCase", "Heavy", "Primary", "Primary Wire", "Telco", "Telco Cable", "Down Guy", "Guy" };
+                "Guy Anchor", "Anchor", "Default LoadCase", "Heavy", "Primary", "Primary Wire", "Medium Copper", "Primary Wire", "Telco", "Telco Cable", "Down Guy", "Guy" };
             string lPath = Path.Combine(pDir, "mapping.xml");
             new XElement("Mapping", new XElement("Framing", new XAttribute("Key", "Type 1"), new XAttribute("PowerSpacingIn", 12), new XAttribute("ServiceSpacingIn", 12),
                 new XAttribute("BottomCommHeightFt", 18), new XAttribute("CommsSpacingIn", 12)),
