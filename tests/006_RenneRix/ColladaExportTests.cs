@@ -9,19 +9,17 @@ namespace Tests
 {
     public class ColladaExportTests
     {
-        /// <summary>Export to COLLADA is offered only with a structure; where WPF runs (not under Mono) it writes the
-        /// pole and crossarm meshes of the 3-D view into the .dae file named in the save dialog.</summary>
-        [Fact]
-        public void OffersExportWithAStructureAndWritesItsMeshes()
+        /// <summary>Joins an export plug-in to a host: its File menu entry is offered only with a structure; where WPF
+        /// runs (not under Mono) the entry writes the file named in the save dialog, whose text comes back, else null.</summary>
+        public static string Export(PPLPluginInterface pPlugin, string pItemText, string pFile)
         {
-            string lFile = Path.Combine(Path.GetTempPath(), "export006.dae");
-            PPLMain.FileDelete(lFile);
+            PPLMain.FileDelete(pFile);
             using (PPLMain lMain = new PPLMain())
             {
-                lMain.AddPlugin(new P006::RenneRix.Plugin());
+                lMain.AddPlugin(pPlugin);
                 lMain.Show();
                 ToolStripDropDownButton lMenu = (ToolStripDropDownButton)lMain.cToolStrip.Items[0];
-                ToolStripItem lItem = HostDriver.FindItem(lMain.cToolStrip, "Export to COLLADA");
+                ToolStripItem lItem = HostDriver.FindItem(lMain.cToolStrip, pItemText);
                 lMenu.ShowDropDown();
                 Assert.False(lItem.Enabled);
                 lMenu.HideDropDown();
@@ -29,12 +27,20 @@ namespace Tests
                 lMenu.ShowDropDown();
                 Assert.True(lItem.Enabled);
                 lMenu.HideDropDown();
-                if (Type.GetType("System.Windows.Media.Media3D.MeshGeometry3D, PresentationCore") == null) return;
-                HostDriver.Answer(lMain, lItem.PerformClick, lFile + "|Save");
-                string lText = File.ReadAllText(lFile);
-                Assert.Contains("<instance_geometry url='#Geometry2'>", lText);
-                Assert.DoesNotContain("Geometry3", lText);
+                if (Type.GetType("System.Windows.Media.Media3D.MeshGeometry3D, PresentationCore") == null) return null;
+                HostDriver.Answer(lMain, lItem.PerformClick, pFile + "|Save");
+                return File.ReadAllText(pFile);
             }
+        }
+
+        /// <summary>Export to COLLADA writes the pole and crossarm meshes of the 3-D view into the .dae file.</summary>
+        [Fact]
+        public void OffersExportWithAStructureAndWritesItsMeshes()
+        {
+            string lText = Export(new P006::RenneRix.Plugin(), "Export to COLLADA", Path.Combine(Path.GetTempPath(), "export006.dae"));
+            if (lText == null) return;
+            Assert.Contains("<instance_geometry url='#Geometry2'>", lText);
+            Assert.DoesNotContain("Geometry3", lText);
         }
     }
 }
