@@ -79,9 +79,15 @@ namespace PPL_Lib
         /// <summary>The active version pole of the current ground line, or null when nothing is loaded.</summary>
         public PPLPole GetMainStructure()
         {
-            if (cCurrentGroundlineElement == null) return null;
+            return ActiveVersion(cCurrentGroundlineElement);
+        }
+
+        /// <summary>The active version pole on a ground line, else its first pole; null for no ground line or no pole.</summary>
+        public static PPLPole ActiveVersion(PPLElement pGroundLine)
+        {
+            if (pGroundLine == null) return null;
             PPLPole lFirst = null;
-            foreach (PPLElement lChild in cCurrentGroundlineElement.Children)
+            foreach (PPLElement lChild in pGroundLine.Children)
             {
                 PPLPole lPole = lChild as PPLPole;
                 if (lPole == null) continue;

@@ -110,15 +110,13 @@ namespace PPL_Lib
             foreach (PPLElement lChild in pElement.Children) AddForces(lChild, pLAC, pSummary, ref pMomentSum, ref pForceSum);
         }
 
-        /// <summary>CoordinateZ of this element or the nearest one it sits on, less the pole's bury depth.</summary>
+        /// <summary>The height above the ground line (GetRealWorldHeightFromGL) of an element placed on the pole, itself or
+        /// through an element it sits on; 0 for one with no CoordinateZ on its way to the pole.</summary>
         internal double HeightAboveGroundInInches()
         {
-            PPLElement lElement = this;
-            while (lElement != null && !(lElement is PPLPole) && lElement.GetValue("CoordinateZ") == null) lElement = lElement.Parent;
-            if (lElement == null || lElement is PPLPole) return 0;
-            PPLElement lPole = lElement;
-            while (lPole != null && !(lPole is PPLPole)) lPole = lPole.Parent;
-            return lElement.GetValueDouble("CoordinateZ") - (lPole == null ? 0 : lPole.GetValueDouble("BuryDepthInInches"));
+            for (PPLElement lElement = this; lElement != null && !(lElement is PPLPole); lElement = lElement.Parent)
+                if (lElement.GetValue("CoordinateZ") != null) return GetRealWorldHeightFromGL();
+            return 0;
         }
     }
 

@@ -52,14 +52,7 @@ namespace PPL_Lib
         private PPLPole ScenePole()
         {
             if (SceneToRender is PPLPole || SceneToRender == null) return (PPLPole)SceneToRender ?? cPole;
-            PPLPole lFirst = null;
-            foreach (PPLElement lChild in SceneToRender.Children)
-            {
-                PPLPole lPole = lChild as PPLPole;
-                if (lPole != null && lPole.ActiveVersion) return lPole;
-                if (lFirst == null) lFirst = lPole;
-            }
-            return lFirst ?? cPole;
+            return PPLMain.ActiveVersion(SceneToRender) ?? cPole;
         }
 
         /// <summary>Draws the scene fitted into pRect; fills cLegend with the numbered elements.</summary>
