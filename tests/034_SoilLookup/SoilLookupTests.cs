@@ -57,22 +57,22 @@ namespace Tests
                 lMain.AddPlugin(new P034::RenneRix.Plugin());
                 lMain.Show();
                 lMain.LoadPoleFromFile(lFile);
-                string lText = null;
+                string lTitle = null, lText = null;
                 Timer lTimer = new Timer { Interval = 200 };
                 lTimer.Tick += delegate
                 {
                     Form lBox = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != lMain && f.Modal);
                     if (lBox == null) return;
-                    Assert.Equal("Soil Texture Summary", lBox.Text);
+                    lTitle = lBox.Text;
                     lText = lBox.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(string))
-                        .Select(f => (string)f.GetValue(lBox)).First(t => t != null && t != lBox.Text);
+                        .Select(f => (string)f.GetValue(lBox)).FirstOrDefault(t => t != null && t != lBox.Text);
                     lBox.Close();
                 };
                 lTimer.Start();
                 try { ((ToolStripMenuItem)HostDriver.FindItem(lMain.cToolStrip, "Soil Data Lookup (NCRS)")).DropDownItems[0].PerformClick(); }
                 finally { lTimer.Dispose(); }
                 // The point's map unit is served the "Houston" soil of the stand-in's table: clay over silty clay.
-                Assert.Equal("Clay, Silty clay", lText);
+                Assert.Equal(("Soil Texture Summary", "Clay, Silty clay"), (lTitle, lText));
                 Assert.Equal(2, lServer.Requests);
             }
         }

@@ -21,7 +21,7 @@ namespace Soil_Lookup
     {
         List<SoilPolygonSet> cCache = new List<SoilPolygonSet>();
         // The soil data service; the SOIL_DATA_ACCESS environment variable points it elsewhere (e.g. http://127.0.0.1:8642).
-        static readonly string cServer = Environment.GetEnvironmentVariable("SOIL_DATA_ACCESS") ?? "https://SDMDataAccess.sc.egov.usda.gov";
+        static string cServer => Environment.GetEnvironmentVariable("SOIL_DATA_ACCESS") ?? "https://SDMDataAccess.sc.egov.usda.gov";
 
         public SoilPolygonSet GetSoilData(double pLatitude, double pLongitude)
         {
