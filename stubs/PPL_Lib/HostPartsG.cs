@@ -64,6 +64,17 @@ namespace PPL_Lib
         /// <summary>The file format version a save writes; the stand-in has one.</summary>
         public int SaveAsVersion { get; set; }
 
+        /// <summary>File > Load Catalog...: a catalog file joins the loaded catalogs; one holding wood poles is a wood pole catalog.</summary>
+        private void LoadCatalogWithDialog()
+        {
+            using (OpenFileDialog lDialog = new OpenFileDialog { Filter = "Catalog (.pplx)|*.pplx|All files|*.*" })
+            {
+                if (lDialog.ShowDialog(this) != DialogResult.OK) return;
+                try { cCatalogManager.LoadCatalog(lDialog.FileName, System.IO.File.ReadAllText(lDialog.FileName).Contains("<PPLWoodPole") ? PPLCatalogForm.CATALOG_TYPE.WOOD_POLE : PPLCatalogForm.CATALOG_TYPE.DEFAULT); }
+                catch (Exception ex) { PPLMessageBox.Show(ex, "Load Catalog"); }
+            }
+        }
+
         /// <summary>False when no catalog is loaded, telling the user so when asked to.</summary>
         public bool IsCatalogLoaded(bool pPrompt)
         {

@@ -41,6 +41,7 @@ namespace PPL_Lib
             Height = 700;
             ToolStripDropDownButton lFile = AddMenu("File");
             lFile.DropDownItems.Add("Open...", null, delegate { if (TestAndPromptSave()) OpenWithDialog(); });
+            lFile.DropDownItems.Add("Load Catalog...", null, delegate { LoadCatalogWithDialog(); });
             lFile.DropDownItems.Add("Save", null, delegate { if (cCurrentGroundlineElement != null) SaveWithDialog(LoadedPolePath); });
             lFile.DropDownItems.Add("Save As...", null, delegate { if (cCurrentGroundlineElement != null) SaveWithDialog(""); });
             lFile.DropDownItems.Add(new ToolStripSeparator());

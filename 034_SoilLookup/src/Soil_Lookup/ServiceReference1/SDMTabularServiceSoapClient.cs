@@ -13,7 +13,9 @@ namespace Soil_Lookup.ServiceReference1 {
         }
         
         public System.Data.DataSet RunQuery(string Query) {
-            return base.Channel.RunQuery(Query);
+            // Made on a pool thread: under Mono the channel can hand its reply to the caller's SynchronizationContext,
+            // which on the waiting UI thread stalls the call until it times out.
+            return System.Threading.Tasks.Task.Run(() => Channel.RunQuery(Query)).GetAwaiter().GetResult();
         }
         
         public System.Threading.Tasks.Task<System.Data.DataSet> RunQueryAsync(string Query) {
