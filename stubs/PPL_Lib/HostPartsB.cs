@@ -354,7 +354,7 @@ namespace PPL_Lib
             get
             {
                 PPLGridModel lModel = new PPLGridModel();
-                foreach (Type lType in typeof(PPLElement).Assembly.GetTypes())
+                foreach (Type lType in LoadableTypes())
                     if (!lType.IsAbstract && typeof(PPLElement).IsAssignableFrom(lType))
                         lModel.cObjects[lType.Name] = new PPLGridModel.Object { cObjectName = lType.Name };
                 return lModel;

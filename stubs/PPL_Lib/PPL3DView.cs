@@ -103,7 +103,7 @@ namespace PPL_Lib
         }
     }
 
-    public class PPL3DView
+    public partial class PPL3DView
     {
         private const double cViewAngle = Math.PI / 6;
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Globalization;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Data;
@@ -274,13 +275,13 @@ namespace LiDAR_Viewer
 				{
 					foreach (Point3D cPt in cPointCloud)
 					{
-						// One "X,Y,Z" line per point, written with the current culture's number
-						// format.
-						cReader.Write(cPt.X.ToString());
+						// One "X,Y,Z" line per point, numbers with a '.' decimal point whatever the
+						// culture, so that the ',' separates fields only.
+						cReader.Write(cPt.X.ToString(CultureInfo.InvariantCulture));
 						cReader.Write(",");
-						cReader.Write(cPt.Y.ToString());
+						cReader.Write(cPt.Y.ToString(CultureInfo.InvariantCulture));
 						cReader.Write(",");
-						cReader.WriteLine(cPt.Z.ToString());
+						cReader.WriteLine(cPt.Z.ToString(CultureInfo.InvariantCulture));
 					}
 				}
 				PPLMessageBox.Show("Point cloud written");
@@ -319,10 +320,10 @@ namespace LiDAR_Viewer
 					{
 						string[] cParseString = cInput.Split(new char[]{','});
 						// Lines that do not split into exactly three fields are skipped. Numbers
-						// are parsed with the current culture, as Save writes them.
+						// are read with a '.' decimal point, as Save writes them.
 						if (cParseString.Length == 3)
 						{
-							Point3D cPt = new Point3D(Convert.ToDouble(cParseString[0]), Convert.ToDouble(cParseString[1]), Convert.ToDouble(cParseString[2]));
+							Point3D cPt = new Point3D(Convert.ToDouble(cParseString[0], CultureInfo.InvariantCulture), Convert.ToDouble(cParseString[1], CultureInfo.InvariantCulture), Convert.ToDouble(cParseString[2], CultureInfo.InvariantCulture));
 							cPointCloud.Add(cPt);
 						}
 						cInput = cReader.ReadLine();
