@@ -29,11 +29,13 @@ namespace PPL_Lib
 
     public partial class PPLPole3DView
     {
-        private PPLViewport3D cViewport;
+        /// <summary>Held as an object: Mono sets up a class's fields when it checks the class (as the schema does for
+        /// every type of the library), and the viewport's class does not load there.</summary>
+        private object cViewport;
 
         public PPLViewport3D cViewport3D
         {
-            get { return cViewport ?? (cViewport = new PPLViewport3D()); }
+            get { return (PPLViewport3D)(cViewport ?? (cViewport = new PPLViewport3D())); }
         }
     }
 
