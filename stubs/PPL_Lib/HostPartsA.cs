@@ -25,7 +25,7 @@ namespace PPL_Lib
             set { SetValue("DescriptionOverride", value); }
         }
 
-        public string SynthDisplayedName(DISPLAY_NAME_MODE pMode)
+        public virtual string SynthDisplayedName(DISPLAY_NAME_MODE pMode)
         {
             return DisplayedName(pMode);
         }

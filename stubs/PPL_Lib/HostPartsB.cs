@@ -70,7 +70,7 @@ namespace PPL_Lib
 {
 
     /// <summary>The analysis constants of a load case (its environment).</summary>
-    public class LoadAnalysisConstants
+    public partial class LoadAnalysisConstants
     {
         public PPLEnvironment cEnvironment;
 

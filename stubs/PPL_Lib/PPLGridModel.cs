@@ -27,7 +27,7 @@ namespace PPL_Lib
                 RELIEF_SORTED,
                 PROFORMA_BOXES,
                 IGNORED_FROM_ALL,
-                IMPORT_INFO, CHAR, BOOL, ROW_ID, NUMBER, COORDINATE, ENUM, DATE, TIME, DATE_TIME, MECHANICAL_LOAD, MOMENT, DENSITY, AREA, ANGLE, DISTRIBUTED_FORCE_LENGTH, PRESSURE, TEMPERATURE, MOD_STATUS, MAT_CLASS, GUID, ID1, ID2, ID3, ID4, NAME, MECHANICAL_LOAD_COMP, NOTE
+                IMPORT_INFO, CHAR, BOOL, ROW_ID, NUMBER, COORDINATE, ENUM, DATE, TIME, DATE_TIME, MECHANICAL_LOAD, MOMENT, DENSITY, AREA, ANGLE, DISTRIBUTED_FORCE_LENGTH, PRESSURE, TEMPERATURE, MOD_STATUS, MAT_CLASS, GUID, ID1, ID2, ID3, ID4, NAME, MECHANICAL_LOAD_COMP, NOTE, COLOR
             }
 
             public enum UNITS_CONVENTION
@@ -46,7 +46,7 @@ namespace PPL_Lib
 
             public string DisplayedName
             {
-                get { return cAttrName; }
+                get { return cDisplayedName ?? cAttrName; } set { cDisplayedName = value; }
             }
 
             public static double RadiansToDegrees(double pRadians) { return pRadians * 180.0 / Math.PI; }

@@ -10,7 +10,7 @@ namespace PPL_Lib
     {
         private readonly Dictionary<string, string> cWorkingDataStore = new Dictionary<string, string>();
 
-        /// <summary>Keeps a value with the element for this session (not written to the file).</summary>
+        /// <summary>Keeps a value with the element (written to the file with it, as WORKINGDATA).</summary>
         public void WriteWorkingDataStore(string pKey, string pValue)
         {
             cWorkingDataStore[pKey] = pValue;
@@ -110,17 +110,17 @@ namespace PPL_Lib
         public PPLTap(PPLSchema pSchema) : base(pSchema) { }
     }
 
-    public class PPLTransformer : PPLElement
+    public class PPLTransformer : PPLEquipment
     {
         public PPLTransformer(PPLSchema pSchema) : base(pSchema) { }
     }
 
-    public class PPLStreetlight : PPLElement
+    public class PPLStreetlight : PPLEquipment
     {
         public PPLStreetlight(PPLSchema pSchema) : base(pSchema) { }
     }
 
-    public class PPLGenericEquipment : PPLElement
+    public class PPLGenericEquipment : PPLEquipment
     {
         public PPLGenericEquipment(PPLSchema pSchema) : base(pSchema) { }
     }

@@ -61,7 +61,7 @@ namespace PPL_Lib
             foreach (XmlNode lNode in pNode.ChildNodes)
             {
                 XmlElement lChild = lNode as XmlElement;
-                if (lChild == null) continue;
+                if (lChild == null || pElement.ReadWorkingData(lChild)) continue;
                 if (lChild.Name == "VALUE")
                 {
                     pElement.SetValue(lChild.GetAttribute("NAME"), ParseValue(lChild.GetAttribute("TYPE"), lChild.InnerText));
@@ -89,6 +89,7 @@ namespace PPL_Lib
                 lValueNode.InnerText = Convert.ToString(lValue, CultureInfo.InvariantCulture) ?? "";
                 lNode.AppendChild(lValueNode);
             }
+            pElement.WriteWorkingData(lNode);
             foreach (PPLElement lChild in pElement.Children)
                 lNode.AppendChild(Write(lChild, pDocument));
             return lNode;

@@ -16,6 +16,7 @@ using System.Windows.Media.Media3D;
 using PPL_Lib;
 using LoadCalc;
 using PPLSagTension;
+using static PPL_Lib.ReportItems;
 
 
 

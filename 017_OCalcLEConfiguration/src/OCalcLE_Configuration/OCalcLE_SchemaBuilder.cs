@@ -1092,9 +1092,9 @@ namespace OCalcLE_Configuration
             if (lTemp.Contains("LIG"))
                 return OCalcLE_Engine.LoadCase.DISTRICT.Light;
             if (lTemp.Contains("WARM"))
-                return OCalcLE_Engine.LoadCase.DISTRICT.Warm;
+                return OCalcLE_Engine.LoadCase.DISTRICT.Warm_Island;
 
-            return OCalcLE_Engine.LoadCase.DISTRICT.None;
+            return OCalcLE_Engine.LoadCase.DISTRICT.Unset;
         }
 
         private OCalcLE_Engine.LoadCase.CONSRUCTION_GRADE ParseGrade(String pValue)
@@ -1131,23 +1131,23 @@ namespace OCalcLE_Configuration
             String lTemp = pValue.ToUpper().Trim();
 
             // Within 250 texts, ALT wins, then the letters B, C, D by order; text without 250 or
-            // matching none gives Rule250B_as_modified.
+            // matching none gives NA.
             if (lTemp.Contains("250"))
             {
                 if (lTemp.Contains("ALT"))
-                    return OCalcLE_Engine.LoadCase.WIND_RULE_TO_APPLY.Rule250_Alt;
+                    return OCalcLE_Engine.LoadCase.WIND_RULE_TO_APPLY.Rule_250B_Alternate;
 
                 if (lTemp.Contains("B"))
-                    return OCalcLE_Engine.LoadCase.WIND_RULE_TO_APPLY.Rule250B;
+                    return OCalcLE_Engine.LoadCase.WIND_RULE_TO_APPLY.Rule_250B;
 
                 if (lTemp.Contains("C"))
-                    return OCalcLE_Engine.LoadCase.WIND_RULE_TO_APPLY.Rule250C;
+                    return OCalcLE_Engine.LoadCase.WIND_RULE_TO_APPLY.Rule_250C;
 
                 if (lTemp.Contains("D"))
-                    return OCalcLE_Engine.LoadCase.WIND_RULE_TO_APPLY.Rule250D;
+                    return OCalcLE_Engine.LoadCase.WIND_RULE_TO_APPLY.Rule_250D;
             }
 
-            return OCalcLE_Engine.LoadCase.WIND_RULE_TO_APPLY.Rule250B_as_modified;
+            return OCalcLE_Engine.LoadCase.WIND_RULE_TO_APPLY.NA;
 
         }
     }
