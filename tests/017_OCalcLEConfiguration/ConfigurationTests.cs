@@ -154,5 +154,84 @@ namespace Tests
             Assert.Equal(8000, lWoodPole.MOR);
             Assert.Equal(40, lWoodPole.TotalLenFt);
         }
+
+        /// <summary>The tree's menu adds, moves and removes folders; a folder the schema does not know is a compile error
+        /// listed below the grid; a category folder renamed in the grid is renamed in the tree.</summary>
+        [Fact]
+        public void TreeMenuEditsFoldersAndCompileListsTheErrors()
+        {
+            using (PPLMain lMain = new PPLMain())
+            {
+                ConfigurationForm lPanel = Panel(lMain);
+                TreeView lTree = HostDriver.Find<TreeView>(lPanel, t => true);
+                ListBox lErrors = HostDriver.Find<ListBox>(lPanel, l => true);
+                Click(lPanel, "Con&figuration", "&New Configuration", "Simplified Configuration", "Folders Only");
+                Assert.Equal("Simple", lTree.Nodes[0].Text);
+
+                HostDriver.Answer(lMain, () => Menu(lTree, lTree.Nodes[0], "&Add Subfolder"), "Misc|OK");
+                Menu(lTree, Node(lTree, "Misc"), "&Move", "&Up");
+                Assert.Equal(new[] { "LoadCase", "Misc", "Poles" }, lTree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+                Click(lPanel, "Tools", "Compile Configuration");
+                Assert.StartsWith("Bad folder name at root level", Assert.Single(lErrors.Items.Cast<string>()));
+                Assert.Equal(new[] { "Remove?" }, HostDriver.Answer(lMain, () => Menu(lTree, Node(lTree, "Misc"), "&Remove Misc"), "Yes"));
+                Click(lPanel, "Tools", "Compile Configuration");
+                Assert.StartsWith("Schema built with no errors", Assert.Single(lErrors.Items.Cast<string>()));
+
+                lTree.SelectedNode = Node(lTree, "Power High");
+                Assert.Equal("P", Grid(lPanel)["Symbol Text"]);
+                Edit(lPanel, "Name", "Power Top");
+                Assert.Equal("Power Top", lTree.SelectedNode.Text);
+                Click(lPanel, "Con&figuration", "Clear C&onfiguration");
+                Assert.Empty(lErrors.Items);
+            }
+        }
+
+        /// <summary>An incomplete configuration loads back as saved; importing a configuration adds its load case to the
+        /// configuration in hand.</summary>
+        [Fact]
+        public void IncompleteConfigurationLoadsBackAndImportAddsTheLoadCase()
+        {
+            string lIncomplete = TempPath("le_config_test.inccfg"), lComplete = TempPath("le_import_test.lccfg");
+            using (PPLMain lMain = new PPLMain())
+            {
+                ConfigurationForm lPanel = Panel(lMain);
+                TreeView lTree = HostDriver.Find<TreeView>(lPanel, t => true);
+                Click(lPanel, "Con&figuration", "&New Configuration", "O-Calc LE Configuration", "Folders Only");
+                string lSaved = Tree(lTree.Nodes);
+                Click(lPanel, lMain, new[] { "Con&figuration", "Save Incomplete Config" }, lIncomplete + "|Save");
+                Click(lPanel, lMain, new[] { "Con&figuration", "Save Configuration &As" }, lComplete + "|Save", "OK");
+
+                Click(lPanel, "Con&figuration", "&New Configuration", "Simplified Configuration", "Folders Only");
+                Click(lPanel, lMain, new[] { "Con&figuration", "Load Incomplete Config" }, lIncomplete + "|Open");
+                Assert.Equal(lSaved, Tree(lTree.Nodes));
+
+                Click(lPanel, "Con&figuration", "&New Configuration", "Simplified Configuration", "Folders Only");
+                Click(lPanel, lMain, new[] { "Tools", "Import Configutation" }, lComplete + "|Open");
+                Assert.Equal(new[] { "LoadCase", "Poles", "LoadCase" }, lTree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+                Assert.Equal("Primary", lTree.Nodes[0].Nodes[2].Nodes[1].Nodes[0].Text);
+            }
+        }
+
+        /// <summary>The Tools menu: the complete dump writes the schema and the catalog behind it to a text file (which
+        /// Mono cannot open: no program is registered for it), and the analysis opens the LE window on the schema.</summary>
+        [Fact]
+        public void DumpWritesTheConfigurationAndAnalysisOpensTheLEWindow()
+        {
+            using (PPLMain lMain = new PPLMain())
+            {
+                ConfigurationForm lPanel = Panel(lMain);
+                ListBox lErrors = HostDriver.Find<ListBox>(lPanel, l => true);
+                Click(lPanel, "Con&figuration", "&New Configuration", "O-Calc LE Configuration", "With Placeholders");
+                DateTime lStart = DateTime.Now.AddSeconds(-1);
+                Click(lPanel, "Tools", "Dump Configuration", "Complete");
+                Assert.StartsWith("Schema built with no errors", (string)lErrors.Items[0]);
+                FileInfo lDump = new DirectoryInfo(Path.GetTempPath()).GetFiles("*.txt").Where(f => f.LastWriteTime >= lStart).OrderBy(f => f.LastWriteTime).Last();
+                string lText = File.ReadAllText(lDump.FullName);
+                Assert.Contains("****** BACKING CATALOG *******", lText);
+                Assert.Contains("| XS - Placeholder", lText);
+
+                Assert.Equal(new[] { "LoadCalc Analysis" }, HostDriver.Answer(lMain, () => Click(lPanel, "Tools", "Perform Analysis (Full)")));
+            }
+        }
     }
 }

@@ -2296,7 +2296,7 @@ namespace OCalcLE_Configuration
             PPLElement lLoaded = cRootElement;
             cRootElement = lSaveRoot;
 
-            foreach (PPLElement lElem in lLoaded.Children)
+            foreach (PPLElement lElem in lLoaded.Children.ToArray())
             {
                 if (lElem is PPLCatalogFolder)
                 {
@@ -2333,7 +2333,7 @@ namespace OCalcLE_Configuration
             cConfigSchema = null;
             pplGridPanel1.Clear();
             pplTreeBase1.Nodes.Clear();
-            errorList.Text = String.Empty;
+            errorList.Items.Clear();
         }
 
 
