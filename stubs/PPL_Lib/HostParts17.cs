@@ -2,8 +2,10 @@
 // (PPLTreeBase), the attribute grid panel (PPLGridPanel), the info tip and its popup, the warning prompt, the new
 // catalog folder, description and form designer dialogs, the legal children of catalog folders and elements, tree
 // building, drag and drop of elements, the load analysis constants of an environment and its NESC district wind and
-// ice, equipment sizes, and a data pair table. Plain: values are the elements' attributes; the controls are the
-// Windows Forms ones doing the simple thing. Written from how the part calls it; not the host's own code.
+// ice, equipment sizes, a data pair table, working data kept in the structure file, and (under Mono, where WPF is
+// missing) an empty Model3DGroup so that element classes overriding the 3-D members load. Plain: values are the
+// elements' attributes; the controls are the Windows Forms ones doing the simple thing. Written from how the part
+// calls it; not the host's own code.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -332,6 +334,14 @@ namespace PPL_Lib
             if ((ModifierKeys & Keys.Control) == 0) cSelectedNodes.Clear();
             if (e.Node != null && !cSelectedNodes.Contains(e.Node)) cSelectedNodes.Add(e.Node);
             base.OnAfterSelect(e);
+        }
+
+        /// <summary>The host's tree draws its nodes' text itself (the designer sets OwnerDrawText): here the plain way.</summary>
+        protected override void OnDrawNode(DrawTreeNodeEventArgs e)
+        {
+            bool lSelected = (e.State & TreeNodeStates.Selected) != 0;
+            if (lSelected) e.Graphics.FillRectangle(SystemBrushes.Highlight, e.Bounds);
+            TextRenderer.DrawText(e.Graphics, e.Node.Text, Font, e.Bounds.Location, lSelected ? SystemColors.HighlightText : ForeColor);
         }
 
         protected override void OnMouseUp(MouseEventArgs e)
