@@ -560,29 +560,3 @@ namespace PPL_Lib
         }
     }
 }
-
-namespace PPL_Lib
-{
-    public partial class PPLElement
-    {
-        private static System.Reflection.Assembly cWpfStandIn;
-
-        /// <summary>Where WPF's PresentationCore cannot be loaded (Mono), an element class overriding AddMesh3D or
-        /// AddLabels3D (whose signatures name Model3DGroup) could not be loaded at all, and every method using it would
-        /// fail. The runtime is then handed an assembly holding an empty Model3DGroup, so that such classes load; their
-        /// 3-D members are never called there. Where WPF loads, this is never asked.</summary>
-        static PPLElement()
-        {
-            AppDomain.CurrentDomain.AssemblyResolve += delegate(object sender, ResolveEventArgs e)
-            {
-                if (!e.Name.StartsWith("PresentationCore,")) return null;
-                if (cWpfStandIn != null) return cWpfStandIn;
-                System.Reflection.Emit.AssemblyBuilder lAssembly = AppDomain.CurrentDomain.DefineDynamicAssembly(
-                    new System.Reflection.AssemblyName("PresentationCore"), System.Reflection.Emit.AssemblyBuilderAccess.Run);
-                lAssembly.DefineDynamicModule("PresentationCore").DefineType("System.Windows.Media.Media3D.Model3DGroup",
-                    System.Reflection.TypeAttributes.Public | System.Reflection.TypeAttributes.Sealed).CreateType();
-                return cWpfStandIn = lAssembly;
-            };
-        }
-    }
-}

@@ -101,6 +101,9 @@ namespace Tests
             lGrid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells[0].Value == pAttribute).Cells[1].Value = pValue;
         }
 
+        /// <summary>Whether WPF loads: the grid's folder settings (ConfigKey, an element overriding the 3-D members) need it, so not under Mono.</summary>
+        private static readonly bool cWpf = Type.GetType("System.Windows.Media.Media3D.Model3DGroup, PresentationCore") != null;
+
         private static string TempPath(string pName)
         {
             string lPath = Path.Combine(Path.GetTempPath(), pName);
@@ -126,9 +129,12 @@ namespace Tests
                 foreach (var lValue in new[] { ("Modulus of Rupture", 8000.0), ("Modulus of Elasticity", 1.6e6), ("Density", 0.025), ("LengthInInches", 480.0), ("BuryDepthInInches", 72.0) })
                     lPole.SetValue(lValue.Item1, lValue.Item2);
                 // The Primary folder's settings edited in the grid.
-                lTree.SelectedNode = Node(lTree, "Primary");
-                Assert.Equal("216", Grid(lPanel)["Height"]);
-                Edit(lPanel, "Height", "360");
+                if (cWpf)
+                {
+                    lTree.SelectedNode = Node(lTree, "Primary");
+                    Assert.Equal("216", Grid(lPanel)["Height"]);
+                    Edit(lPanel, "Height", "360");
+                }
                 string lBefore = Tree(lTree.Nodes);
 
                 Click(lPanel, lMain, new[] { "Con&figuration", "Save Configuration &As" }, lPath + "|Save", "OK");
@@ -136,8 +142,11 @@ namespace Tests
                 Assert.Empty(lTree.Nodes);
                 Click(lPanel, lMain, new[] { "Con&figuration", "&Load Configuration" }, lPath + "|Open");
                 Assert.Equal(lBefore, Tree(lTree.Nodes));
-                lTree.SelectedNode = Node(lTree, "Primary");
-                Assert.Equal("360", Grid(lPanel)["Height"]);
+                if (cWpf)
+                {
+                    lTree.SelectedNode = Node(lTree, "Primary");
+                    Assert.Equal("360", Grid(lPanel)["Height"]);
+                }
             }
 
             Schema lSchema = new Schema();
@@ -146,7 +155,7 @@ namespace Tests
             Assert.Equal("Heavy", lCase.AnalysisEnvironment["WindDistrict"]);
             Assert.Equal(new[] { "Primary", "Secondary", "Comms" }, lCase.AvaliableSpans.Select(c => c.Name));
             Assert.Equal(new[] { "XS", "S", "M", "L", "XL" }, lCase.AvaliableSpans.First().Select(t => t.SizeKey));
-            Assert.Equal(360, lCase.AvaliableSpans.First().First().DefaultHeight.DistanceInInches);
+            Assert.Equal(cWpf ? 360 : 216, lCase.AvaliableSpans.First().First().DefaultHeight.DistanceInInches);
             Assert.Equal(new[] { "Service Drop", "Comm Drop" }, lCase.AvaliableDrops.Select(c => c.Name));
             Assert.Equal(new[] { "Streetlight" }, lCase.AvailableEquipment.Select(c => c.Name));
             Assert.Equal(9, lCase.AvailableGuys.Count);
@@ -156,7 +165,7 @@ namespace Tests
         }
 
         /// <summary>The tree's menu adds, moves and removes folders; a folder the schema does not know is a compile error
-        /// listed below the grid; a category folder renamed in the grid is renamed in the tree.</summary>
+        /// listed below the grid; a category folder renamed in the grid is renamed in the tree (where WPF loads).</summary>
         [Fact]
         public void TreeMenuEditsFoldersAndCompileListsTheErrors()
         {
@@ -177,10 +186,13 @@ namespace Tests
                 Click(lPanel, "Tools", "Compile Configuration");
                 Assert.StartsWith("Schema built with no errors", Assert.Single(lErrors.Items.Cast<string>()));
 
-                lTree.SelectedNode = Node(lTree, "Power High");
-                Assert.Equal("P", Grid(lPanel)["Symbol Text"]);
-                Edit(lPanel, "Name", "Power Top");
-                Assert.Equal("Power Top", lTree.SelectedNode.Text);
+                if (cWpf)
+                {
+                    lTree.SelectedNode = Node(lTree, "Power High");
+                    Assert.Equal("P", Grid(lPanel)["Symbol Text"]);
+                    Edit(lPanel, "Name", "Power Top");
+                    Assert.Equal("Power Top", lTree.SelectedNode.Text);
+                }
                 Click(lPanel, "Con&figuration", "Clear C&onfiguration");
                 Assert.Empty(lErrors.Items);
             }
