@@ -13,6 +13,9 @@ namespace Host
         static void Main(string[] args)
         {
             Application.EnableVisualStyles();
+            // As Windows Forms does by default, an exception left by a window's event is shown and the host goes on
+            // (Mono would end the program).
+            Application.ThreadException += delegate(object sender, System.Threading.ThreadExceptionEventArgs e) { PPLMessageBox.Show(e.Exception, "Error"); };
             PPLMain lMain = new PPLMain();
             lMain.LoadPlugins(AppDomain.CurrentDomain.BaseDirectory);
             if (args.Length > 0)
