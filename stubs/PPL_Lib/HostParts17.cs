@@ -2,8 +2,7 @@
 // (PPLTreeBase), the attribute grid panel (PPLGridPanel), the info tip and its popup, the warning prompt, the new
 // catalog folder, description and form designer dialogs, the legal children of catalog folders and elements, tree
 // building, drag and drop of elements, the load analysis constants of an environment and its NESC district wind and
-// ice, equipment sizes, a data pair table, working data kept in the structure file, and (under Mono, where WPF is
-// missing) an empty Model3DGroup so that element classes overriding the 3-D members load. Plain: values are the
+// ice, equipment sizes, a data pair table and working data kept in the structure file. Plain: values are the
 // elements' attributes; the controls are the Windows Forms ones doing the simple thing. Written from how the part
 // calls it; not the host's own code.
 using System;
