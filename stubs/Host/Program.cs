@@ -18,6 +18,10 @@ namespace Host
             Application.ThreadException += delegate(object sender, System.Threading.ThreadExceptionEventArgs e) { PPLMessageBox.Show(e.Exception, "Error"); };
             PPLMain lMain = new PPLMain();
             lMain.LoadPlugins(AppDomain.CurrentDomain.BaseDirectory);
+            // The CU Item Mapping form (004) is opened by the host itself, from the Structure menu.
+            ToolStripDropDownButton lStructure = (ToolStripDropDownButton)lMain.cToolStrip.Items[3];
+            lStructure.DropDownItems.Add("CU Item Mapping...", null, delegate { new Bill_of_Materials.CU_Item_Mapping_Form(lMain, true).Show(lMain); });
+            lStructure.DropDownItems.Add("Create Bill of Materials", null, delegate { using (Bill_of_Materials.CU_Item_Mapping_Form lBOM = new Bill_of_Materials.CU_Item_Mapping_Form(lMain, false)) lBOM.CreateBOM(); });
             if (args.Length > 0)
             {
                 try { lMain.LoadPoleFromFile(args[0]); }

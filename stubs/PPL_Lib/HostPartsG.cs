@@ -22,7 +22,7 @@ namespace PPL_Lib
 
     public partial class PPLCatalogManager
     {
-        public class CatalogDefinition
+        public partial class CatalogDefinition
         {
             public PPLCatalogForm cCatalog;
         }
@@ -44,7 +44,7 @@ namespace PPL_Lib
             }
             PPLCatalogForm lForm = new PPLCatalogForm { cCatalogType = pType };
             foreach (PPLElement lElement in lRoot.Children) lForm.pplTreeBase1.Nodes.Add(Node(lElement));
-            cCatalogs.Add(new CatalogDefinition { cCatalog = lForm });
+            cCatalogs.Add(new CatalogDefinition { cCatalog = lForm, cName = System.IO.Path.GetFileNameWithoutExtension(pPath), cPath = pPath });
         }
 
         private static TreeNode Node(PPLElement pElement)

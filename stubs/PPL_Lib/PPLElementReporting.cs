@@ -25,7 +25,7 @@ namespace PPL_Lib
             CONCISE,
             FULL_NAME,
             ClassName, NODETEXT,
-            SHOW_ALL, DNM_SHORT, VERBOSE
+            SHOW_ALL, DNM_SHORT, VERBOSE, UOM
         }
 
         public string DescriptionString
@@ -104,7 +104,7 @@ namespace PPL_Lib
         }
 
         /// <summary>Every element on the pole, at any depth.</summary>
-        public PPLElementCollection GetElementList()
+        public new PPLElementCollection GetElementList()
         {
             PPLElementCollection lList = new PPLElementCollection();
             AddDescendants(this, lList);

@@ -65,6 +65,14 @@ namespace AdvancedDataGridView
                 ((TreeGridView)cOwner.DataGridView).ShowNode(pNode, ((TreeGridView)cOwner.DataGridView).EndOfNode(lLast));
         }
 
+        /// <summary>Removes every node, and the rows they are shown in.</summary>
+        public void Clear()
+        {
+            if (cGrid != null) cGrid.Rows.Clear();
+            else if (cOwner.IsExpanded && cOwner.DataGridView is TreeGridView && cOwner.Index >= 0) ((TreeGridView)cOwner.DataGridView).CollapseNode(cOwner.Index);
+            cList.Clear();
+        }
+
         public System.Collections.Generic.IEnumerator<TreeGridNode> GetEnumerator() { return cList.GetEnumerator(); }
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return cList.GetEnumerator(); }
     }

@@ -155,6 +155,8 @@ namespace Bill_of_Materials
             if (cSelectedCatalog != null && cColumns != null)
             {
                 Cursor.Current = Cursors.WaitCursor;
+                dataGridView1.Nodes.Clear();
+                dataGridView1.Columns.Clear();
 
                 DataGridViewTextBoxColumn textColumn = new TreeGridColumn();
                 textColumn.HeaderText = "Catalog";
@@ -224,7 +226,8 @@ namespace Bill_of_Materials
         }
 
         /// <summary>
-        /// Ctrl+V with exactly one selected row: the clipboard text is split on tabs only, and
+        /// Ctrl+V with exactly one selected row: the clipboard text, less the line end a copied row ends
+        /// with, is split on tabs only, and
         /// field i-1 goes to column i. "a\tb" fills columns 1 and 2. Column 0 is never overwritten,
         /// extra fields are dropped, and missing ones leave cells unchanged. KeyPreview lets the
         /// form see the key first.
@@ -234,7 +237,7 @@ namespace Bill_of_Materials
             if (e.KeyCode == Keys.V && e.Modifiers == Keys.Control && Clipboard.ContainsText())
             {
                 string s = Clipboard.GetText();
-                string[] rows = s.Split('\t');
+                string[] rows = s.TrimEnd('\r', '\n').Split('\t');
                 if (dataGridView1.SelectedRows.Count == 1)
                 {
                     DataGridViewRow row = dataGridView1.SelectedRows[0];
