@@ -41,7 +41,7 @@ namespace PPL_Lib
 
     public partial class PPLElement
     {
-        /// <summary>Every element below this one, at any depth (PPLPole's own GetElementList does the same for a pole).</summary>
+        /// <summary>Every element below this one, at any depth (for a pole: every element on it).</summary>
         public PPLElementCollection GetElementList()
         {
             PPLElementCollection lList = new PPLElementCollection();

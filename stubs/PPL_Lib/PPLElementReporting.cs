@@ -102,23 +102,6 @@ namespace PPL_Lib
                 return lCount;
             }
         }
-
-        /// <summary>Every element on the pole, at any depth.</summary>
-        public new PPLElementCollection GetElementList()
-        {
-            PPLElementCollection lList = new PPLElementCollection();
-            AddDescendants(this, lList);
-            return lList;
-        }
-
-        private static void AddDescendants(PPLElement pElement, PPLElementCollection pList)
-        {
-            foreach (PPLElement lChild in pElement.Children)
-            {
-                pList.Add(lChild);
-                AddDescendants(lChild, pList);
-            }
-        }
     }
 
     /// <summary>A note on a pole: Description, Owner, Author, Date and its text in Contents.</summary>
