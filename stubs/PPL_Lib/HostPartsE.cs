@@ -93,33 +93,12 @@ namespace PPL_Lib
             return new GuyBraceReportingSummary { cMaxTensionApplied = pGuyBrace.GetValueDouble("Tension") };
         }
 
-        /// <summary>Moment capacity utilisation (percent) at the ground line: the moment of every span's tension along
-        /// its bearing and every guy's along its anchor's bearing, at their heights, over the allowable moment of the
-        /// pole from its ground line circumference (else the one at 6 ft) and fibre strength (else modulus of rupture).</summary>
+        /// <summary>Moment capacity utilisation (percent) at the ground line: the applied moment over the allowable one.</summary>
         public double CapacitySummaryMCU()
         {
             if (cPole == null) return 0;
-            double lX = 0, lY = 0;
-            AddMoments(cPole, ref lX, ref lY);
-            double lCircum = cPole.GetValue("CircumferenceGLInInches") != null ? cPole.GetValueDouble("CircumferenceGLInInches") : cPole.GetValueDouble("Circum6ft");
-            double lFibre = cPole.GetValue("FiberStrengthPsi") != null ? cPole.GetValueDouble("FiberStrengthPsi") : cPole.GetValue("Modulus of Rupture") != null ? cPole.GetValueDouble("Modulus of Rupture") : 8000;
-            double lAllowable = lFibre * Math.PI * Math.Pow(lCircum / Math.PI, 3) / 32 / 12;
-            return lAllowable <= 0 ? 0 : Math.Sqrt(lX * lX + lY * lY) / lAllowable * 100;
-        }
-
-        private static void AddMoments(PPLElement pElement, ref double pX, ref double pY)
-        {
-            foreach (PPLElement lChild in pElement.Children)
-            {
-                if (lChild is PPLSpan || lChild is PPLGuyBrace || lChild is PPLGuy)
-                {
-                    double lBearing = lChild is PPLSpan ? lChild.CoordinateA : pElement.CoordinateA;
-                    double lMoment = lChild.GetValueDouble("Tension") * lChild.HeightAboveGroundInInches() / 12;
-                    pX += lMoment * Math.Cos(lBearing);
-                    pY += lMoment * Math.Sin(lBearing);
-                }
-                AddMoments(lChild, ref pX, ref pY);
-            }
+            double lAllowable = BendingMomentCapacityAtHeight(0);
+            return lAllowable <= 0 ? 0 : PoleBendingMomentAtHeight(0).BendingMagnitude / lAllowable * 100;
         }
     }
 
