@@ -24,16 +24,7 @@ namespace PPL_Lib
             public void SaveCatalog(bool pSilent)
             {
                 if (cCatalog.pplTreeBase1.Nodes.Count == 0) return;
-                PPLSerializer lSerializer = new PPLSerializer("PPLScene");
-                ((PPLElement)cCatalog.pplTreeBase1.Nodes[0].Tag).Parent.Serialize(lSerializer);
-                using (XmlTextWriter lWriter = new XmlTextWriter(cPath, Encoding.UTF8) { Formatting = Formatting.Indented })
-                {
-                    lWriter.WriteStartDocument();
-                    lWriter.WriteStartElement("PPL");
-                    lSerializer.SaveToXMLstream(lWriter);
-                    lWriter.WriteEndElement();
-                    lWriter.WriteEndDocument();
-                }
+                PPLMain.WriteSceneDocument(new XmlTextWriter(cPath, Encoding.UTF8), ((PPLElement)cCatalog.pplTreeBase1.Nodes[0].Tag).Parent);
                 if (!pSilent) PPLMessageBox.Show("Catalog saved to " + cPath, "Save Catalog");
             }
         }

@@ -230,12 +230,7 @@ namespace PPL_Lib
         /// <summary>Writes the current structure as a .pplx into the stream.</summary>
         public void SavePoleToStream(Stream pStream)
         {
-            using (XmlTextWriter lWriter = new XmlTextWriter(pStream, Encoding.UTF8) { Formatting = Formatting.Indented })
-            {
-                lWriter.WriteStartDocument();
-                WriteStructure(lWriter);
-                lWriter.WriteEndDocument();
-            }
+            WriteSceneDocument(new XmlTextWriter(pStream, Encoding.UTF8), cCurrentGroundlineElement);
         }
 
         /// <summary>Places a tool window over the main window.</summary>

@@ -36,11 +36,7 @@ namespace PPL_Lib
             using (XmlTextReader lReader = new XmlTextReader(pPath))
             {
                 lReader.XmlResolver = null;
-                while (!(lReader.NodeType == XmlNodeType.Element && lReader.Name == "PPLScene"))
-                    if (!lReader.Read()) throw new Exception("PPLScene element not found");
-                PPLSerializer lSerializer = new PPLSerializer("");
-                lSerializer.LoadFromXMLstream(lReader);
-                lRoot.Serialize(lSerializer);
+                PPLMain.ReadScene(lReader, lRoot);
             }
             PPLCatalogForm lForm = new PPLCatalogForm { cCatalogType = pType };
             foreach (PPLElement lElement in lRoot.Children) lForm.pplTreeBase1.Nodes.Add(Node(lElement));

@@ -167,13 +167,19 @@ namespace PPL_Lib
 
         private PPLGroundLine ReadGroundLine(XmlReader pReader)
         {
+            PPLGroundLine lGroundLine = new PPLGroundLine(cSchema);
+            ReadScene(pReader, lGroundLine);
+            return lGroundLine;
+        }
+
+        /// <summary>Reads what a .pplx holds inside its PPL/PPLScene element into pRoot (a ground line, a catalog's root folder).</summary>
+        internal static void ReadScene(XmlReader pReader, PPLElement pRoot)
+        {
             while (!(pReader.NodeType == XmlNodeType.Element && pReader.Name == "PPLScene"))
                 if (!pReader.Read()) throw new Exception("PPLScene element not found");
             PPLSerializer lSerializer = new PPLSerializer("");
             lSerializer.LoadFromXMLstream(pReader);
-            PPLGroundLine lGroundLine = new PPLGroundLine(cSchema);
-            lGroundLine.Serialize(lSerializer);
-            return lGroundLine;
+            pRoot.Serialize(lSerializer);
         }
 
         private string GroundLineToXml()
@@ -188,22 +194,35 @@ namespace PPL_Lib
 
         private void WriteStructure(XmlWriter pWriter)
         {
+            WriteScene(pWriter, cCurrentGroundlineElement);
+        }
+
+        /// <summary>Writes pRoot (a ground line, a catalog's root folder) as a .pplx's PPL/PPLScene element.</summary>
+        internal static void WriteScene(XmlWriter pWriter, PPLElement pRoot)
+        {
             PPLSerializer lSerializer = new PPLSerializer("PPLScene");
-            cCurrentGroundlineElement.Serialize(lSerializer);
+            pRoot.Serialize(lSerializer);
             pWriter.WriteStartElement("PPL");
             lSerializer.SaveToXMLstream(pWriter);
             pWriter.WriteEndElement();
         }
 
+        /// <summary>Writes pRoot as a whole .pplx document, then closes the writer.</summary>
+        internal static void WriteSceneDocument(XmlTextWriter pWriter, PPLElement pRoot)
+        {
+            using (pWriter)
+            {
+                pWriter.Formatting = Formatting.Indented;
+                pWriter.WriteStartDocument();
+                WriteScene(pWriter, pRoot);
+                pWriter.WriteEndDocument();
+            }
+        }
+
         /// <summary>Writes the current ground line to a .pplx file.</summary>
         public bool DoSavePole(string pPath)
         {
-            using (XmlTextWriter lWriter = new XmlTextWriter(pPath, System.Text.Encoding.UTF8) { Formatting = Formatting.Indented })
-            {
-                lWriter.WriteStartDocument();
-                WriteStructure(lWriter);
-                lWriter.WriteEndDocument();
-            }
+            WriteSceneDocument(new XmlTextWriter(pPath, System.Text.Encoding.UTF8), cCurrentGroundlineElement);
             LoadedPolePath = Path.GetFullPath(pPath);
             cModified = false;
             return true;
