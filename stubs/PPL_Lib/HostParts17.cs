@@ -114,7 +114,8 @@ namespace PPL_Lib
         {
         }
 
-        protected double ValueOr(string pKey, double pDefault)
+        /// <summary>The attribute's number, or pDefault where the element does not hold it.</summary>
+        internal double ValueOr(string pKey, double pDefault)
         {
             return GetValue(pKey) == null ? pDefault : GetValueDouble(pKey);
         }
@@ -153,7 +154,7 @@ namespace PPL_Lib
     {
         public PPLEquipment(PPLSchema pSchema) : base(pSchema) { }
 
-        public double WindDragCoefficient { get { return GetValue("WindDragCoefficient") == null ? 1.0 : GetValueDouble("WindDragCoefficient"); } }
+        public double WindDragCoefficient { get { return ValueOr("WindDragCoefficient", 1.0); } }
         public double HeightInInches { get { return GetValueDouble("HeightInInches"); } }
         public double DepthInInches { get { return GetValueDouble("DepthInInches"); } }
     }
@@ -175,7 +176,7 @@ namespace PPL_Lib
     {
         private double Value(string pKey, double pDefault)
         {
-            return cEnvironment == null || cEnvironment.GetValue(pKey) == null ? pDefault : cEnvironment.GetValueDouble(pKey);
+            return cEnvironment == null ? pDefault : cEnvironment.ValueOr(pKey, pDefault);
         }
 
         public double cWindPressure { get { return Value("Wind Pressure", double.NaN); } }
@@ -532,10 +533,7 @@ namespace PPL_Lib
             }
         }
     }
-}
 
-namespace PPL_Lib
-{
     public partial class PPLElement
     {
         /// <summary>Writes the working data store into the element's node: &lt;WORKINGDATA NAME="key"&gt;value&lt;/WORKINGDATA&gt;.</summary>

@@ -175,13 +175,13 @@ namespace PPL_Lib
                 lNodes[lZ] = lNode;
                 pModel.cNodes.Add(lNode);
             }
-            double lDiameter = GetValue("DiameterInInches") == null ? 10 : GetValueDouble("DiameterInInches");
-            double lE = GetValue("Modulus of Elasticity") == null ? 1.6e6 : GetValueDouble("Modulus of Elasticity");
+            double lDiameter = ValueOr("DiameterInInches", 10);
+            double lE = ValueOr("Modulus of Elasticity", 1.6e6);
             double lArea = Math.PI * lDiameter * lDiameter / 4, lI = Math.PI * Math.Pow(lDiameter, 4) / 64;
             PPL_FiniteElementAnalysis.Material lMaterial = new PPL_FiniteElementAnalysis.Material
             {
                 cCrossSectionArea = lArea, cShearAreaY = lArea * 0.9, cShearAreaZ = lArea * 0.9, cMomentOfInertiaAxial = 2 * lI, cMomentOfInertiaY = lI, cMomentOfInertiaZ = lI,
-                cModulusOfElasticity = lE, cShearModulus = lE / 16, cDensity = (GetValue("Density") == null ? 35 : GetValueDouble("Density")) / 1728
+                cModulusOfElasticity = lE, cShearModulus = lE / 16, cDensity = ValueOr("Density", 35) / 1728
             };
             double lWind = lCase.WindPressurePsf / 144 * lDiameter;
             for (int i = 1; i < pModel.cNodes.Count; i++)

@@ -69,7 +69,7 @@ namespace PPL_Lib
     {
         public double RadiusGL { get { return RadiusAtHeight(0); } }
         public double RadiusAtHeight(double pHeight) { return ReportItems.Diameter(this, pHeight) / 2; }
-        public double ModulusOfElasticity { get { return GetValue("ModulusOfElasticity") == null ? 1.6e6 : GetValueDouble("ModulusOfElasticity"); } }
+        public double ModulusOfElasticity { get { return ValueOr("ModulusOfElasticity", 1.6e6); } }
     }
 
     public partial class LoadAnalysisCase
@@ -77,7 +77,7 @@ namespace PPL_Lib
         /// <summary>The strength factor of wood structures ("Strength Factor" of the environment, else 1).</summary>
         public double WoodStructureSF
         {
-            get { return cEnvironment == null || cEnvironment.GetValue("Strength Factor") == null ? 1 : cEnvironment.GetValueDouble("Strength Factor"); }
+            get { return cEnvironment == null ? 1 : cEnvironment.ValueOr("Strength Factor", 1); }
         }
     }
 
@@ -120,7 +120,7 @@ namespace PPL_Lib
         /// <summary>The pole's fibre strength (psi) applied at a height.</summary>
         public double GetAppliedModulusOfRuptureAtHeight(double pHeight)
         {
-            return cPole.GetValue("FiberStrengthPsi") == null ? 8000 : cPole.GetValueDouble("FiberStrengthPsi");
+            return cPole.ValueOr("FiberStrengthPsi", 8000);
         }
 
         /// <summary>Every foot from the ground line to the pole top and the height of each loaded element, in order.</summary>

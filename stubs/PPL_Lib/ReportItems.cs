@@ -44,7 +44,7 @@ namespace PPL_Lib
             lRP.Pole_SettingDepth = lPole.GetValueDouble("BuryDepthInInches") / 12;
             lRP.Pole_Circum_GL_Applied = lPole.GetValueDouble("CircumferenceGLInInches");
             lRP.Pole_Overturn_Moment = lPole.GetValueDouble("OverturnMoment");
-            lRP.Pole_Strength_Factor = lCase.GetValue("Strength Factor") == null ? 1 : lCase.GetValueDouble("Strength Factor");
+            lRP.Pole_Strength_Factor = lCase.ValueOr("Strength Factor", 1);
             lRP.Pole_Bending_Factor_Of_Safety = 1 / lRP.Pole_Strength_Factor;
             lRP.Pole_Vertical_Factor_Of_Safety = 1 / lRP.Pole_Strength_Factor;
             lRP.Pole_Allowable_Moment_GL = AllowableMoment(lPole, 0, lRP.Pole_Strength_Factor);
@@ -58,7 +58,7 @@ namespace PPL_Lib
         public static double AllowableMoment(PPLPole pPole, double pHeight, double pStrengthFactor)
         {
             double lDiameter = Diameter(pPole, pHeight);
-            double lFibre = pPole.GetValue("FiberStrengthPsi") == null ? 8000 : pPole.GetValueDouble("FiberStrengthPsi");
+            double lFibre = pPole.ValueOr("FiberStrengthPsi", 8000);
             return lFibre * pStrengthFactor * Math.PI * Math.Pow(lDiameter, 3) / 32 / 12;
         }
 
@@ -67,7 +67,7 @@ namespace PPL_Lib
         {
             double lAbove = pPole.GetValueDouble("LengthInInches") - pPole.GetValueDouble("BuryDepthInInches");
             double lGL = pPole.GetValueDouble("CircumferenceGLInInches");
-            double lTop = pPole.GetValue("CircumferenceTopInInches") == null ? lGL : pPole.GetValueDouble("CircumferenceTopInInches");
+            double lTop = pPole.ValueOr("CircumferenceTopInInches", lGL);
             double lShare = lAbove <= 0 ? 0 : Math.Max(0, Math.Min(1, pHeight / lAbove));
             return (lGL + (lTop - lGL) * lShare) / Math.PI;
         }
@@ -120,7 +120,7 @@ namespace PPL_Lib
 
             // Buckling of the pole above the ground line as a column fixed at its foot (Euler, length 2L).
             double lDiameter = Diameter(pPole, 0);
-            double lE = pPole.GetValue("ModulusOfElasticity") == null ? 1.6e6 : pPole.GetValueDouble("ModulusOfElasticity");
+            double lE = pPole.ValueOr("ModulusOfElasticity", 1.6e6);
             double lAbove = pPole.GetValueDouble("LengthInInches") - pPole.GetValueDouble("BuryDepthInInches");
             double lBuckling = lAbove <= 0 ? 0 : Math.PI * Math.PI * lE * Math.PI * Math.Pow(lDiameter, 4) / 64 / Math.Pow(2 * lAbove, 2) * pRP.Pole_Strength_Factor;
             pRP.Sum_Vertical_Buckling_CU = lBuckling <= 0 ? 0 : lVertical / lBuckling * 100;
@@ -133,7 +133,7 @@ namespace PPL_Lib
             // Element rows: each element's share of the ground line moment is its moment along the resultant.
             double lSection = Math.PI * Math.Pow(lDiameter, 3) / 32;
             double lArea = Math.PI * lDiameter * lDiameter / 4;
-            double lFibre = pPole.GetValue("FiberStrengthPsi") == null ? 8000 : pPole.GetValueDouble("FiberStrengthPsi");
+            double lFibre = pPole.ValueOr("FiberStrengthPsi", 8000);
             for (int i = 0; i < lInfos.Count; i++)
             {
                 ElementInfo lInfo = lInfos[i];
@@ -145,7 +145,7 @@ namespace PPL_Lib
                     lBending, lInfo.VerticalLoad, lVerticalStress, lBending + lVerticalStress, (lBending + lVerticalStress) / lFibre * 100);
             }
 
-            double lGuyFactor = pLAC == null || pLAC.cEnvironment == null || pLAC.cEnvironment.GetValue("Guy Strength Factor") == null ? 0.9 : pLAC.cEnvironment.GetValueDouble("Guy Strength Factor");
+            double lGuyFactor = pLAC == null || pLAC.cEnvironment == null ? 0.9 : pLAC.cEnvironment.ValueOr("Guy Strength Factor", 0.9);
             foreach (PPLElement lElement in lLoaded)
             {
                 if (!(lElement is PPLGuy)) continue;
