@@ -1,5 +1,8 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -32,6 +35,32 @@ namespace Tests
             try { pAction(); }
             finally { lTimer.Stop(); lTimer.Dispose(); }
             return lCaptions;
+        }
+
+        /// <summary>Runs the action, which opens a popup menu, and clicks the item at the path in it (the item's owner
+        /// raises ItemClicked, as a mouse click does: Mono keeps open tool strips in ToolStripManager), then closes it.</summary>
+        public static void ChooseInPopup(Action pAction, params string[] pPath)
+        {
+            Timer lTimer = new Timer { Interval = 100 };
+            lTimer.Tick += delegate
+            {
+                IList lStrips = (IList)typeof(ToolStripManager).GetField("toolstrips", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+                ContextMenuStrip lMenu = lStrips.Cast<WeakReference>().Select(w => w.Target).OfType<ContextMenuStrip>().FirstOrDefault(m => m.Visible);
+                if (lMenu == null) return;
+                lTimer.Stop();
+                ToolStripItemCollection lItems = lMenu.Items;
+                ToolStripItem lItem = null;
+                foreach (string lText in pPath)
+                {
+                    lItem = lItems.Cast<ToolStripItem>().First(i => i.Text == lText);
+                    lItems = (lItem as ToolStripMenuItem)?.DropDownItems;
+                }
+                typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(lItem.Owner, new object[] { new ToolStripItemClickedEventArgs(lItem) });
+                lMenu.Close();
+            };
+            lTimer.Start();
+            try { pAction(); }
+            finally { lTimer.Dispose(); }
         }
 
         public static T Find<T>(Control pParent, Func<T, bool> pMatch) where T : Control

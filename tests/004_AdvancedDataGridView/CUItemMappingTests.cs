@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -17,25 +16,6 @@ namespace Tests
         static ToolStripItem Item(Form pForm, string pText)
         {
             return HostDriver.FindItem(HostDriver.Find<MenuStrip>(pForm, m => true), pText);
-        }
-
-        /// <summary>Chooses pText in the popup menu the action shows (Mono keeps open tool strips in ToolStripManager).</summary>
-        static void ChooseInPopup(Action pAction, string pText)
-        {
-            Timer lTimer = new Timer { Interval = 200 };
-            lTimer.Tick += delegate
-            {
-                IList lStrips = (IList)typeof(ToolStripManager).GetField("toolstrips", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-                ContextMenuStrip lMenu = lStrips.Cast<WeakReference>().Select(w => w.Target).OfType<ContextMenuStrip>().FirstOrDefault(m => m.Visible);
-                if (lMenu == null) return;
-                lTimer.Stop();
-                ToolStripItem lItem = lMenu.Items.Cast<ToolStripItem>().First(i => i.Text == pText);
-                typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(lMenu, new object[] { new ToolStripItemClickedEventArgs(lItem) });
-                lMenu.Close();
-            };
-            lTimer.Start();
-            try { pAction(); }
-            finally { lTimer.Dispose(); }
         }
 
         static void Workbook(string pPath, params string[] pSheetCellText)
@@ -69,9 +49,9 @@ namespace Tests
                 using (CU_Item_Mapping_Form lForm = new CU_Item_Mapping_Form(lMain, true))
                 {
                     lForm.Show();
-                    ChooseInPopup(Item(lForm, "Select Catalog").PerformClick, "catalog");
+                    HostDriver.ChooseInPopup(Item(lForm, "Select Catalog").PerformClick, "catalog");
                     HostDriver.Answer(lMain, Item(lForm, "Select CU Items List").PerformClick, lList + "|Open");
-                    ChooseInPopup(Item(lForm, "Select Catalog").PerformClick, "catalog");
+                    HostDriver.ChooseInPopup(Item(lForm, "Select Catalog").PerformClick, "catalog");
                     DataGridView lGrid = HostDriver.Find<DataGridView>(lForm, g => true);
                     Assert.Equal(new[] { "Catalog", "CU Number", "Quantity", "Unit" }, lGrid.Columns.Cast<DataGridViewColumn>().Select(c => c.Name));
                     Assert.Equal(8, lGrid.Rows.Count);

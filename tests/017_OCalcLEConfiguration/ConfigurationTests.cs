@@ -1,8 +1,6 @@
 extern alias P017;
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -44,32 +42,12 @@ namespace Tests
             HostDriver.Answer(pMain, () => Click(pPanel, pPath), pAnswers);
         }
 
-        /// <summary>Right-clicks the node and clicks the item at the path of the context menu it opens (the menu's
-        /// ItemClicked, as a mouse click raises it), then closes the menu.</summary>
+        /// <summary>Right-clicks the node and clicks the item at the path of the context menu it opens.</summary>
         private static void Menu(TreeView pTree, TreeNode pNode, params string[] pPath)
         {
-            Timer lTimer = new Timer { Interval = 100 };
-            lTimer.Tick += delegate
-            {
-                IList lStrips = (IList)typeof(ToolStripManager).GetField("toolstrips", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-                ContextMenuStrip lMenu = lStrips.Cast<WeakReference>().Select(w => w.Target).OfType<ContextMenuStrip>().FirstOrDefault(m => m.Visible);
-                if (lMenu == null) return;
-                lTimer.Stop();
-                ToolStripItemCollection lItems = lMenu.Items;
-                ToolStripItem lItem = null;
-                foreach (string lText in pPath)
-                {
-                    lItem = lItems.Cast<ToolStripItem>().First(i => i.Text == lText);
-                    lItems = (lItem as ToolStripMenuItem)?.DropDownItems;
-                }
-                typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(lItem.Owner, new object[] { new ToolStripItemClickedEventArgs(lItem) });
-                lMenu.Close();
-            };
-            lTimer.Start();
             pNode.EnsureVisible();
-            Point lAt = new Point(pNode.Bounds.X + 2, pNode.Bounds.Y + 2);
-            try { typeof(Control).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(pTree, new object[] { new MouseEventArgs(MouseButtons.Right, 1, lAt.X, lAt.Y, 0) }); }
-            finally { lTimer.Dispose(); }
+            MouseEventArgs lClick = new MouseEventArgs(MouseButtons.Right, 1, pNode.Bounds.X + 2, pNode.Bounds.Y + 2, 0);
+            HostDriver.ChooseInPopup(() => typeof(Control).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(pTree, new object[] { lClick }), pPath);
         }
 
         private static IEnumerable<TreeNode> Nodes(TreeNodeCollection pNodes)
