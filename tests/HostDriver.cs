@@ -63,6 +63,15 @@ namespace Tests
             finally { lTimer.Dispose(); }
         }
 
+        /// <summary>Whether the item is enabled once its menus open (each drop-down sets its items as it opens), in order.</summary>
+        public static bool Offered(ToolStripItem pItem, params ToolStripDropDownItem[] pMenus)
+        {
+            foreach (ToolStripDropDownItem lMenu in pMenus) lMenu.ShowDropDown();
+            bool lEnabled = pItem.Enabled;
+            pMenus[0].HideDropDown();
+            return lEnabled;
+        }
+
         public static T Find<T>(Control pParent, Func<T, bool> pMatch) where T : Control
         {
             foreach (Control lChild in pParent.Controls)

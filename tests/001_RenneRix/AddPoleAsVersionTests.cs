@@ -27,14 +27,10 @@ namespace Tests
             using (PPLMain lMain = StartHost(out lItem))
             {
                 ToolStripDropDownButton lMenu = (ToolStripDropDownButton)lMain.cToolStrip.Items[0];
-                lMenu.ShowDropDown();
-                Assert.False(lItem.Enabled);
-                lMenu.HideDropDown();
+                Assert.False(HostDriver.Offered(lItem, lMenu));
 
                 lMain.LoadPoleFromFile(Data("sample.pplx"));
-                lMenu.ShowDropDown();
-                Assert.True(lItem.Enabled);
-                lMenu.HideDropDown();
+                Assert.True(HostDriver.Offered(lItem, lMenu));
 
                 HostDriver.Answer(lMain, lItem.PerformClick, Data("versions.pplx") + "|Open");
 

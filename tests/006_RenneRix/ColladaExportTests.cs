@@ -20,13 +20,9 @@ namespace Tests
                 lMain.Show();
                 ToolStripDropDownButton lMenu = (ToolStripDropDownButton)lMain.cToolStrip.Items[0];
                 ToolStripItem lItem = HostDriver.FindItem(lMain.cToolStrip, pItemText);
-                lMenu.ShowDropDown();
-                Assert.False(lItem.Enabled);
-                lMenu.HideDropDown();
+                Assert.False(HostDriver.Offered(lItem, lMenu));
                 lMain.LoadPoleFromFile(Path.Combine("..", "..", "..", "data", "sample.pplx"));
-                lMenu.ShowDropDown();
-                Assert.True(lItem.Enabled);
-                lMenu.HideDropDown();
+                Assert.True(HostDriver.Offered(lItem, lMenu));
                 if (Type.GetType("System.Windows.Media.Media3D.MeshGeometry3D, PresentationCore") == null) return null;
                 HostDriver.Answer(lMain, lItem.PerformClick, pFile + "|Save");
                 return File.ReadAllText(pFile);

@@ -26,13 +26,9 @@ namespace Tests
                 ToolStripDropDownButton lMenu = (ToolStripDropDownButton)lMain.cToolStrip.Items[0];
                 ToolStripItem lItem = HostDriver.FindItem(lMain.cToolStrip, "FEM Model Export");
                 lMain.LoadPoleFromFile(lSample);
-                lMenu.ShowDropDown();
-                Assert.False(lItem.Enabled);
-                lMenu.HideDropDown();
+                Assert.False(HostDriver.Offered(lItem, lMenu));
                 lMain.LoadPoleFromFile(lPole);
-                lMenu.ShowDropDown();
-                Assert.True(lItem.Enabled);
-                lMenu.HideDropDown();
+                Assert.True(HostDriver.Offered(lItem, lMenu));
 
                 Assert.Equal(2, HostDriver.Answer(lMain, lItem.PerformClick, lFile + "|Save").Count);
                 string[] lLines = File.ReadAllLines(lFile);

@@ -92,7 +92,7 @@ namespace Tests
                 ToolStripMenuItem lImport = (ToolStripMenuItem)HostDriver.FindItem(lMain.cToolStrip, "Import Collected Pole");
                 ToolStripItem Item(string pText) => lImport.DropDownItems.Cast<ToolStripItem>().First(i => i.Text == pText);
                 ToolStripDropDownButton lStructure = (ToolStripDropDownButton)lMain.cToolStrip.Items[3];
-                Func<string, bool> Offered = pText => { lStructure.ShowDropDown(); lImport.ShowDropDown(); bool lOn = Item(pText).Enabled; lStructure.HideDropDown(); return lOn; };
+                Func<string, bool> Offered = pText => HostDriver.Offered(Item(pText), lStructure, lImport);
                 Item("Clear Configuration").PerformClick();
                 Assert.False(Offered("Import Analysis"));
                 HostDriver.Answer(lMain, Item("Select Configurations").PerformClick, lConfig + "|Open");

@@ -34,13 +34,9 @@ namespace Tests
                 HostDriver.Answer(lWizard, Item("&Open Analysis...").PerformClick, lAnalysis + "|Open");
                 Assert.Equal("P-7", lControl.cAnalysis.PoleID);
 
-                lFile.ShowDropDown();
-                Assert.False(Item("Create &Pole").Enabled);
-                lFile.HideDropDown();
+                Assert.False(HostDriver.Offered(Item("Create &Pole"), lFile));
                 lControl.cAnalysis.ProjectID = "Route 9";
-                lFile.ShowDropDown();
-                Assert.True(Item("Create &Pole").Enabled);
-                lFile.HideDropDown();
+                Assert.True(HostDriver.Offered(Item("Create &Pole"), lFile));
 
                 Item("Create &Pole").PerformClick();
                 Assert.Equal("P-7", lMain.GetPole().GetValueString("Pole Number"));

@@ -35,16 +35,12 @@ namespace Tests
 
                     lMain.LoadPoleFromFile(Path.Combine("..", "..", "..", "data", "sample.pplx"));
                     lPhotos.PerformClick();
-                    lImageMenu.ShowDropDown();
-                    Assert.False(lPhotoEdit.Enabled);
-                    lImageMenu.HideDropDown();
+                    Assert.False(HostDriver.Offered(lPhotoEdit, lImageMenu));
 
                     lMain.LoadPoleFromFile(lPoleFile);
                     lPhotos.PerformClick();
                     Assert.Equal(lPhoto, lViewer.GetCurrentImageData().cImagePath);
-                    lImageMenu.ShowDropDown();
-                    Assert.True(lPhotoEdit.Enabled);
-                    lImageMenu.HideDropDown();
+                    Assert.True(HostDriver.Offered(lPhotoEdit, lImageMenu));
 
                     Assert.Single(HostDriver.Answer(lMain, lPhotoEdit.PerformClick));
                     Assert.True(lMain.cPhotoMeasure.Visible);

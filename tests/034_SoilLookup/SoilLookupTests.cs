@@ -25,15 +25,9 @@ namespace Tests
                 ToolStripDropDownButton lMenu = (ToolStripDropDownButton)lMain.cToolStrip.Items[3];
                 ToolStripMenuItem lLookup = (ToolStripMenuItem)HostDriver.FindItem(lMain.cToolStrip, "Soil Data Lookup (NCRS)");
                 ToolStripItem lSummary = lLookup.DropDownItems[0];
-                lMenu.ShowDropDown();
-                lLookup.ShowDropDown();
-                Assert.False(lSummary.Enabled);
-                lMenu.HideDropDown();
+                Assert.False(HostDriver.Offered(lSummary, lMenu, lLookup));
                 lMain.LoadPoleFromFile(Path.Combine("..", "..", "..", "data", "sample.pplx"));
-                lMenu.ShowDropDown();
-                lLookup.ShowDropDown();
-                Assert.True(lSummary.Enabled);
-                lMenu.HideDropDown();
+                Assert.True(HostDriver.Offered(lSummary, lMenu, lLookup));
                 Assert.Single(HostDriver.Answer(lMain, lSummary.PerformClick));
             }
         }

@@ -19,13 +19,9 @@ namespace Tests
                 lMain.Show();
                 ToolStripDropDownButton lMenu = (ToolStripDropDownButton)lMain.cToolStrip.Items[0];
                 ToolStripMenuItem lExport = (ToolStripMenuItem)((ToolStripMenuItem)HostDriver.FindItem(lMain.cToolStrip, "SQL")).DropDownItems[1];
-                lMenu.ShowDropDown();
-                Assert.False(lExport.Enabled);
-                lMenu.HideDropDown();
+                Assert.False(HostDriver.Offered(lExport, lMenu));
                 lMain.LoadPoleFromFile(Path.Combine("..", "..", "..", "data", "sample.pplx"));
-                lMenu.ShowDropDown();
-                Assert.True(lExport.Enabled);
-                lMenu.HideDropDown();
+                Assert.True(HostDriver.Offered(lExport, lMenu));
 
                 Assert.Equal(new[] { "SQL Connection", "" }, HostDriver.Answer(lMain, lExport.PerformClick, "Server=127.0.0.1,1;Database=poles;User Id=u;Password=p;Connect Timeout=2|OK"));
                 Assert.NotNull(lMain.GetMainStructure());
