@@ -9,8 +9,6 @@ namespace Tests
 {
     public class AddPoleAsVersionTests
     {
-        static string Data(string pName) { return Path.GetFullPath(Path.Combine("..", "..", "..", "data", pName)); }
-
         static PPLMain StartHost(out ToolStripItem pItem)
         {
             PPLMain lMain = new PPLMain();
@@ -29,10 +27,10 @@ namespace Tests
                 ToolStripDropDownButton lMenu = (ToolStripDropDownButton)lMain.cToolStrip.Items[0];
                 Assert.False(HostDriver.Offered(lItem, lMenu));
 
-                lMain.LoadPoleFromFile(Data("sample.pplx"));
+                lMain.LoadPoleFromFile(ReportDocument.Data("sample.pplx"));
                 Assert.True(HostDriver.Offered(lItem, lMenu));
 
-                HostDriver.Answer(lMain, lItem.PerformClick, Data("versions.pplx") + "|Open");
+                HostDriver.Answer(lMain, lItem.PerformClick, ReportDocument.Data("versions.pplx") + "|Open");
 
                 PPLPole[] lPoles = lMain.cCurrentGroundlineElement.Children.OfType<PPLPole>().ToArray();
                 Assert.Equal(new[] { "P-100", "P-100 Existing", "P-100 Proposed" }, lPoles.Select(p => p.GetValueString("Pole Number")));
@@ -55,7 +53,7 @@ namespace Tests
             ToolStripItem lItem;
             using (PPLMain lMain = StartHost(out lItem))
             {
-                lMain.LoadPoleFromFile(Data("sample.pplx"));
+                lMain.LoadPoleFromFile(ReportDocument.Data("sample.pplx"));
                 var lCaptions = HostDriver.Answer(lMain, lItem.PerformClick, lBad + "|Open", "OK");
                 Assert.Contains("Error in Add Pole as New Version", lCaptions);
                 Assert.Single(lMain.cCurrentGroundlineElement.Children);

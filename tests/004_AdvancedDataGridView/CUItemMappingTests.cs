@@ -39,7 +39,7 @@ namespace Tests
         {
             string lDir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "bom004_" + Guid.NewGuid().ToString("N"))).FullName;
             string lCatalog = Path.Combine(lDir, "catalog.pplx"), lList = Path.Combine(lDir, "cu.xlsx"), lTemplate = Path.Combine(lDir, "template.xlsx");
-            File.Copy(Path.Combine("..", "..", "..", "data", "catalog.pplx"), lCatalog);
+            File.Copy(ReportDocument.Data("catalog.pplx"), lCatalog);
             Workbook(lList, "CU", "A1", "CU Number", "CU", "B1", "Quantity", "CU", "C1", "Unit");
             Workbook(lTemplate, "BOM", "A1", "Class %Pole_Class% pole", "BOM", "B3", "%BOM%", "Cover", "A1", "%Pole_Species%");
             PPLMain.PPLRegistry.SetValue("CU_Item_Mapping_Form", "XLSXfile", "");

@@ -10,7 +10,7 @@ namespace Tests
         public static string Prepare(PPLMain pMain, string pDir)
         {
             Directory.CreateDirectory(pDir);
-            pMain.cCatalogManager.LoadCatalog(Path.Combine("..", "..", "..", "data", "catalog.pplx"), PPLCatalogForm.CATALOG_TYPE.WOOD_POLE);
+            pMain.cCatalogManager.LoadCatalog(ReportDocument.Data("catalog.pplx"), PPLCatalogForm.CATALOG_TYPE.WOOD_POLE);
             return Path.GetFullPath(Path.Combine("..", "..", "..", "..", "030_GalvoLio", "PoleScreeningMapping.xml"));
         }
     }

@@ -21,7 +21,7 @@ namespace Tests
                 ToolStripDropDownButton lMenu = (ToolStripDropDownButton)lMain.cToolStrip.Items[0];
                 ToolStripItem lItem = HostDriver.FindItem(lMain.cToolStrip, pItemText);
                 Assert.False(HostDriver.Offered(lItem, lMenu));
-                lMain.LoadPoleFromFile(Path.Combine("..", "..", "..", "data", "sample.pplx"));
+                lMain.LoadPoleFromFile(ReportDocument.Data("sample.pplx"));
                 Assert.True(HostDriver.Offered(lItem, lMenu));
                 if (Type.GetType("System.Windows.Media.Media3D.MeshGeometry3D, PresentationCore") == null) return null;
                 HostDriver.Answer(lMain, lItem.PerformClick, pFile + "|Save");

@@ -13,7 +13,7 @@ namespace Tests
         [Fact]
         public void WritesTheFrame3DDControlFileOfAnFemPole()
         {
-            string lSample = Path.Combine("..", "..", "..", "data", "sample.pplx");
+            string lSample = ReportDocument.Data("sample.pplx");
             string lPole = Path.Combine(Path.GetTempPath(), "fem009.pplx"), lFile = Path.Combine(Path.GetTempPath(), "fem009.f3dd");
             File.WriteAllText(lPole, File.ReadAllText(lSample).Replace("<VALUE NAME=\"Owner\"",
                 "<VALUE NAME=\"Analysis Method\" TYPE=\"String\">FEM</VALUE><PPLEnvironment><VALUE NAME=\"Name\" TYPE=\"String\">Heavy</VALUE>" +

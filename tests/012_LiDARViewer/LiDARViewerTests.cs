@@ -29,7 +29,7 @@ namespace Tests
                 {
                     Assert.Contains("Presentation", lError.Message);
                     Assert.Empty(lMain.cDockedPanels);
-                    lMain.LoadPoleFromFile(Path.Combine("..", "..", "..", "data", "sample.pplx"));
+                    lMain.LoadPoleFromFile(ReportDocument.Data("sample.pplx"));
                     Assert.NotNull(lMain.GetMainStructure());
                     return;
                 }

@@ -13,7 +13,7 @@ namespace Tests
         [Fact]
         public void CopiesTheQrCodeOfThePoleAndOpensThePoleFromIt()
         {
-            string lSample = Path.GetFullPath(Path.Combine("..", "..", "..", "data", "sample.pplx"));
+            string lSample = Path.GetFullPath(ReportDocument.Data("sample.pplx"));
             using (PPLMain lMain = new PPLMain())
             {
                 lMain.AddPlugin(new P024::RenneRix.Plugin());
@@ -22,7 +22,7 @@ namespace Tests
                 Assert.Single(HostDriver.Answer(lMain, lMenu.DropDownItems[1].PerformClick));
                 lMain.LoadPoleFromFile(lSample);
                 Assert.Empty(HostDriver.Answer(lMain, lMenu.DropDownItems[1].PerformClick));
-                string lOther = Path.GetFullPath(Path.Combine("..", "..", "..", "data", "versions.pplx"));
+                string lOther = Path.GetFullPath(ReportDocument.Data("versions.pplx"));
                 lMain.LoadPoleFromFile(lOther);
                 // Mono's X11 clipboard hands no image back to the program that put it there: then the plug-in says so.
                 bool lImage = Clipboard.GetImage() != null;

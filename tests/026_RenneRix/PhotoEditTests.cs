@@ -19,7 +19,7 @@ namespace Tests
             string lPhoto = Path.Combine(Path.GetTempPath(), "photoedit.jpg");
             using (Bitmap lBitmap = new Bitmap(64, 48)) lBitmap.Save(lPhoto, ImageFormat.Jpeg);
             string lPoleFile = Path.Combine(Path.GetTempPath(), "photoedit.pplx");
-            File.WriteAllText(lPoleFile, File.ReadAllText(Path.Combine("..", "..", "..", "data", "sample.pplx"))
+            File.WriteAllText(lPoleFile, File.ReadAllText(ReportDocument.Data("sample.pplx"))
                 .Replace("<VALUE NAME=\"Owner\"", "<VALUE NAME=\"Image 1\" TYPE=\"String\">" + lPhoto + "</VALUE><VALUE NAME=\"Owner\""));
             CorvusImage_MessageBox.cSuppressMessageBoxes = true;
             try
@@ -33,7 +33,7 @@ namespace Tests
                     ToolStripDropDownButton lImageMenu = (ToolStripDropDownButton)lViewer.toolStrip1.Items[0];
                     ToolStripItem lPhotoEdit = HostDriver.FindItem(lViewer.toolStrip1, "Photo Edit");
 
-                    lMain.LoadPoleFromFile(Path.Combine("..", "..", "..", "data", "sample.pplx"));
+                    lMain.LoadPoleFromFile(ReportDocument.Data("sample.pplx"));
                     lPhotos.PerformClick();
                     Assert.False(HostDriver.Offered(lPhotoEdit, lImageMenu));
 

@@ -26,7 +26,7 @@ namespace Tests
                 ToolStripMenuItem lLookup = (ToolStripMenuItem)HostDriver.FindItem(lMain.cToolStrip, "Soil Data Lookup (NCRS)");
                 ToolStripItem lSummary = lLookup.DropDownItems[0];
                 Assert.False(HostDriver.Offered(lSummary, lMenu, lLookup));
-                lMain.LoadPoleFromFile(Path.Combine("..", "..", "..", "data", "sample.pplx"));
+                lMain.LoadPoleFromFile(ReportDocument.Data("sample.pplx"));
                 Assert.True(HostDriver.Offered(lSummary, lMenu, lLookup));
                 Assert.Single(HostDriver.Answer(lMain, lSummary.PerformClick));
             }
@@ -42,7 +42,7 @@ namespace Tests
             int lPort = ((IPEndPoint)lFree.LocalEndpoint).Port;
             lFree.Stop();
             string lFile = Path.Combine(Path.GetTempPath(), "soil.pplx");
-            File.WriteAllText(lFile, File.ReadAllText(Path.Combine("..", "..", "..", "data", "sample.pplx")).Replace("<VALUE NAME=\"PPLVersion\"",
+            File.WriteAllText(lFile, File.ReadAllText(ReportDocument.Data("sample.pplx")).Replace("<VALUE NAME=\"PPLVersion\"",
                 "<VALUE NAME=\"Latitude\" TYPE=\"Double\">33.955</VALUE><VALUE NAME=\"Longitude\" TYPE=\"Double\">-83.375</VALUE><VALUE NAME=\"PPLVersion\""));
             using (SoilDataAccess.Server lServer = new SoilDataAccess.Server(lPort))
             using (PPLMain lMain = new PPLMain())

@@ -20,7 +20,7 @@ namespace Tests
                 ToolStripDropDownButton lMenu = (ToolStripDropDownButton)lMain.cToolStrip.Items[0];
                 ToolStripMenuItem lExport = (ToolStripMenuItem)((ToolStripMenuItem)HostDriver.FindItem(lMain.cToolStrip, "SQL")).DropDownItems[1];
                 Assert.False(HostDriver.Offered(lExport, lMenu));
-                lMain.LoadPoleFromFile(Path.Combine("..", "..", "..", "data", "sample.pplx"));
+                lMain.LoadPoleFromFile(ReportDocument.Data("sample.pplx"));
                 Assert.True(HostDriver.Offered(lExport, lMenu));
 
                 Assert.Equal(new[] { "SQL Connection", "" }, HostDriver.Answer(lMain, lExport.PerformClick, "Server=127.0.0.1,1;Database=poles;User Id=u;Password=p;Connect Timeout=2|OK"));
