@@ -33,11 +33,12 @@ namespace PPL_Lib
             get { return GetValueString("Description"); }
         }
 
-        /// <summary>STANDARD is the element's own name; ClassName its kind alone; VERBOSE the name the user gave it, else its own; the other modes put its kind before its name.</summary>
+        /// <summary>STANDARD is the element's own name; ClassName its kind alone (a note's kind carries what the note is:
+        /// "Notes: " and its Description, e.g. "Clearance Analysis"); VERBOSE the name the user gave it, else its own; the other modes put its kind before its name.</summary>
         public virtual string DisplayedName(DISPLAY_NAME_MODE pMode)
         {
             string lKind = GetType().Name.StartsWith("PPL") ? GetType().Name.Substring(3) : GetType().Name;
-            if (pMode == DISPLAY_NAME_MODE.ClassName) return lKind;
+            if (pMode == DISPLAY_NAME_MODE.ClassName) return this is PPLNotes && DescriptionString != "" ? lKind + ": " + DescriptionString : lKind;
             if (pMode == DISPLAY_NAME_MODE.VERBOSE) return cDescriptionOverride != "" ? cDescriptionOverride : SynthDisplayedName(DISPLAY_NAME_MODE.STANDARD);
             string lName = DescriptionString;
             if (lName == "") lName = GetValueString("Pole Number");

@@ -27,6 +27,25 @@ namespace Tests
             }
         }
 
+        /// <summary>A clearance analysis note whose grid holds "Fail" fails the clearance; a summary note is printed.</summary>
+        [Fact]
+        public void ClearanceAndSummaryNotesByTheirKind()
+        {
+            using (PPLMain lMain = ReportDocument.Host("reports.pplx"))
+            {
+                PPLNotes lClearance = new PPLNotes(null), lSummary = new PPLNotes(null);
+                lClearance.SetValue("Description", "Clearance Analysis");
+                lClearance.SetValue("Grid", "Span 1: Fail");
+                lSummary.SetValue("Description", "Pole Summary");
+                lSummary.SetValue("Contents", "Replace the crossarm");
+                lMain.GetMainStructure().AddChild(lClearance);
+                lMain.GetMainStructure().AddChild(lSummary);
+                List<string> lTexts = DocumentText.Texts(lMain.RunReport(new P032::OCalcProReporting.Report()));
+                Assert.Contains("Fail", lTexts);
+                Assert.Contains("Replace the crossarm", lTexts);
+            }
+        }
+
         [Fact]
         public void PoleWithoutLoadCasesStillGetsItsPage()
         {
