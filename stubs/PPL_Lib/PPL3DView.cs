@@ -158,7 +158,7 @@ namespace PPL_Lib
                     double lAcrossArm = lAngle + Math.PI / 2;
                     pLines.Add(new[] { Project(lX - lHalf * Math.Cos(lAcrossArm), lY - lHalf * Math.Sin(lAcrossArm), lZ, pOverhead), Project(lX + lHalf * Math.Cos(lAcrossArm), lY + lHalf * Math.Sin(lAcrossArm), lZ, pOverhead) });
                 }
-                else if (lChild is PPLSpan || lChild is PPLGuy)
+                else if (lChild is PPLSpan || lChild is PPLGuyBrace)
                 {
                     // A span is drawn a fifth of its length (at most 20 ft) out along its direction; a guy goes down to the ground.
                     double lLength = lChild is PPLSpan ? Math.Min(lChild.GetValueDouble("SpanDistanceInInches") / 5, 240) : lZ;

@@ -95,11 +95,6 @@ namespace PPL_Lib
         }
     }
 
-    public class PPLGuy : PPLElement
-    {
-        public PPLGuy(PPLSchema pSchema) : base(pSchema) { }
-    }
-
     public class PPLSpanBundle : PPLElement
     {
         public PPLSpanBundle(PPLSchema pSchema) : base(pSchema) { }

@@ -62,11 +62,11 @@ namespace PPL_Lib
             return lFibre * pStrengthFactor * Math.PI * Math.Pow(lDiameter, 3) / 32 / 12;
         }
 
-        /// <summary>Diameter (in) at a height (in) above the ground line, tapering from the ground line circumference to the top one.</summary>
+        /// <summary>Diameter (in) at a height (in) above the ground line, tapering from the ground line circumference (else the one at 6 ft) to the top one.</summary>
         internal static double Diameter(PPLPole pPole, double pHeight)
         {
             double lAbove = pPole.GetValueDouble("LengthInInches") - pPole.GetValueDouble("BuryDepthInInches");
-            double lGL = pPole.GetValueDouble("CircumferenceGLInInches");
+            double lGL = pPole.ValueOr("CircumferenceGLInInches", pPole.GetValueDouble("Circum6ft"));
             double lTop = pPole.ValueOr("CircumferenceTopInInches", lGL);
             double lShare = lAbove <= 0 ? 0 : Math.Max(0, Math.Min(1, pHeight / lAbove));
             return (lGL + (lTop - lGL) * lShare) / Math.PI;
@@ -148,7 +148,7 @@ namespace PPL_Lib
             double lGuyFactor = pLAC == null || pLAC.cEnvironment == null ? 0.9 : pLAC.cEnvironment.ValueOr("Guy Strength Factor", 0.9);
             foreach (PPLElement lElement in lLoaded)
             {
-                if (!(lElement is PPLGuy)) continue;
+                if (!(lElement is PPLGuyBrace)) continue;
                 double lAllowable = lElement.GetValueDouble("RTS Strength") * lGuyFactor;
                 double lTension = lElement.GetValueDouble("Tension");
                 lGuys.Rows.Add(lElement.Guid.ToString(), lElement.Parent.Guid.ToString(), lElement.GetValueString("Owner"), lElement.GetValueString("Description"), lElement.TypeString,
@@ -158,7 +158,7 @@ namespace PPL_Lib
             {
                 if (!(lElement is PPLAnchor)) continue;
                 double lConsumed = 0;
-                foreach (PPLElement lGuy in lElement.Children) if (lGuy is PPLGuy) lConsumed += lGuy.GetValueDouble("Tension");
+                foreach (PPLElement lGuy in lElement.Children) if (lGuy is PPLGuyBrace) lConsumed += lGuy.GetValueDouble("Tension");
                 lAnchors.Rows.Add(lElement.Guid.ToString(), lElement.GetValueString("Owner"), lElement.GetValueString("Description"), lConsumed, lConsumed,
                     lElement.GetValueDouble("Capacity"), lElement.GetValueDouble("DistanceInInches") / 12, lElement.GetRealWorldCoordinateA() * 180 / Math.PI);
             }
@@ -217,7 +217,7 @@ namespace PPL_Lib
             pInfo.Owner = GetValueString("Owner");
             pInfo.HeightInInches = GetRealWorldHeightFromGL();
             pInfo.VerticalLoad = ElementWeightInLbs(pPoleLoadInfo == null ? null : pPoleLoadInfo.cLAC, false);
-            if (this is PPLSpan || this is PPLGuy)
+            if (this is PPLSpan || this is PPLGuyBrace)
             {
                 double lAngle = GetRealWorldCoordinateA();
                 pInfo.ShearLoad = GetValueDouble("Tension");

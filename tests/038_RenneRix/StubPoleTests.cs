@@ -133,7 +133,10 @@ namespace Tests
                 PPLPopupMenu lMenu = lMain.BuildInventoryMenu(Anchor(lStub));
                 Assert.Equal("Apply Capacity to Termination on Parent Pole", lMenu.Items.Cast<ToolStripItem>().Single().Text);
                 lMain.RunInventoryMenuItem(lMenu, Anchor(lStub), 3999);
-                Assert.Equal(1000 / lMain.CurrentPoleLoadInfo.CapacitySummaryMCU(), Anchor(lPole).GetValueDouble("HoldingStrength"));
+                // The stub (built from the dialog's fields) carries its guy's 1000 lbs: a finite holding strength
+                double lStubMCU = lMain.CurrentPoleLoadInfo.CapacitySummaryMCU();
+                Assert.True(lStubMCU > 0);
+                Assert.Equal(1000 / lStubMCU, Anchor(lPole).GetValueDouble("HoldingStrength"));
             }
         }
 
