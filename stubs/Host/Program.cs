@@ -27,7 +27,11 @@ namespace Host
                 try { lMain.LoadPoleFromFile(args[0]); }
                 catch (Exception ex) { PPLMessageBox.Show(ex, "Open " + Path.GetFileName(args[0])); }
             }
-            Application.Run(lMain);
+            // The host ends once its main window is gone, also by a plug-in's Application.Exit: Mono would post the end
+            // of Application.Run(lMain) to that window, which Exit has already destroyed, and go on without a window.
+            Application.Idle += delegate { if (lMain.IsDisposed) Application.ExitThread(); };
+            lMain.Show();
+            Application.Run();
         }
     }
 }

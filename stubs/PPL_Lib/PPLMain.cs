@@ -122,6 +122,7 @@ namespace PPL_Lib
             if (cUndo.Count == 0) return;
             using (XmlTextReader lReader = new XmlTextReader(new StringReader(cUndo.Pop())))
                 cCurrentGroundlineElement = ReadGroundLine(lReader);
+            cModified = true;
             RebuildInventory();
         }
 
@@ -219,9 +220,10 @@ namespace PPL_Lib
             }
         }
 
-        /// <summary>Writes the current ground line to a .pplx file.</summary>
+        /// <summary>Writes the current ground line to a .pplx file; false, writing nothing, when there is none.</summary>
         public bool DoSavePole(string pPath)
         {
+            if (cCurrentGroundlineElement == null) return false;
             WriteSceneDocument(new XmlTextWriter(pPath, System.Text.Encoding.UTF8), cCurrentGroundlineElement);
             LoadedPolePath = Path.GetFullPath(pPath);
             cModified = false;

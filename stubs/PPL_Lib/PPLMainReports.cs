@@ -97,7 +97,7 @@ namespace PPL_Lib
                 foreach (ReportTemplate lReport in GetApplicableReports())
                 {
                     ReportTemplate lChosen = lReport;
-                    cReportsMenu.DropDownItems.Add(lReport.Name, null, delegate { RunReportToFile(lChosen); });
+                    cReportsMenu.DropDownItems.Add(lReport.Name.Replace("&", "&&"), null, delegate { RunReportToFile(lChosen); });
                 }
                 if (cReportsMenu.DropDownItems.Count == 0) cReportsMenu.DropDownItems.Add("(no report applies)").Enabled = false;
             };
@@ -108,6 +108,7 @@ namespace PPL_Lib
             try
             {
                 Document lDocument = RunReport(pReport);
+                if (IsDisposed) return; // the report ended the program (Application.Exit)
                 using (SaveFileDialog lDialog = new SaveFileDialog { Filter = "PDF (.pdf)|*.pdf", FileName = pReport.Name + ".pdf" })
                 {
                     if (lDialog.ShowDialog(this) != DialogResult.OK) return;
