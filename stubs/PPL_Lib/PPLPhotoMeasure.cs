@@ -1,6 +1,6 @@
 // Stand-in for the host's photo viewer (PPL_Lib.PPLMain.cPhotoMeasure): a window holding part 029's photo
-// measurement control, showing the loaded pole's photos. The host has no licence key for the control, so it
-// never activates it (the control then runs without its thumbnail sizing and wheel zoom).
+// measurement control, showing the loaded pole's photos. Before it uses the control the host activates it with the
+// licence key it has: none, so the control's check refuses and ends the program.
 using System;
 using System.IO;
 using System.Windows.Forms;
@@ -50,6 +50,8 @@ namespace PPL_Lib
 
         private void ShowPhotos()
         {
+            cPhotoMeasure.corvusImageControl1.ActivateCorvusImageControl("");
+            if (IsDisposed) return;
             cPhotoMeasure.ShowPoleImages(GetMainStructure());
             cPhotoMeasure.Show(this);
         }

@@ -11,6 +11,14 @@ namespace Tests
 {
     public class PhotoEditTests
     {
+        /// <summary>The host's View > Photos behind its licence check (which refuses: the host has no key): the pole's
+        /// photos in the viewer, as that menu entry shows them.</summary>
+        static void ShowPhotos(PPLMain pMain)
+        {
+            pMain.cPhotoMeasure.ShowPoleImages(pMain.GetMainStructure());
+            pMain.cPhotoMeasure.Show(pMain);
+        }
+
         /// <summary>Photo Edit is offered only while the viewer has a photo. Under Mono no program is registered for a
         /// photo: starting one fails and the plug-in shows that message, and the host goes on.</summary>
         [Fact]
@@ -28,17 +36,16 @@ namespace Tests
                 {
                     lMain.AddPlugin(new P026::RenneRix.Plugin());
                     lMain.Show();
-                    ToolStripItem lPhotos = HostDriver.FindItem(lMain.cToolStrip, "Photos");
                     CorvusImageControl lViewer = lMain.cPhotoMeasure.corvusImageControl1;
                     ToolStripDropDownButton lImageMenu = (ToolStripDropDownButton)lViewer.toolStrip1.Items[0];
                     ToolStripItem lPhotoEdit = HostDriver.FindItem(lViewer.toolStrip1, "Photo Edit");
 
                     lMain.LoadPoleFromFile(ReportDocument.Data("sample.pplx"));
-                    lPhotos.PerformClick();
+                    ShowPhotos(lMain);
                     Assert.False(HostDriver.Offered(lPhotoEdit, lImageMenu));
 
                     lMain.LoadPoleFromFile(lPoleFile);
-                    lPhotos.PerformClick();
+                    ShowPhotos(lMain);
                     Assert.Equal(lPhoto, lViewer.GetCurrentImageData().cImagePath);
                     Assert.True(HostDriver.Offered(lPhotoEdit, lImageMenu));
 
