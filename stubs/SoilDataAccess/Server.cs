@@ -112,7 +112,7 @@ namespace SoilDataAccess
             string lQuery = lEnvelope.GetElementsByTagName("Query")[0].InnerText;
             string lMuKey = Regex.Match(lQuery, @"mu\.mukey\s*=\s*'(\d+)'").Groups[1].Value;
             DataTable lTable = new DataTable("Table");
-            string lSelect = Regex.Replace(Regex.Match(lQuery, @"SELECT(.*?)FROM", RegexOptions.Singleline | RegexOptions.IgnoreCase).Groups[1].Value, "--[^\n]*", "");
+            string lSelect = Regex.Match(Regex.Replace(lQuery, "--[^\n]*", ""), @"SELECT(.*?)FROM", RegexOptions.Singleline | RegexOptions.IgnoreCase).Groups[1].Value;
             foreach (string lColumn in lSelect.Split(','))
                 if (lColumn.Trim() != "") lTable.Columns.Add(lColumn.Trim().Substring(lColumn.Trim().IndexOf('.') + 1));
             if (lMuKey != "")

@@ -175,8 +175,10 @@ ORDER BY l.areaname, museq, comppct_r DESC, compname, hzdept_r --standard soil r
                 SoilPolygonSet lSoilPolygonSet = new SoilPolygonSet();
                 lSoilPolygonSet.cPolygons = new List<SoilPolygon>();
                 // The element names are matched as literal prefixed names. Every gml:coordinates
-                // ring found becomes a separate outline in the same set.
-                while (pXML.Read())
+                // ring found becomes a separate outline in the same set. ReadInnerXml leaves the reader on the node
+                // after the element, so the loop reads on only where nothing was read.
+                pXML.Read();
+                while (!pXML.EOF)
                 {
                     if (pXML.NodeType == XmlNodeType.Element)
                     {
@@ -210,9 +212,12 @@ ORDER BY l.areaname, museq, comppct_r DESC, compname, hzdept_r --standard soil r
                             case "ms:mupolygonkey":
                                 lSoilPolygonSet.MuPolygonKey = pXML.ReadInnerXml();
                                 break;
+                            default:
+                                pXML.Read();
+                                break;
                         }
                     }
-
+                    else pXML.Read();
                 }
                 return lSoilPolygonSet;
 
