@@ -55,11 +55,12 @@ namespace PPL_Lib
             return lCopy;
         }
 
-        /// <summary>A copy of the element's own attributes, without its children, with a new Guid.</summary>
+        /// <summary>A copy of the element's own attributes and working data, without its children, with a new Guid.</summary>
         public PPLElement ShallowCopyElement()
         {
             PPLElement lCopy = (PPLElement)Activator.CreateInstance(GetType(), new object[] { null });
             foreach (string lKey in Keys) lCopy.SetValue(lKey, GetValue(lKey));
+            foreach (KeyValuePair<string, string> lPair in cWorkingDataStore) lCopy.WriteWorkingDataStore(lPair.Key, lPair.Value);
             lCopy.TreeNodeExpanded = TreeNodeExpanded;
             return lCopy;
         }

@@ -48,13 +48,6 @@ namespace PPL_Lib
             while (lElement != null && !(lElement is PPLPole)) lElement = lElement.Parent;
             return lElement as PPLPole;
         }
-
-        /// <summary>Takes the working data of pFrom and of its children into this copy of it and its children.</summary>
-        internal void CopyWorkingDataFrom(PPLElement pFrom)
-        {
-            foreach (KeyValuePair<string, string> lPair in pFrom.cWorkingDataStore) WriteWorkingDataStore(lPair.Key, lPair.Value);
-            for (int i = 0; i < pFrom.Children.Count; i++) Children[i].CopyWorkingDataFrom(pFrom.Children[i]);
-        }
     }
 
     public partial class PPLWoodPole
@@ -133,7 +126,6 @@ namespace PPL_Lib
             PPLPole lPole = GetMainStructure();
             SnapForUndo("Copy as Version", lPole);
             PPLPole lCopy = (PPLPole)lPole.CopyElement();
-            lCopy.CopyWorkingDataFrom(lPole);
             AddVersion(lCopy, true);
             return lCopy;
         }

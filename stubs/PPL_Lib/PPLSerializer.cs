@@ -36,17 +36,19 @@ namespace PPL_Lib
             cRoot.WriteTo(pWriter);
         }
 
+        /// <summary>Reads every element of pElement's class at the top (a catalog's folders side by side) into pElement.</summary>
         internal void ReadInto(PPLElement pElement)
         {
+            bool lFound = false;
             foreach (XmlNode lNode in cRoot.ChildNodes)
             {
                 if (lNode is XmlElement && lNode.Name == pElement.GetType().Name)
                 {
                     Read((XmlElement)lNode, pElement);
-                    return;
+                    lFound = true;
                 }
             }
-            throw new Exception(pElement.GetType().Name + " element not found in " + cRoot.Name);
+            if (!lFound) throw new Exception(pElement.GetType().Name + " element not found in " + cRoot.Name);
         }
 
         internal void Write(PPLElement pElement)

@@ -143,9 +143,10 @@ namespace PPL_Lib
         /// <summary>The load case the loaded pole is analysed under.</summary>
         public LoadAnalysisCase cLoadCase = new LoadAnalysisCase();
 
+        /// <summary>The loaded pole's load analysis; null when no pole is loaded.</summary>
         public PoleLoadInfo CurrentPoleLoadInfo
         {
-            get { return PoleLoadInfo.For(GetMainStructure(), CurrentLoadCase(GetMainStructure())); }
+            get { return GetMainStructure() == null ? null : PoleLoadInfo.For(GetMainStructure(), CurrentLoadCase(GetMainStructure())); }
         }
 
         /// <summary>The pole's own load case (a PPLEnvironment on it) chosen by the ground line's SelectedLoadCase,

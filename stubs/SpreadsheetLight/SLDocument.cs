@@ -50,10 +50,11 @@ namespace SpreadsheetLight
             return pRow < 1 || pColumn < 1 ? string.Empty : cSheet.Cell(pRow, pColumn).Value.ToString();
         }
 
+        /// <summary>Writes the text as text ("00417" stays so, "3/8" is no date).</summary>
         public bool SetCellValue(int pRow, int pColumn, string pValue)
         {
             if (pRow < 1 || pColumn < 1) return false;
-            cSheet.Cell(pRow, pColumn).Value = pValue;
+            cSheet.Cell(pRow, pColumn).SetValue(pValue);
             return true;
         }
 
