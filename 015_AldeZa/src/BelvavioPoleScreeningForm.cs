@@ -1006,23 +1006,6 @@ namespace AldeZa
             StreamWriter sw = new StreamWriter(new FileStream(photoPath.Text + ".csv", FileMode.Create, FileAccess.Write, FileShare.ReadWrite));
             sw.WriteLine("Plant Number,Location Description,Equipment Number,Equipment Group ID,Equipment Name Code,Suburb Name,Region Name,District Name,Wood Species,Diameter At Ground Line,Area Category Name,Pole Length,Pole Wind REgion,GIS Lattitude,GIS Longitude,Truss Description");
 
-            string PlantNumber = "N/A";
-            string LocDesc = "N/A";
-            string EquipNumber = "N/A";
-            string EquipGroupId = "N/A";
-            string EquipNameCode = "N/A";
-            string SuburbName = "N/A";
-            string RegionName = "N/A";
-            string DistrictName = "N/A";
-            string WoodSpecies = "N/A";
-            string DiameterAtGL = "N/A";
-            string AreaCategory = "N/A";
-            string PoleLength = "N/A";
-            string PoleWindRegion = "N/A";
-            string GISLatitude = "N/A";
-            string GISLongitude = "N/A";
-            string TrussDescription = "N/A";
-
             Status = "Reading json";
 
             RootObject root = JsonConvert.DeserializeObject<RootObject>(File.ReadAllText(jsonFilePath));
@@ -1037,6 +1020,25 @@ namespace AldeZa
                 Asset assetCurrent = root.assets[assetNumber];
                 Job jobCurrent = root.jobs[assetNumber];
                 List<Response> responseCurrent = root.responses[assetNumber];
+
+                // Each asset starts empty: its CSV values and the truss it gets.
+                string PlantNumber = "N/A";
+                string LocDesc = "N/A";
+                string EquipNumber = "N/A";
+                string EquipGroupId = "N/A";
+                string EquipNameCode = "N/A";
+                string SuburbName = "N/A";
+                string RegionName = "N/A";
+                string DistrictName = "N/A";
+                string WoodSpecies = "N/A";
+                string DiameterAtGL = "N/A";
+                string AreaCategory = "N/A";
+                string PoleLength = "N/A";
+                string PoleWindRegion = "N/A";
+                string GISLatitude = "N/A";
+                string GISLongitude = "N/A";
+                string TrussDescription = "N/A";
+                installedTruss = "";
 
                 Dictionary<string, string> properties = GetProperties(assetCurrent);
 
