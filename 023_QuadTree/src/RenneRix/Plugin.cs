@@ -44,8 +44,9 @@ namespace RenneRix
             cPPLMain = pPPLMain;
 
             cLandbaseForm = new LandbaseForm();
-            LandbaseControl.cMapTileBase = "G:\\OMVT\\";
-            LandbaseControl.cPPLX_Base = "G:\\PPLX\\";
+            // The settings OIKONOMOS_OMVT and OIKONOMOS_PPLX (environment variables, folders ending in a separator) point them elsewhere.
+            LandbaseControl.cMapTileBase = Environment.GetEnvironmentVariable("OIKONOMOS_OMVT") ?? "G:\\OMVT\\";
+            LandbaseControl.cPPLX_Base = Environment.GetEnvironmentVariable("OIKONOMOS_PPLX") ?? "G:\\PPLX\\";
             Guid myGuid = new Guid("ff7e715a-0bf2-471f-ac70-295efe511f8f");
             cLandbaseForm.cGuid = myGuid;
             cLandbaseForm.ppl_LandbaseControl1.MouseMove += new MouseEventHandler(cLandbaseForm_MouseMove);
