@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using PPL_Lib;
-using PPL_Lib.PPLClearance;
+using static PPL_Lib.PPLClearance;
 
 
 namespace RenneRix
