@@ -20,11 +20,11 @@ namespace Tests
         public void OpensShapefilesAndDrawsTheirShapesWhereTheirCoordinatesPutThem()
         {
             string lPolygons = Path.Combine(Path.GetTempPath(), "shape033_polygon.shp"), lPoints = Path.Combine(Path.GetTempPath(), "shape033_points.shp");
-            // A triangle over (0,0)-(6,6), and one point inside it, one beside its long edge.
-            Polygon lTriangle = new Polygon(new LinearRing(new[] { new Coordinate(0, 0), new Coordinate(0, 6), new Coordinate(6, 0), new Coordinate(0, 0) }));
+            // A triangle below the diagonal of (0,0)-(6,6), one point inside it, one above it.
+            Polygon lTriangle = new Polygon(new LinearRing(new[] { new Coordinate(0, 0), new Coordinate(6, 6), new Coordinate(6, 0), new Coordinate(0, 0) }));
             Shapefile.WriteAllFeatures(new[] { new Feature(lTriangle, new AttributesTable { { "name", "lot" } }) }, lPolygons);
-            Shapefile.WriteAllFeatures(new[] { new Feature(new NetTopologySuite.Geometries.Point(1, 1), new AttributesTable { { "name", "in" } }),
-                                               new Feature(new NetTopologySuite.Geometries.Point(5, 5), new AttributesTable { { "name", "out" } }) }, lPoints);
+            Shapefile.WriteAllFeatures(new[] { new Feature(new NetTopologySuite.Geometries.Point(5, 2), new AttributesTable { { "name", "in" } }),
+                                               new Feature(new NetTopologySuite.Geometries.Point(1, 4), new AttributesTable { { "name", "out" } }) }, lPoints);
             using (PPLMain lMain = new PPLMain())
             {
                 lMain.Show();
@@ -43,10 +43,10 @@ namespace Tests
                 {
                     lMap.DrawToBitmap(lView, new Rectangle(0, 0, lMap.Width, lMap.Height));
                     Color At(double pX, double pY) { PointF p = lPanel.ToView(new Coordinate(pX, pY)); return lView.GetPixel((int)p.X, (int)p.Y); }
-                    Assert.Equal(Color.Red.ToArgb(), At(1, 1).ToArgb());
-                    Assert.Equal(Color.Red.ToArgb(), At(5, 5).ToArgb());
+                    Assert.Equal(Color.Red.ToArgb(), At(5, 2).ToArgb());
+                    Assert.Equal(Color.Red.ToArgb(), At(1, 4).ToArgb());
                     Assert.True(At(4, 1).B == 255 && At(4, 1).R < 200);
-                    Assert.Equal(Color.White.ToArgb(), At(4, 4).ToArgb());
+                    Assert.Equal(Color.White.ToArgb(), At(1, 5).ToArgb());
                 }
             }
         }
