@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 using DrataTix;
+using PPL_Lib;
 
 namespace OCalcMeasure
 {
@@ -17,6 +18,9 @@ namespace OCalcMeasure
                 CorvusImageControl.cAlternateCameraCVTpath = shipped;
             }
             Application.EnableVisualStyles();
+            // As Windows Forms does by default, an exception left by a window's event is shown and the program goes on
+            // (Mono would end the program).
+            Application.ThreadException += delegate(object sender, System.Threading.ThreadExceptionEventArgs e) { PPLMessageBox.Show(e.Exception, "Error"); };
             Application.SetCompatibleTextRenderingDefault(false);
             Application.Run(new OCalcMeasureForm());
         }

@@ -23,6 +23,15 @@ namespace Tests.DrataTixTests
             }
         }
 
+        [Fact]
+        public void ExifReaderReadsTheTagsOfAPhoto()
+        {
+            // exif.jpg carries the EXIF tags Make "Canon" and Model "PowerShot A1".
+            ExifReader r = new ExifReader(ReportDocument.Data("exif.jpg"));
+            Assert.Equal("Canon", r.GetMake());
+            Assert.Equal("PowerShot A1", r.GetModel());
+        }
+
         [Theory]
         [InlineData(false)]
         [InlineData(true)]

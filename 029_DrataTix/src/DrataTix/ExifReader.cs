@@ -19,8 +19,8 @@ namespace DrataTix
         {
             try
             {
-                using (FileStream fs = File.Open(pPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-                using (Image image = Image.FromStream(fs, false, false))
+                // Read from the file: under Mono (libgdiplus) an image read from a stream has no property items.
+                using (Image image = Image.FromFile(pPath))
                 {
                     cItems = image.PropertyItems;
                 }
