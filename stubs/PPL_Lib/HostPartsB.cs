@@ -356,7 +356,7 @@ namespace PPL_Lib
                 PPLGridModel lModel = new PPLGridModel();
                 foreach (Type lType in LoadableTypes())
                     if (!lType.IsAbstract && typeof(PPLElement).IsAssignableFrom(lType))
-                        lModel.cObjects[lType.Name] = new PPLGridModel.Object { cObjectName = lType.Name };
+                        lModel.cObjects[lType.Name] = PPLGridModel.Kind(lType.Name);
                 return lModel;
             }
         }
@@ -365,6 +365,8 @@ namespace PPL_Lib
     public partial class PPLGridModel
     {
         public SortedDictionary<string, Object> cObjects = new SortedDictionary<string, Object>();
+        /// <summary>The attributes of each element kind (schema key), in the order its elements first held them.</summary>
+        private static readonly Dictionary<string, List<Attribute>> cKinds = new Dictionary<string, List<Attribute>>();
 
         public partial class Object
         {
@@ -373,8 +375,37 @@ namespace PPL_Lib
 
         public partial class Attribute
         {
-            /// <summary>Core attributes are those a catalogue item shares; the stand-in marks none.</summary>
+            /// <summary>Core attributes are kept alike for every element of a kind: in the stand-in only the host's own
+            /// version flag, since its elements carry no catalogue item.</summary>
             public bool IsCoreAttribute;
+        }
+
+        /// <summary>The attributes the elements of a kind have held so far (a copy of the list).</summary>
+        public static Object Kind(string pSchemaKey)
+        {
+            lock (cKinds)
+            {
+                List<Attribute> lAttributes;
+                return new Object { cObjectName = pSchemaKey, cAttributes = cKinds.TryGetValue(pSchemaKey, out lAttributes) ? new List<Attribute>(lAttributes) : new List<Attribute>() };
+            }
+        }
+
+        /// <summary>Adds an attribute to the element's kind when an element of that kind holds it first, typed by its
+        /// value. The ground line's location is not among its attributes: it is its cPoleLocation.</summary>
+        internal static void Hold(PPLElement pElement, string pKey, object pValue)
+        {
+            if (pElement is PPLGroundLine && (pKey == "Latitude" || pKey == "Longitude" || pKey == "Elevation")) return;
+            lock (cKinds)
+            {
+                List<Attribute> lAttributes;
+                if (!cKinds.TryGetValue(pElement.GetSchemaKey(), out lAttributes)) cKinds[pElement.GetSchemaKey()] = lAttributes = new List<Attribute>();
+                if (!lAttributes.Exists(a => a.cAttrName == pKey))
+                    lAttributes.Add(new Attribute
+                    {
+                        cAttrName = pKey, cVisible = pKey != "ActiveVersion", IsCoreAttribute = pKey == "ActiveVersion",
+                        cAttrType = pValue is double ? Attribute.ATTR_TYPE.NUMBER : pValue is int ? Attribute.ATTR_TYPE.ENUM : pValue is bool ? Attribute.ATTR_TYPE.BOOL : Attribute.ATTR_TYPE.STRING
+                    });
+            }
         }
     }
 
@@ -382,12 +413,16 @@ namespace PPL_Lib
     {
         public enum HASH_MODE { ALL }
 
-        /// <summary>The element's current value of each attribute, by name.</summary>
+        /// <summary>The element's current value of each attribute, by name: of each attribute of its kind, the
+        /// type's default (0, false, "") where it holds none.</summary>
         public Dictionary<string, object> Data
         {
             get
             {
                 Dictionary<string, object> lData = new Dictionary<string, object>();
+                foreach (PPLGridModel.Attribute lAttr in Object.cAttributes)
+                    lData[lAttr.cAttrName] = lAttr.cAttrType == PPLGridModel.Attribute.ATTR_TYPE.NUMBER ? 0.0 : lAttr.cAttrType == PPLGridModel.Attribute.ATTR_TYPE.ENUM ? 0
+                        : lAttr.cAttrType == PPLGridModel.Attribute.ATTR_TYPE.BOOL ? (object)false : "";
                 foreach (string lKey in Keys) lData[lKey] = GetValue(lKey);
                 return lData;
             }

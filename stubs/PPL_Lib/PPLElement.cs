@@ -47,7 +47,7 @@ namespace PPL_Lib
 
         public void SetValue(string pKey, object pValue)
         {
-            if (!cValues.ContainsKey(pKey)) cKeys.Add(pKey);
+            if (!cValues.ContainsKey(pKey)) { cKeys.Add(pKey); PPLGridModel.Hold(this, pKey, pValue); }
             cValues[pKey] = pValue;
         }
 

@@ -1,5 +1,5 @@
 // Stand-in for what the host's element model (PPL_Lib) gives reports: display names and values, the schema
-// attributes of an element (one for each attribute it holds), pole versions, every element of a pole, and notes.
+// attributes of an element (those of its kind), pole versions, every element of a pole, and notes.
 // Written from how the parts call it.
 using System;
 using System.Collections.Generic;
@@ -56,25 +56,10 @@ namespace PPL_Lib
             return GetType().Name;
         }
 
-        /// <summary>The element's attributes as the grid shows them; the version flag is the host's own and hidden.</summary>
+        /// <summary>The attributes of this element's kind (what its elements hold); the version flag is the host's own and hidden.</summary>
         public PPLGridModel.Object Object
         {
-            get
-            {
-                PPLGridModel.Object lObject = new PPLGridModel.Object();
-                foreach (string lKey in Keys)
-                {
-                    object lValue = GetValue(lKey);
-                    lObject.cAttributes.Add(new PPLGridModel.Attribute
-                    {
-                        cAttrName = lKey,
-                        cVisible = lKey != "ActiveVersion",
-                        cAttrType = lValue is double ? PPLGridModel.Attribute.ATTR_TYPE.DOUBLE : lValue is int ? PPLGridModel.Attribute.ATTR_TYPE.INTEGER
-                            : lValue is bool ? PPLGridModel.Attribute.ATTR_TYPE.BOOLEAN : PPLGridModel.Attribute.ATTR_TYPE.STRING
-                    });
-                }
-                return lObject;
-            }
+            get { return PPLGridModel.Kind(GetSchemaKey()); }
         }
 
         public virtual AttributeDisplayModification ModifyAttributeDisplay(PPLGridModel.Attribute pAttribute)

@@ -12,11 +12,13 @@ namespace Tests
         {
             using (PPLMain lMain = Host("versions.pplx"))
             {
+                lMain.cCurrentGroundlineElement.Children[1].SetValue("Species", "SOUTHERN PINE");
                 P016::OCalcProReporting.Report lReport = new P016::OCalcProReporting.Report();
                 Assert.True(Offered(lMain, lReport));
                 string lText = Text(lMain.RunReport(lReport));
                 Assert.Contains("Change Element : WoodPole P-100 Existing", lText);
                 Assert.Contains("Change : Class from \"3\" to \"2\"", lText);
+                Assert.Contains("Change : Species from \"\" to \"SOUTHERN PINE\"", lText);
                 Assert.Contains("Remove Element : CrossArm 8ft Arm", lText);
                 Assert.Contains("Add Element : CrossArm 10ft Arm", lText);
                 Assert.Contains("Weight = \"55\"", lText);
