@@ -801,6 +801,8 @@ namespace RenneRix
                                         lStr.Append(",");
                                     }
                                 }
+                                // No comma before ")" when the last attributes were left out.
+                                lStr.Length = lStr.ToString().TrimEnd().TrimEnd(',').Length;
                                 lStr.Append(")");
 
                                 if (pDump)

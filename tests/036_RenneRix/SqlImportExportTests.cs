@@ -1,5 +1,7 @@
 extern alias P036;
-using System.IO;
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using PPL_Lib;
 using Xunit;
@@ -8,24 +10,48 @@ namespace Tests
 {
     public class SqlImportExportTests
     {
-        /// <summary>SQL Export is offered only with a structure. No SQL Server runs here: the export asks for the
-        /// connection string, reports the failed connection and leaves the structure loaded.</summary>
+        /// <summary>With the SQL Server stand-in: SQL Configure (its connection string typed in) creates the tables, SQL
+        /// Export (offered only with a structure) writes the loaded pole, and after the pole is closed SQL Import lists it
+        /// and loads it back: the same elements on the same parents, each with the values it held (an attribute of its kind
+        /// it did not hold comes back as the type's default).</summary>
         [Fact]
-        public void ExportAsksForTheConnectionAndReportsAServerItCannotReach()
+        public void ExportedPoleIsImportedBack()
         {
+            using (SqlServerStandIn.Server lServer = new SqlServerStandIn.Server(0))
             using (PPLMain lMain = new PPLMain())
             {
                 lMain.AddPlugin(new P036::RenneRix.Plugin());
                 lMain.Show();
                 ToolStripDropDownButton lMenu = (ToolStripDropDownButton)lMain.cToolStrip.Items[0];
-                ToolStripMenuItem lExport = (ToolStripMenuItem)((ToolStripMenuItem)HostDriver.FindItem(lMain.cToolStrip, "SQL")).DropDownItems[1];
-                Assert.False(HostDriver.Offered(lExport, lMenu));
-                lMain.LoadPoleFromFile(ReportDocument.Data("sample.pplx"));
-                Assert.True(HostDriver.Offered(lExport, lMenu));
+                ToolStripMenuItem lSql = (ToolStripMenuItem)HostDriver.FindItem(lMain.cToolStrip, "SQL");
+                Assert.False(HostDriver.Offered(lSql.DropDownItems[1], lMenu));
+                lMain.LoadPoleFromFile(ReportDocument.Data("reports.pplx"));
+                Assert.True(HostDriver.Offered(lSql.DropDownItems[1], lMenu));
+                Dictionary<Guid, PPLElement> lBefore = Elements(lMain.cCurrentGroundlineElement, new Dictionary<Guid, PPLElement>());
 
-                Assert.Equal(new[] { "SQL Connection", "" }, HostDriver.Answer(lMain, lExport.PerformClick, "Server=127.0.0.1,1;Database=poles;User Id=u;Password=p;Connect Timeout=2|OK"));
-                Assert.NotNull(lMain.GetMainStructure());
+                Assert.Equal(new[] { "SQL Connection" }, HostDriver.Answer(lMain, ((ToolStripMenuItem)lSql.DropDownItems[3]).DropDownItems[0].PerformClick, lServer.ConnectionString + "|OK"));
+                Assert.Single(HostDriver.Answer(lMain, lSql.DropDownItems[1].PerformClick, "OK"));
+                lMain.DoClosePole();
+                Assert.Equal(new[] { "Select Analysis" }, HostDriver.Answer(lMain, lSql.DropDownItems[0].PerformClick, "OK"));
+
+                Dictionary<Guid, PPLElement> lAfter = Elements(lMain.cCurrentGroundlineElement, new Dictionary<Guid, PPLElement>());
+                Assert.Equal(lBefore.Keys.OrderBy(g => g), lAfter.Keys.OrderBy(g => g));
+                foreach (PPLElement lOld in lBefore.Values)
+                {
+                    PPLElement lNew = lAfter[lOld.Guid];
+                    Assert.Equal(lOld.GetType(), lNew.GetType());
+                    Assert.Equal(lOld.Parent?.Guid, lNew.Parent?.Guid);
+                    foreach (string lKey in lOld.Keys) Assert.Equal(lOld.GetValueString(lKey), lNew.GetValueString(lKey));
+                    foreach (string lKey in lNew.Keys.Except(lOld.Keys)) Assert.Contains(lNew.GetValueString(lKey), new[] { "", "0", "False" });
+                }
             }
+        }
+
+        static Dictionary<Guid, PPLElement> Elements(PPLElement pElement, Dictionary<Guid, PPLElement> pAll)
+        {
+            pAll.Add(pElement.Guid, pElement);
+            foreach (PPLElement lChild in pElement.Children) Elements(lChild, pAll);
+            return pAll;
         }
     }
 }
