@@ -18,13 +18,18 @@ namespace Tests
         {
             List<string> lCaptions = new List<string>();
             Queue<string> lAnswers = new Queue<string>(pAnswers);
+            Form lSeen = null;
             Timer lTimer = new Timer { Interval = 200 };
             lTimer.Tick += delegate
             {
                 Form lDialog = null;
                 foreach (Form lForm in Application.OpenForms)
                     if (lForm != pMain && lForm.Visible && lForm.Modal) lDialog = lForm;
+                // A dialog is answered on the tick after the one that first met it, so that it is no longer being set
+                // up when it is answered (Mono's file dialog starts slowly on a new machine).
+                if (lDialog != lSeen) { lSeen = lDialog; return; }
                 if (lDialog == null) return;
+                lSeen = null;
                 lCaptions.Add(lDialog.Text);
                 if (lAnswers.Count == 0) { lDialog.Close(); return; }
                 string[] lParts = lAnswers.Dequeue().Split('|');

@@ -38,7 +38,8 @@ namespace Tests
                 lControl.cAnalysis.ProjectID = "Route 9";
                 Assert.True(HostDriver.Offered(Item("Create &Pole"), lFile));
 
-                Item("Create &Pole").PerformClick();
+                // No dialog: a failure would show one (and stay open, unanswered, were it not closed here)
+                Assert.Empty(HostDriver.Answer(lMain, Item("Create &Pole").PerformClick));
                 Assert.Equal("P-7", lMain.GetPole().GetValueString("Pole Number"));
                 Assert.Single(lMain.GetPole().Children.OfType<PPLCrossArm>());
             }
