@@ -22,7 +22,8 @@ namespace Tests
             return new XElement("Section", new XElement("Name", pName), pGroups);
         }
 
-        /// <summary>Structure > Canvas Pole Screening: the submission's pole comes from the catalog, its crossarm primary,
+        /// <summary>Structure > Canvas Pole Screening: the submission's pole comes from the catalog (two folders side by
+        /// side), its crossarm (with the catalog arm's CU value) primary,
         /// pole-face telco, guy and load case are built on it, and a note of the pole data is added.</summary>
         [Fact]
         public void BuildsTheSubmittedPole()
@@ -53,6 +54,7 @@ namespace Tests
                 Assert.Equal("40-4 SP", lPole.GetValueString("Description"));
                 PPLElement lArm = lPole.Children.OfType<PPLCrossArm>().Single();
                 Assert.Equal(3, lArm.Children.Count);
+                Assert.Equal("00417", lArm.ReadWorkingDataStore("CU Code"));
                 Assert.All(lArm.Children, i => Assert.Equal(new[] { 1800.0, 1800.0 }, i.Children.Select(s => s.GetValueDouble("SpanDistanceInInches"))));
                 PPLElement lTelco = lPole.Children.OfType<PPLInsulator>().Single();
                 Assert.Equal(18 * 12 + 72.0, lTelco.CoordinateZ);
