@@ -56,7 +56,7 @@ namespace Tests
                     Assert.Equal(new[] { "Catalog", "CU Number", "Quantity", "Unit" }, lGrid.Columns.Cast<DataGridViewColumn>().Select(c => c.Name));
                     Assert.Equal(8, lGrid.Rows.Count);
 
-                    foreach (string[] lPaste in new[] { new[] { "CrossArm Arm", "CU-ARM8\t1\tEA\r\n" }, new[] { "Insulator Pin", "CU-PIN\t3" } })
+                    foreach (string[] lPaste in new[] { new[] { "CrossArm Arm", "00417\t1\tEA\r\n" }, new[] { "Insulator Pin", "CU-PIN\t3" } })
                     {
                         lGrid.ClearSelection();
                         lGrid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == lPaste[0]).Selected = true;
@@ -85,7 +85,7 @@ namespace Tests
             {
                 IXLWorksheet lSheet = lBook.Worksheet("BOM");
                 Assert.Equal("Class 4 pole", lSheet.Cell("A1").GetString());
-                Assert.Equal(new[] { "CU Number", "Quantity", "Unit", "CU-ARM8", "1", "EA", "CU-PIN", "3", "", "", "", "" },
+                Assert.Equal(new[] { "CU Number", "Quantity", "Unit", "00417", "1", "EA", "CU-PIN", "3", "", "", "", "" },
                     Enumerable.Range(3, 4).SelectMany(r => Enumerable.Range(2, 3).Select(c => lSheet.Cell(r, c).GetString())));
                 Assert.Equal("SOUTHERN PINE", lBook.Worksheet("Cover").Cell("A1").GetString());
             }
