@@ -434,10 +434,11 @@ namespace PPL_Lib
             return (PPLElement)Activator.CreateInstance(typeof(PPLElement).Assembly.GetType("PPL_Lib." + pSchemaKey, true), pSchema);
         }
 
-        /// <summary>A Guid hashed from the class and every attribute value: equal elements get the same Guid.</summary>
+        /// <summary>A Guid hashed from all the element holds (ALL): its class, its own Guid and every attribute value, so
+        /// that the same element with the same values gets the same Guid, and two elements never share one.</summary>
         public Guid DeterministicGuid(HASH_MODE pMode)
         {
-            System.Text.StringBuilder lText = new System.Text.StringBuilder(GetSchemaKey());
+            System.Text.StringBuilder lText = new System.Text.StringBuilder(GetSchemaKey()).Append('\n').Append(Guid);
             foreach (string lKey in Keys) lText.Append('\n').Append(lKey).Append('=').Append(GetValueString(lKey));
             using (System.Security.Cryptography.MD5 lMD5 = System.Security.Cryptography.MD5.Create())
                 return new Guid(lMD5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(lText.ToString())));

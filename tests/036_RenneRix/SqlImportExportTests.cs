@@ -27,10 +27,15 @@ namespace Tests
                 Assert.False(HostDriver.Offered(lSql.DropDownItems[1], lMenu));
                 lMain.LoadPoleFromFile(ReportDocument.Data("reports.pplx"));
                 Assert.True(HostDriver.Offered(lSql.DropDownItems[1], lMenu));
+                // Two transformers alike: each is its own row
+                lMain.GetPole().AddChild(lMain.GetPole().Children.OfType<PPLTransformer>().Single().ShallowCopyElement());
                 Dictionary<Guid, PPLElement> lBefore = Elements(lMain.cCurrentGroundlineElement, new Dictionary<Guid, PPLElement>());
 
                 Assert.Equal(new[] { "SQL Connection" }, HostDriver.Answer(lMain, ((ToolStripMenuItem)lSql.DropDownItems[3]).DropDownItems[0].PerformClick, lServer.ConnectionString + "|OK"));
                 Assert.Single(HostDriver.Answer(lMain, lSql.DropDownItems[1].PerformClick, "OK"));
+                System.Data.DataTable lCommon = new System.Data.DataTable();
+                new System.Data.SqlClient.SqlDataAdapter("SELECT * FROM PPLTransformer_Common", lServer.ConnectionString).Fill(lCommon);
+                Assert.Equal(2, lCommon.Rows.Count);
                 lMain.DoClosePole();
                 Assert.Equal(new[] { "Select Analysis" }, HostDriver.Answer(lMain, lSql.DropDownItems[0].PerformClick, "OK"));
 
