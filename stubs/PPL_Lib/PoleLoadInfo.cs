@@ -146,7 +146,11 @@ namespace PPL_Lib
         /// <summary>The loaded pole's load analysis; null when no pole is loaded.</summary>
         public PoleLoadInfo CurrentPoleLoadInfo
         {
-            get { return GetMainStructure() == null ? null : PoleLoadInfo.For(GetMainStructure(), CurrentLoadCase(GetMainStructure())); }
+            get
+            {
+                PPLPole lPole = GetMainStructure();
+                return lPole == null ? null : PoleLoadInfo.For(lPole, CurrentLoadCase(lPole));
+            }
         }
 
         /// <summary>The pole's own load case (a PPLEnvironment on it) chosen by the ground line's SelectedLoadCase,
