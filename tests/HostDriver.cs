@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -14,6 +15,9 @@ namespace Tests
     /// A dialog beyond the answers is closed. Returns the caption of every dialog it met.</summary>
     public static class HostDriver
     {
+        // Mono's file dialogs open in the desktop folder and stop at a message box when it does not exist (a new home).
+        static HostDriver() { Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop)); }
+
         public static List<string> Answer(Form pMain, Action pAction, params string[] pAnswers)
         {
             List<string> lCaptions = new List<string>();

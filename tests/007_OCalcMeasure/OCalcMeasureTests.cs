@@ -57,40 +57,6 @@ namespace Tests.OCalcMeasureTests
             Call(w, typeof(Control), "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, p1.X, p1.Y, 0));
             Application.DoEvents();
         }
-        /// <summary>
-        /// Answers the file dialog a menu item opens, as a user does: types the path and presses
-        /// Save/Open, then OK on the message that follows.
-        /// </summary>
-        static void RunWithFileDialog(string pPath, Action pMenuClick)
-        {
-            Timer t = new Timer();
-            t.Interval = 200;
-            t.Tick += delegate
-            {
-                foreach (Form dlg in Application.OpenForms)
-                {
-                    ComboBox name = Find<ComboBox>(dlg, c => c.Visible && c.DropDownStyle == ComboBoxStyle.DropDown);
-                    Button ok = Find<Button>(dlg, c => c.Text == "Save" || c.Text == "Open" || c.Text == "OK");
-                    if (ok == null || (name == null && ok.Text != "OK")) continue;
-                    if (name != null) name.Text = pPath;
-                    ok.PerformClick();
-                    return;
-                }
-            };
-            t.Start();
-            pMenuClick();
-            t.Dispose();
-        }
-        static T Find<T>(Control pParent, Func<T, bool> pMatch) where T : Control
-        {
-            foreach (Control c in pParent.Controls)
-            {
-                if (c is T && pMatch((T)c)) return (T)c;
-                T inner = Find(c, pMatch);
-                if (inner != null) return inner;
-            }
-            return null;
-        }
         static double Feet(ListViewItem pRow)
         {
             return Convert.ToDouble(pRow.SubItems[1].Text.TrimEnd('\''));
@@ -140,11 +106,11 @@ namespace Tests.OCalcMeasureTests
                 // Saved and loaded back: the photo is copied beside the save file with its
                 // calibration, and its label returns.
                 string odmt = Path.Combine(dir, "job.odmt");
-                RunWithFileDialog(odmt, () => Call(f, typeof(OCalcMeasureForm), "saveToolStripMenuItem_Click", null, EventArgs.Empty));
+                HostDriver.Answer(f, () => Call(f, typeof(OCalcMeasureForm), "saveToolStripMenuItem_Click", null, EventArgs.Empty), odmt + "|Save");
                 Assert.True(File.Exists(odmt));
                 Call(f, typeof(OCalcMeasureForm), "corvusImageWrapper1_DragDrop", w, new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
                 Assert.Equal(2, w.GetImageCount());
-                RunWithFileDialog(odmt, () => Call(f, typeof(OCalcMeasureForm), "loadToolStripMenuItem_Click", null, EventArgs.Empty));
+                HostDriver.Answer(f, () => Call(f, typeof(OCalcMeasureForm), "loadToolStripMenuItem_Click", null, EventArgs.Empty), odmt + "|Open");
                 Assert.Equal(1, w.GetImageCount());
                 Assert.StartsWith(odmt, w.CurrentImagePath);
                 Assert.True(w.GetCurrentImageData().cHasBeenCalibrated);
