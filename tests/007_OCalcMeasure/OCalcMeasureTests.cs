@@ -120,6 +120,41 @@ namespace Tests.OCalcMeasureTests
         }
 
         [Fact]
+        public void RangefinderPhotoCalibratesWithOneClickOnTheGroundLine()
+        {
+            // ike.jpg: a 1600x1200 photo from the rangefinder camera (EXIF make SurveyLab, subject distance 40 m, pitch
+            // 0, 0.62 in a row at the viewer's field of view), its pole standing on row 1100 with its top at row 300 (41.26 ft).
+            string dir = Path.Combine(Path.GetTempPath(), "ocm" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string photo = Path.Combine(dir, "Ike.jpg");
+            File.Copy(ReportDocument.Data("ike.jpg"), photo);
+            using (OCalcMeasureForm f = new OCalcMeasureForm())
+            {
+                f.Show();
+                Application.DoEvents();
+                CorvusImageControl w = Field<CorvusImageControl>(f, "corvusImageWrapper1");
+                ListView rows = Field<ListView>(f, "listView1");
+                DataObject data = new DataObject(DataFormats.FileDrop, new[] { photo });
+                Call(f, typeof(OCalcMeasureForm), "corvusImageWrapper1_DragDrop", w, new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+                Assert.True(w.cIsIke);
+
+                // One click on the ground line calibrates, and the viewer goes on to heights: that release already
+                // measures the ground line (the first description, "*", asks for its label).
+                HostDriver.Answer(f, () => Drag(w, 800, 1100, 800, 1100), "GL|OK");
+                Assert.Equal(CorvusImageControl.MEASURE_MODE.HEIGHT, w.cMode);
+                Assert.Equal(0, Feet(rows.Items[0]), 2);
+                Drag(w, 800, 300, 800, 300);
+                Assert.InRange(Feet(rows.Items[1]), 41.1, 41.4);
+
+                // A groundline offset of 2.5 ft raises every height by it.
+                HostDriver.Answer(f, () => Call(w, typeof(CorvusImageControl), "groundlineOffsetToolStripMenuItem_Click", null, EventArgs.Empty), "2.5|OK");
+                Drag(w, 800, 300, 800, 300);
+                Assert.InRange(Feet(rows.Items[2]), 43.6, 43.9);
+            }
+            Directory.Delete(dir, true);
+        }
+
+        [Fact]
         public void DroppedPoleFileBringsItsPhotos()
         {
             string dir = Path.Combine(Path.GetTempPath(), "ocm" + Guid.NewGuid().ToString("N"));

@@ -2549,6 +2549,9 @@ namespace DrataTix
                                     img.SetMiddleCalibrationPoint(this.cCalibrationMiddle);
                                     img.SetLowerCalibrationPoint(cCalibrationLower);
                                     img.SetAuxCalibrationPoint(cCalibrationAux);
+                                    // Aux2 is its own point: it carries a groundline offset, none yet.
+                                    this.cCalibrationAux2 = new CalibrationPoint(0, 0, CalibrationPoint.ActualOrEstimated.ESTIMATED);
+                                    img.SetAux2CalibrationPoint(this.cCalibrationAux2);
                                     img.HasAuxCalibrationPoint = true;
                                     img.cCVT_Used = cCVTname;
                                     img.SetRotation(this.cRotation);
@@ -2560,6 +2563,9 @@ namespace DrataTix
                                     }
                                     this.ShowDBgraphics();
                                     cCalibrationStage = 5;
+                                    this.SetMode(MEASURE_MODE.HEIGHT, true);
+                                    // This click's release comes in Height mode: it measures the ground line.
+                                    cCurrentMeasurement = this.GetHeight(cCursor);
                                     break;
                                 }
                                 else if (this.NoCVT)
