@@ -12,8 +12,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>The "Oikonomos" map as the host joins it, on a pole folder (the setting OIKONOMOS_PPLX) holding the CSV
-    /// of three poles and a fourth row whose file is missing: the first start builds the index from the pole files, the
-    /// second reads it (the CSV is gone by then).</summary>
+    /// of three poles, a ground line without a pole and a row whose file is missing: the first start builds the index
+    /// from the pole files, the second reads it (the CSV is gone by then).</summary>
     public class OikonomosTests
     {
         static string Pole(string pNumber, string pSpans)
@@ -90,15 +90,17 @@ namespace Tests
             if (Directory.Exists(lFolder)) Directory.Delete(lFolder, true);
             Directory.CreateDirectory(lFolder);
             File.WriteAllText(lFolder + "LatLong_StrctNum_InspID.csv", "\"Latitude\",\"Longitude\",\"Structure\",\"Inspection\"\n45.5000,-122.6000,S1,101\n"
-                + "45.5010,-122.6000,S2,102\n45.5000,-122.5985,S3,103\n45.5020,-122.5990,S4,104\n");
+                + "45.5005,-122.5995,S5,105\n45.5010,-122.6000,S2,102\n45.5000,-122.5985,S3,103\n45.5020,-122.5990,S4,104\n");
             // P-1: a span east, one just beside it (merged, the longer kept), one north, one in a bundle and one short (neither shown).
             File.WriteAllText(lFolder + "45.5000_101.pplx", Pole("P-1", Span(1200, 0) + Span(1500, 0.005) + Span(1800, Math.PI / 2)
                 + "<PPLSpanBundle>" + Span(2000, 2) + "</PPLSpanBundle>" + Span(30, 1)));
             File.WriteAllText(lFolder + "45.5010_102.pplx", Pole("P-2", Span(2400, Math.PI)));
             File.WriteAllText(lFolder + "45.5000_103.pplx", Pole("P-3", Span(600, -Math.PI / 2)));
+            // A file with a ground line and no pole: its row keeps the file's name, and the rows after it are read.
+            File.WriteAllText(lFolder + "45.5005_105.pplx", "<PPL><PPLScene><PPLGroundLine></PPLGroundLine></PPLScene></PPL>");
             Environment.SetEnvironmentVariable("OIKONOMOS_PPLX", lFolder);
 
-            string[] lExpected = { "P-1:1500@0.00 1800@1.57", "P-2:2400@3.14", "P-3:600@-1.57" };
+            string[] lExpected = { "45.5005_105:", "P-1:1500@0.00 1800@1.57", "P-2:2400@3.14", "P-3:600@-1.57" };
             Assert.Equal(lExpected, StartAndCheck());
             Assert.True(File.Exists(lFolder + "PPL_Index.pplidx"));
             File.Delete(lFolder + "LatLong_StrctNum_InspID.csv");

@@ -116,10 +116,9 @@ namespace RenneRix
                             // one is open at a time.
                             this.cPPLMain.LoadPoleFromFile(cPPLPath, false, false);
                             PPLPole cPole = this.cPPLMain.GetPole();
-                            pplx.cName = cPole.GetValueString("Pole Number");
-
                             if (cPole != null)
                             {
+                                pplx.cName = cPole.GetValueString("Pole Number");
                                 AggregateSpans(cPole, pplx);
                             }
 
