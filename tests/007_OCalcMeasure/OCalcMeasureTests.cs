@@ -57,6 +57,14 @@ namespace Tests.OCalcMeasureTests
             Call(w, typeof(Control), "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, p1.X, p1.Y, 0));
             Application.DoEvents();
         }
+        /// <summary>
+        /// Drops the file onto the viewer, as from a file manager.
+        /// </summary>
+        static void Drop(OCalcMeasureForm f, CorvusImageControl w, string pPath)
+        {
+            DataObject data = new DataObject(DataFormats.FileDrop, new[] { pPath });
+            Call(f, typeof(OCalcMeasureForm), "corvusImageWrapper1_DragDrop", w, new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+        }
         static double Feet(ListViewItem pRow)
         {
             return Convert.ToDouble(pRow.SubItems[1].Text.TrimEnd('\''));
@@ -75,8 +83,7 @@ namespace Tests.OCalcMeasureTests
                 ListView rows = Field<ListView>(f, "listView1");
 
                 // The photo is dropped onto the viewer; its path keeps its case.
-                DataObject data = new DataObject(DataFormats.FileDrop, new[] { photo });
-                Call(f, typeof(OCalcMeasureForm), "corvusImageWrapper1_DragDrop", w, new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+                Drop(f, w, photo);
                 Assert.Equal(1, w.GetImageCount());
                 Assert.Equal(photo, w.CurrentImagePath);
 
@@ -108,7 +115,7 @@ namespace Tests.OCalcMeasureTests
                 string odmt = Path.Combine(dir, "job.odmt");
                 HostDriver.Answer(f, () => Call(f, typeof(OCalcMeasureForm), "saveToolStripMenuItem_Click", null, EventArgs.Empty), odmt + "|Save");
                 Assert.True(File.Exists(odmt));
-                Call(f, typeof(OCalcMeasureForm), "corvusImageWrapper1_DragDrop", w, new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+                Drop(f, w, photo);
                 Assert.Equal(2, w.GetImageCount());
                 HostDriver.Answer(f, () => Call(f, typeof(OCalcMeasureForm), "loadToolStripMenuItem_Click", null, EventArgs.Empty), odmt + "|Open");
                 Assert.Equal(1, w.GetImageCount());
@@ -134,8 +141,7 @@ namespace Tests.OCalcMeasureTests
                 Application.DoEvents();
                 CorvusImageControl w = Field<CorvusImageControl>(f, "corvusImageWrapper1");
                 ListView rows = Field<ListView>(f, "listView1");
-                DataObject data = new DataObject(DataFormats.FileDrop, new[] { photo });
-                Call(f, typeof(OCalcMeasureForm), "corvusImageWrapper1_DragDrop", w, new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+                Drop(f, w, photo);
                 Assert.True(w.cIsIke);
 
                 // One click on the ground line calibrates, and the viewer goes on to heights: that release already
@@ -168,8 +174,7 @@ namespace Tests.OCalcMeasureTests
             {
                 f.Show();
                 CorvusImageControl w = Field<CorvusImageControl>(f, "corvusImageWrapper1");
-                DataObject data = new DataObject(DataFormats.FileDrop, new[] { pplx });
-                Call(f, typeof(OCalcMeasureForm), "corvusImageWrapper1_DragDrop", w, new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+                Drop(f, w, pplx);
                 Assert.Equal(1, w.GetImageCount());
                 Assert.StartsWith(Path.Combine(Path.GetTempPath(), "IMAGE_"), w.CurrentImagePath);
                 Assert.True(w.GetCurrentImageData().cHasBeenCalibrated);
