@@ -303,7 +303,7 @@ namespace RenneRix
 			}
 			catch
 			{
-
+				throw;
 			}
 		}
 
@@ -327,8 +327,9 @@ namespace RenneRix
 							SolidColorBrush lBrush = (g.Material as DiffuseMaterial).Brush as SolidColorBrush;
 							// Only RGB is taken from the brush, so alpha is always 255 and the
 							// exported colour always ends in 1. Meshes whose material is not a
-							// DiffuseMaterial keep the default blue.
-							lM.cColor = Color.FromArgb(lBrush.Color.R, lBrush.Color.G, lBrush.Color.B);
+							// DiffuseMaterial with a solid colour brush keep the default blue.
+							if (lBrush != null)
+								lM.cColor = Color.FromArgb(lBrush.Color.R, lBrush.Color.G, lBrush.Color.B);
 						}
 						foreach (Point3D p in lMeshGeometry3D.Positions)
 						{
