@@ -6,6 +6,7 @@ using PPL_Lib;
 using PPL_FiniteElementAnalysis;
 using System.Windows.Forms;
 using System.IO;
+using System.Globalization;
 
 namespace RenneRix
 {
@@ -183,7 +184,17 @@ namespace RenneRix
                                             return;
                                         }
 
-                                        wFrame3DD.WriteControlFile(sw);
+                                        // The solver reads numbers with a decimal point, whatever the user's culture.
+                                        CultureInfo lCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
+                                        System.Threading.Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+                                        try
+                                        {
+                                            wFrame3DD.WriteControlFile(sw);
+                                        }
+                                        finally
+                                        {
+                                            System.Threading.Thread.CurrentThread.CurrentCulture = lCulture;
+                                        }
 
                                         sw.Flush();
                                         sw.Close();
@@ -510,7 +521,7 @@ namespace RenneRix
                     default: //literally thousands of inch*pounds
                         return (pInput / 1000.0).ToString();
                     case UNITS_CONVENTION.METRIC:
-                        return (pInput * 4.448221609000).ToString();
+                        return (pInput * 4.448221609000 * 25.4).ToString();
                 }
             }
             private double MomentToInLbs(double pInput)
@@ -547,12 +558,12 @@ namespace RenneRix
                     default:
                         return (pInput).ToString();
                     case UNITS_CONVENTION.METRIC:
-                        return (pInput / 1.8).ToString();
+                        return (pInput * 1.8).ToString();
                 }
             }
 
             /// <summary>
-            /// For example, 212 °F becomes 100 in metric.
+            /// For example, a difference of 180 °F becomes 100 in metric.
             /// </summary>
             private string DegFarenToTempUnits(double pFahrenheit)
             {
@@ -561,7 +572,7 @@ namespace RenneRix
                     default:
                         return pFahrenheit.ToString();
                     case UNITS_CONVENTION.METRIC:
-                        return ((pFahrenheit - 32) / 1.8).ToString();
+                        return (pFahrenheit / 1.8).ToString();
                 }
             }
 

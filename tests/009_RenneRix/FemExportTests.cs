@@ -1,4 +1,5 @@
 extern alias P009;
+using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 using PPL_Lib;
@@ -30,10 +31,15 @@ namespace Tests
                 lMain.LoadPoleFromFile(lPole);
                 Assert.True(HostDriver.Offered(lItem, lMenu));
 
-                Assert.Equal(2, HostDriver.Answer(lMain, lItem.PerformClick, lFile + "|Save").Count);
+                // Under a culture with a decimal comma the file still takes decimal points
+                CultureInfo lCulture = CultureInfo.CurrentCulture;
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                try { Assert.Equal(2, HostDriver.Answer(lMain, lItem.PerformClick, lFile + "|Save").Count); }
+                finally { CultureInfo.CurrentCulture = lCulture; }
                 string[] lLines = File.ReadAllLines(lFile);
                 Assert.StartsWith("3 ", lLines[2]);
                 Assert.Contains(lLines, l => l.StartsWith("1 ") && l.Contains("# number of loaded nodes"));
+                Assert.Contains(lLines, l => l.StartsWith("0         0         -386.09 "));
             }
         }
     }
