@@ -43,6 +43,8 @@ namespace LoadCalc
             Type = pOriginal.Type;
             HeightSpecification.DistanceInInches = pOriginal.HeightSpecification.DistanceInInches;
             HeightSpecification.Type = pOriginal.HeightSpecification.Type;
+            StrutHeightSpecification.DistanceInInches = pOriginal.StrutHeightSpecification.DistanceInInches;
+            StrutHeightSpecification.Type = pOriginal.StrutHeightSpecification.Type;
             DistanceAndBearing = new DistanceBearingPair(pOriginal.DistanceAndBearing.DistanceFt, pOriginal.DistanceAndBearing.BearingDeg);
             Owner = pOriginal.Owner;
             Aux = pOriginal.Aux;
