@@ -31,7 +31,7 @@ namespace LoadCalc
                 pValue = cValues[i];
             }
             // A key stored with a null value reports false, the same as a missing key.
-            return pValue != null;
+            return i > -1 && pValue != null;
         }
 
         public IEnumerator<KeyValuePair<TKey,TValue>> GetEnumerator()
