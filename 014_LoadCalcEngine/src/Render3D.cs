@@ -112,7 +112,7 @@ namespace LoadCalcEngine
             // Rotates the 2D outline in the ground plane and places it at y = -1, just above
             // groundline (-1.125).
             double newX = local_sin * pX + local_cos * pY;
-            double newZ = local_sin * pY - local_cos * pX;
+            double newZ = local_cos * pX - local_sin * pY;
             double newY = -1.0f;
 
             return new Point3D { X = newX, Z = newZ, Y = newY };
