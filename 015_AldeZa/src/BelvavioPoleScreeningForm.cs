@@ -38,6 +38,7 @@ namespace AldeZa
 
         StringCollection cErrors = new StringCollection();
         public string installedTruss = "";
+        private bool cPoleBuilt = false;
 
         private Dictionary<string, PPLGuyBrace> cCandidateGuys;
         private Dictionary<string, PPLSpan> cCandidateSpans;
@@ -496,6 +497,7 @@ namespace AldeZa
 
         public void BuildBelvavioPole(string framingKey, GalvoLio.PoleModelBuilder.PoleDefinition pPoleDef, List<BelvavioBay> pBays, StringCollection poleImages, StringCollection poleNotes, List<BelvavioStay> pStays)
         {
+            cPoleBuilt = false;
             try
             {
                 GalvoLio.PoleModelBuilder poleBuilder = new GalvoLio.PoleModelBuilder();
@@ -705,6 +707,7 @@ namespace AldeZa
                      cMappingSet.cCurrentFramingMapping.cCommsSpacingIn,
                      true,
                      false, false);
+                cPoleBuilt = true;
 
                 int noteIdx = 0;
                 PPLPole cPole = cPPLMain.GetPole();
@@ -1246,7 +1249,7 @@ namespace AldeZa
                     {
                         bayFlag = true;
                         BelvavioBay pBay1 = new BelvavioBay();
-                        pBay1.cLengthMeters = System.Convert.ToDouble(sValue);
+                        pBay1.cLengthMeters = GetDouble(properties, "Bay " + bayIdx.ToString() + " Length (M)");
                         pBay1.cAngleDegrees = 0;
                         // The first bay keeps angle 0, and angles of the other bays are read from
                         // their own key.
@@ -1529,7 +1532,7 @@ namespace AldeZa
 
                                                 foreach (Value valueRein in answerX0.values)
                                                 {
-                                                    if (valueRein.skipped == "false")
+                                                    if (valueRein.skipped == "false" && valueRein.value != null)
                                                     {
                                                         string checkValue = valueRein.value;
                                                         if (checkValue.Contains("["))
@@ -1622,7 +1625,7 @@ namespace AldeZa
 
                 // Logging values of pole
 
-                sw.WriteLine(PlantNumber + "," + LocDesc + "," + EquipNumber + "," + EquipGroupId + "," + EquipNameCode + "," + SuburbName + "," + RegionName + "," + DistrictName + "," + WoodSpecies + "," + DiameterAtGL + "," + AreaCategory + "," + PoleLength + "," + PoleWindRegion + "," + GISLatitude + "," + GISLongitude + "," + TrussDescription);
+                sw.WriteLine(CsvField(PlantNumber) + "," + CsvField(LocDesc) + "," + CsvField(EquipNumber) + "," + CsvField(EquipGroupId) + "," + CsvField(EquipNameCode) + "," + CsvField(SuburbName) + "," + CsvField(RegionName) + "," + CsvField(DistrictName) + "," + CsvField(WoodSpecies) + "," + CsvField(DiameterAtGL) + "," + CsvField(AreaCategory) + "," + CsvField(PoleLength) + "," + CsvField(PoleWindRegion) + "," + CsvField(GISLatitude) + "," + CsvField(GISLongitude) + "," + CsvField(TrussDescription));
                 // Each pole's CSV row is written after its bays are read, even if the build or
                 // save later fails.
                 Thread.Sleep(150);
@@ -1754,8 +1757,12 @@ namespace AldeZa
                     BuildBelvavioPole(framingKey, pPoleDef, pBays, poleImages, poleNotes, pStays);
 
                     // A false return from the save is logged, and processing goes on with the next
-                    // pole.
-                    if (!cPPLMain.DoSavePole(poleFN, cPPLMain.SaveAsVersion, EmbedImagesChecked, false))
+                    // pole. A pole that was not built is not saved.
+                    if (!cPoleBuilt)
+                    {
+                        cErrors.Add("Pole not built, not saved to " + poleFN);
+                    }
+                    else if (!cPPLMain.DoSavePole(poleFN, cPPLMain.SaveAsVersion, EmbedImagesChecked, false))
                     {
                         cErrors.Add("Failed saving pole to " + poleFN);
                     }
@@ -1808,6 +1815,16 @@ namespace AldeZa
                 }
             }
             return properties;
+        }
+
+        /// <summary>
+        /// Quotes a CSV value when it holds a comma, quote or line break.
+        /// </summary>
+        private string CsvField(string pValue)
+        {
+            if (pValue == null) return string.Empty;
+            if (pValue.IndexOfAny(new char[] { ',', '"', '\r', '\n' }) < 0) return pValue;
+            return "\"" + pValue.Replace("\"", "\"\"") + "\"";
         }
 
         /// <summary>

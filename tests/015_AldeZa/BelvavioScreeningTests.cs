@@ -24,7 +24,7 @@ namespace Tests
                 string[] lProps = { "C - Pole Length (m)", "12", "B - Wood Species", "Southern Pine", "E - Diameter at GL (mm)", "300", "Bay 1 Length (M)", "40",
                     "Bay 1 HV Conductor No.", "3", "Bay 1 HV Conductor Type", "Medium Copper", "Bay 2 Length (M)", "30", "Bay 2 Angle", "170",
                     "Bay 2 HV Conductor No.", "3", "Bay 2 HV Conductor Type", "Medium Copper" };
-                // Pole 102 has no location description: its CSV row must not take 101's.
+                // Pole 102 has no location description: its CSV row must not take 101's, which holds a comma.
                 JObject Asset(string pName, params string[] pMore)
                 {
                     string[] lAll = lProps.Concat(pMore).ToArray();
@@ -32,7 +32,7 @@ namespace Tests
                         new JProperty("assetProperties", new JArray(Enumerable.Range(0, lAll.Length / 2).Select(i => new JObject(new JProperty("key", lAll[2 * i]), new JProperty("value", lAll[2 * i + 1]))))));
                 }
                 JObject lRoot = new JObject(
-                    new JProperty("assets", new JArray(Asset("Pole 101", "A - Location Description", "Main St"), Asset("Pole 102"))),
+                    new JProperty("assets", new JArray(Asset("Pole 101", "A - Location Description", "Main St, North"), Asset("Pole 102"))),
                     new JProperty("jobs", new JArray(new JObject(new JProperty("groupName", "North"), new JProperty("siteName", "Site")), new JObject(new JProperty("groupName", "North"), new JProperty("siteName", "Site")))),
                     new JProperty("responses", JArray.Parse("[[],[]]")));
                 string lInput = Path.Combine(lDir, "submission.json");
@@ -62,7 +62,9 @@ namespace Tests
                 PPLPole lPole = lMain.GetPole();
                 Assert.Equal("101", lPole.GetValueString("Pole Number"));
                 Assert.Equal(3, lPole.Descendants<PPLInsulator>().Count(i => i.Children.Count == 2));
-                Assert.Equal(new[] { "101,Main St", "102,N/A" }, File.ReadAllLines(lOut + ".csv").Skip(1).Select(l => string.Join(",", l.Split(',').Take(2))));
+                string[] lRows = File.ReadAllLines(lOut + ".csv");
+                Assert.StartsWith("101,\"Main St, North\",", lRows[1]);
+                Assert.StartsWith("102,N/A,", lRows[2]);
             }
         }
     }
