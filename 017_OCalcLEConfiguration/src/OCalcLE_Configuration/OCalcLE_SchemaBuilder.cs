@@ -365,7 +365,10 @@ namespace OCalcLE_Configuration
                 else
                 {
                     lLoadCase.SameAs = lReturnName;
-                    cSchema.LoadCases.Add(lLoadCase);
+                    if (cSchema.LoadCases.ContainsKey(lLoadCase.Name))
+                        cErrors.Add("Duplicate LoadCase : \"" + lLoadCase.Name + "\".  LoadCase names must be unique.");
+                    else
+                        cSchema.LoadCases.Add(lLoadCase);
                 }
 
             }
@@ -1112,8 +1115,9 @@ namespace OCalcLE_Configuration
                 return OCalcLE_Engine.LoadCase.CONSRUCTION_GRADE.CSA_Grade1;
             }
 
-            // Letters are tested in order A, B, C, F on the whole upper-cased text, so any A
-            // anywhere, as in "GRADE B", wins first; "GRADE B" gives GradeA.
+            // The word GRADE is removed first, then letters are tested in order A, B, C, F on the
+            // rest of the upper-cased text; "GRADE B" gives GradeB.
+            lTemp = lTemp.Replace("GRADE", "");
             if (lTemp.Contains("A"))
                 return OCalcLE_Engine.LoadCase.CONSRUCTION_GRADE.GradeA;
             if (lTemp.Contains("B"))
