@@ -85,8 +85,10 @@ namespace OCalcLE_Engine
 
         public double GetRawGravityLoad()
         {
-            // There is no NaN check here, so before SetForceVertical or AddVerticalForce has run
-            // this returns NaN, and PlusRaw then spreads the NaN.
+            // Before SetForceVertical or AddVerticalForce has run no vertical factor is set, so
+            // this returns 0, as the horizontal raw getters do.
+            if (double.IsNaN(cFactorAppliedVertical))
+                return 0;
             return cForceVertical / cFactorAppliedVertical;
         }
 
