@@ -87,7 +87,7 @@ namespace OCalcLE_Engine
 
                 // Despite its name this holds the vertical share of tension; the variable is
                 // reused for wind force further on.
-                lWindForce = lTensionLoadLbs * lFactor;
+                lWindForce = lTensionLoadLbs * lFactor * lLoadAdditionalFactor;
 
                 lForceSummary.cTensionLoadComponent.SetForceVertical(lWindForce, lLoadAdditionalFactor);
 
