@@ -470,8 +470,12 @@ namespace RenneRix
 
         void cImportBatch_Click(object sender, EventArgs e)
         {
-            // Unlike the single import, the batch closes the current pole without
-            // TestAndPromptSave, so unsaved changes are discarded.
+            // As with the single import, the user is prompted to save first; if that returns
+            // false the batch is abandoned and the open pole is left untouched.
+            if (!cPPLMain.TestAndPromptSave())
+            {
+                return;
+            }
             cPPLMain.DoClosePole();
             try
             {
