@@ -200,14 +200,15 @@ namespace OCalcProReporting
                     new CellDefinition(1) { cText = "GO 95 Rule", cWidthInCells = w1, cAllignment = JustifyRight },
                     new CellDefinition(1) { cText = lRP.Pole_Installation_Or_Replacement, cWidthInCells = w1, cBackgroundColor = Yellow, cAllignment = JustifyCenter });
 
-            // The ratio is a percentage of groundline bending moment over allowable moment. For
-            // example, 30000 / 60000 gives 50.0. If the allowable moment is zero, this becomes
-            // Infinity or NaN and is printed that way, with no exception.
-            double lMomentRatio = Math.Round(lReportItems.cReportParameters.Sum_Bending_Moment_GL / lReportItems.cReportParameters.Pole_Allowable_Moment_GL * 100d, 1);
+            // Remaining groundline strength is shown only for wood poles with an effective
+            // groundline radius applied; otherwise the cell is left blank.
+            string lGLRemainingStrength = string.Empty;
+            if (pPole is PPLWoodPole && (bool)pPole.GetValueBoolean("ApplyEffectiveRadiusGL") == true)
+                lGLRemainingStrength = (pPole.GetValueDouble("StrengthRemainingGL") * 100d).ToString("0.##") + "%";
             AddRow(new CellDefinition(1) { cText = "Sketch Location", cWidthInCells = w1, cAllignment = JustifyRight },
                     new CellDefinition(1) { cText = lRP.Pole_Aux_Data_3, cWidthInCells = w1, cBackgroundColor = Yellow, cAllignment = JustifyCenter },
                     new CellDefinition(1) { cText = "G/L Remaining Strength", cWidthInCells = w1, cAllignment = JustifyRight },
-                    new CellDefinition(1) { cText = lMomentRatio.ToString("0.#") + "%", cWidthInCells = w1, cBackgroundColor = Yellow, cAllignment = JustifyCenter },
+                    new CellDefinition(1) { cText = lGLRemainingStrength, cWidthInCells = w1, cBackgroundColor = Yellow, cAllignment = JustifyCenter },
                     new CellDefinition(1) { cText = "Construction Grade", cWidthInCells = w1, cAllignment = JustifyRight },
                     new CellDefinition(1) { cText = lRP.Pole_Construction_Grade, cWidthInCells = w1, cBackgroundColor = Yellow, cAllignment = JustifyCenter });
 
