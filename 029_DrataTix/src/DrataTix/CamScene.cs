@@ -221,7 +221,7 @@ namespace DrataTix
                 // PerspectiveWarp reads cPerspective, so the field is set before each warp.
                 // pointList[i] must line up with solverList[i].
                 cPerspective = adj;
-                pointList = PerspectiveWarp(currentSetOfPoints.ToArray());
+                pointList = currentSetOfPoints.Count > 0 ? PerspectiveWarp(currentSetOfPoints.ToArray()) : new List<PointF>();
 
                 for (int i = 0; i < solverList.Count; i++)
                 {
