@@ -37,6 +37,15 @@ namespace Tests.DrataTixTests
         [InlineData(true)]
         public void CalibrationFileRoundTrip(bool pRangePole)
         {
+            // Under a culture with a decimal comma, which the file also uses between fields
+            System.Globalization.CultureInfo lCulture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try { RoundTrip(pRangePole); }
+            finally { System.Globalization.CultureInfo.CurrentCulture = lCulture; }
+        }
+
+        static void RoundTrip(bool pRangePole)
+        {
             string dir = Path.Combine(Path.GetTempPath(), "imcl" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             CorvusImageData d = new CorvusImageData();
@@ -45,13 +54,13 @@ namespace Tests.DrataTixTests
             if (pRangePole)
             {
                 d.cCVT_Used = "8 ft Range Pole";
-                d.cRangePoleCalibrationPoints = new System.Collections.Generic.List<CP> { new CP(10, 100, CP.ActualOrEstimated.ACTUAL), new CP(11, 200, CP.ActualOrEstimated.ESTIMATED), new CP(12, 300, CP.ActualOrEstimated.ACTUAL) };
+                d.cRangePoleCalibrationPoints = new System.Collections.Generic.List<CP> { new CP(10, 100, CP.ActualOrEstimated.ACTUAL), new CP(11, 200.5, CP.ActualOrEstimated.ESTIMATED), new CP(12, 300, CP.ActualOrEstimated.ACTUAL) };
             }
             else
             {
                 d.cCVT_Used = "White 13 Foot";
                 d.SetUpperCalibrationPoint(new CP(800, 788, CP.ActualOrEstimated.ACTUAL));
-                d.SetMiddleCalibrationPoint(new CP(801, 860, CP.ActualOrEstimated.ESTIMATED));
+                d.SetMiddleCalibrationPoint(new CP(801, 860.5, CP.ActualOrEstimated.ESTIMATED));
                 d.SetLowerCalibrationPoint(new CP(802, 932, CP.ActualOrEstimated.ACTUAL));
                 d.SetAuxCalibrationPoint(new CP());
                 d.SetAux2CalibrationPoint(new CP());
@@ -69,12 +78,17 @@ namespace Tests.DrataTixTests
             if (pRangePole)
             {
                 Assert.Equal(3, r.cRangePoleCalibrationPoints.Count);
-                Assert.Equal(200, r.cRangePoleCalibrationPoints[1].Y, 2);
+                Assert.Equal(200.5, r.cRangePoleCalibrationPoints[1].Y, 2);
                 Assert.Equal(CP.ActualOrEstimated.ESTIMATED, r.cRangePoleCalibrationPoints[1].AorE);
+                // A turn alone is saved too
+                d.SetRotation(180);
+                d.SaveCalibrationPoints(false);
+                r.LoadCalibrationPoints();
+                Assert.Equal(180, r.GetRotation());
             }
             else
             {
-                Assert.Equal(860, r.GetMiddleCalibrationPoint().Y, 2);
+                Assert.Equal(860.5, r.GetMiddleCalibrationPoint().Y, 2);
                 Assert.Equal(CP.ActualOrEstimated.ESTIMATED, r.GetMiddleCalibrationPoint().AorE);
                 Assert.Equal(CP.ActualOrEstimated.ACTUAL, r.GetLowerCalibrationPoint().AorE);
                 Assert.Equal(802, r.GetLowerCalibrationPoint().X, 2);

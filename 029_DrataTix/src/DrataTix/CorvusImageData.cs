@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Drawing;
+using System.Globalization;
 
 namespace DrataTix
 {
@@ -141,12 +142,12 @@ namespace DrataTix
                                 // The legacy layout is upper X,Y, middle X,Y, lower X,Y, then
                                 // optionally aux X,Y and aux2 X,Y, giving 6, 8 or 10 tokens. The
                                 // signs are kept because they encode the rotation.
-                                mUpperCalibrationPoint.X = (float)Convert.ToDouble(mTokens[0]);
-                                mUpperCalibrationPoint.Y = (float)Convert.ToDouble(mTokens[1]);
-                                mMiddleCalibrationPoint.X = (float)Convert.ToDouble(mTokens[2]);
-                                mMiddleCalibrationPoint.Y = (float)Convert.ToDouble(mTokens[3]);
-                                mLowerCalibrationPoint.X = (float)Convert.ToDouble(mTokens[4]);
-                                mLowerCalibrationPoint.Y = (float)Convert.ToDouble(mTokens[5]);
+                                mUpperCalibrationPoint.X = (float)Convert.ToDouble(mTokens[0], CultureInfo.InvariantCulture);
+                                mUpperCalibrationPoint.Y = (float)Convert.ToDouble(mTokens[1], CultureInfo.InvariantCulture);
+                                mMiddleCalibrationPoint.X = (float)Convert.ToDouble(mTokens[2], CultureInfo.InvariantCulture);
+                                mMiddleCalibrationPoint.Y = (float)Convert.ToDouble(mTokens[3], CultureInfo.InvariantCulture);
+                                mLowerCalibrationPoint.X = (float)Convert.ToDouble(mTokens[4], CultureInfo.InvariantCulture);
+                                mLowerCalibrationPoint.Y = (float)Convert.ToDouble(mTokens[5], CultureInfo.InvariantCulture);
                                 mUpperCalibrationPoint.AorE = DecodeAorE(mTokens[0]);
                                 mMiddleCalibrationPoint.AorE = DecodeAorE(mTokens[2]);
                                 mLowerCalibrationPoint.AorE = DecodeAorE(mTokens[4]);
@@ -170,8 +171,8 @@ namespace DrataTix
                                 if (mTokens.Length == 8 || mTokens.Length == 10)
                                 {
                                     CorvusImageControl.CalibrationPoint mAuxCalibrationPoint = new CorvusImageControl.CalibrationPoint();
-                                    mAuxCalibrationPoint.X = (float)Convert.ToDouble(mTokens[6]);
-                                    mAuxCalibrationPoint.Y = (float)Convert.ToDouble(mTokens[7]);
+                                    mAuxCalibrationPoint.X = (float)Convert.ToDouble(mTokens[6], CultureInfo.InvariantCulture);
+                                    mAuxCalibrationPoint.Y = (float)Convert.ToDouble(mTokens[7], CultureInfo.InvariantCulture);
                                     mAuxCalibrationPoint.AorE = DecodeAorE(mTokens[6]);
 
                                     this.HasAuxCalibrationPoint = true;
@@ -182,8 +183,8 @@ namespace DrataTix
                                 if (mTokens.Length == 10)
                                 {
                                     CorvusImageControl.CalibrationPoint mAux2CalibrationPoint = new CorvusImageControl.CalibrationPoint();
-                                    mAux2CalibrationPoint.X = (float)Convert.ToDouble(mTokens[8]);
-                                    mAux2CalibrationPoint.Y = (float)Convert.ToDouble(mTokens[9]);
+                                    mAux2CalibrationPoint.X = (float)Convert.ToDouble(mTokens[8], CultureInfo.InvariantCulture);
+                                    mAux2CalibrationPoint.Y = (float)Convert.ToDouble(mTokens[9], CultureInfo.InvariantCulture);
                                     mAux2CalibrationPoint.AorE = DecodeAorE(mTokens[8]);
 
                                     this.HasAux2CalibrationPoint = true;
@@ -268,7 +269,7 @@ namespace DrataTix
             }
         }
         /// <summary>
-        /// This rewrites the range-pole file only when the CVT, the point count, or any point (over
+        /// This rewrites the range-pole file only when the CVT, the rotation, the point count, or any point (over
         /// 0.01 in X or Y, or a changed AorE) differs from what is on disk, or when pForceSave is
         /// set. An uncalibrated image has its file deleted.
         /// </summary>
@@ -295,7 +296,7 @@ namespace DrataTix
                                     // does not overwrite this object's points.
                                     CorvusImageData mDataCheck = new CorvusImageData();
                                     this.LoadRangePole(mDataCheck, mSr);
-                                    if (mDataCheck.cCVT_Used == this.cCVT_Used && mDataCheck.cRangePoleCalibrationPoints.Count == this.cRangePoleCalibrationPoints.Count)
+                                    if (mDataCheck.cCVT_Used == this.cCVT_Used && mDataCheck.cRotation == this.cRotation && mDataCheck.cRangePoleCalibrationPoints.Count == this.cRangePoleCalibrationPoints.Count)
                                     {
                                         mNewCalibration = false;
                                         for (int i = 0; i < this.cRangePoleCalibrationPoints.Count; i++)
@@ -341,9 +342,9 @@ namespace DrataTix
                             mSw.WriteLine(this.cRangePoleCalibrationPoints.Count.ToString());
                             foreach (CorvusImageControl.CalibrationPoint p in this.cRangePoleCalibrationPoints)
                             {
-                                mSw.Write(p.X);
+                                mSw.Write(p.X.ToString(CultureInfo.InvariantCulture));
                                 mSw.Write(",");
-                                mSw.Write(p.Y);
+                                mSw.Write(p.Y.ToString(CultureInfo.InvariantCulture));
                                 mSw.Write(",");
                                 mSw.WriteLine(p.AorE.ToString());
                             }
@@ -383,8 +384,8 @@ namespace DrataTix
             {
                 string[] mLine = pSr.ReadLine().Split(new char[] { ',' });
                 CorvusImageControl.CalibrationPoint p = new CorvusImageControl.CalibrationPoint();
-                p.X = Convert.ToDouble(mLine[0]);
-                p.Y = Convert.ToDouble(mLine[1]);
+                p.X = Convert.ToDouble(mLine[0], CultureInfo.InvariantCulture);
+                p.Y = Convert.ToDouble(mLine[1], CultureInfo.InvariantCulture);
                 p.AorE = CorvusImageControl.CalibrationPoint.ActualOrEstimated.ACTUAL;
                 // The writer stores AorE as the enum name, so only a name starting with "EST"
                 // counts as estimated.
@@ -428,12 +429,12 @@ namespace DrataTix
                                     CorvusImageControl.CalibrationPoint mMiddleCalibrationPoint = new CorvusImageControl.CalibrationPoint();
                                     CorvusImageControl.CalibrationPoint mLowerCalibrationPoint = new CorvusImageControl.CalibrationPoint();
 
-                                    mUpperCalibrationPoint.X = (float)Convert.ToDouble(mTokens[0]);
-                                    mUpperCalibrationPoint.Y = (float)Convert.ToDouble(mTokens[1]);
-                                    mMiddleCalibrationPoint.X = (float)Convert.ToDouble(mTokens[2]);
-                                    mMiddleCalibrationPoint.Y = (float)Convert.ToDouble(mTokens[3]);
-                                    mLowerCalibrationPoint.X = (float)Convert.ToDouble(mTokens[4]);
-                                    mLowerCalibrationPoint.Y = (float)Convert.ToDouble(mTokens[5]);
+                                    mUpperCalibrationPoint.X = (float)Convert.ToDouble(mTokens[0], CultureInfo.InvariantCulture);
+                                    mUpperCalibrationPoint.Y = (float)Convert.ToDouble(mTokens[1], CultureInfo.InvariantCulture);
+                                    mMiddleCalibrationPoint.X = (float)Convert.ToDouble(mTokens[2], CultureInfo.InvariantCulture);
+                                    mMiddleCalibrationPoint.Y = (float)Convert.ToDouble(mTokens[3], CultureInfo.InvariantCulture);
+                                    mLowerCalibrationPoint.X = (float)Convert.ToDouble(mTokens[4], CultureInfo.InvariantCulture);
+                                    mLowerCalibrationPoint.Y = (float)Convert.ToDouble(mTokens[5], CultureInfo.InvariantCulture);
 
                                     CorvusImageControl.CalibrationPoint mUcp = this.GetEncodedUpperCalibrationPoint();
                                     CorvusImageControl.CalibrationPoint mMcp = this.GetMiddleCalibrationPoint();
@@ -482,26 +483,26 @@ namespace DrataTix
                                 CorvusImageControl.CalibrationPoint mAux = this.GetAuxCalibrationPoint();
                                 // Note the order: the aux "e0" marker is written after X, so the
                                 // reader finds it on token 6 or 8.
-                                mAuxAndAux2 = mAuxAndAux2 + "," + mAux.X.ToString() +
+                                mAuxAndAux2 = mAuxAndAux2 + "," + mAux.X.ToString(CultureInfo.InvariantCulture) +
                                     this.EncodeAorE(mAux) + "," +
-                                    mAux.Y.ToString();
+                                    mAux.Y.ToString(CultureInfo.InvariantCulture);
                             }
                             if (HasAux2CalibrationPoint == true)
                             {
                                 CorvusImageControl.CalibrationPoint mAux2 = this.GetAux2CalibrationPoint();
-                                mAuxAndAux2 = mAuxAndAux2 + "," + mAux2.X.ToString() +
+                                mAuxAndAux2 = mAuxAndAux2 + "," + mAux2.X.ToString(CultureInfo.InvariantCulture) +
                                     this.EncodeAorE(mAux2) + "," +
-                                    mAux2.Y.ToString();
+                                    mAux2.Y.ToString(CultureInfo.InvariantCulture);
                             }
 
                             // The signed (encoded) values are written, so the rotation survives
                             // the round trip through the file.
-                            string mLine1 = mUcp.X.ToString() + this.EncodeAorE(mUcp) + "," +
-                                mUcp.Y.ToString() + "," +
-                                mMcp.X.ToString() + this.EncodeAorE(mMcp) + "," +
-                                mMcp.Y.ToString() + "," +
-                                mLcp.X.ToString() + this.EncodeAorE(mLcp) + "," +
-                                mLcp.Y.ToString() + mAuxAndAux2;
+                            string mLine1 = mUcp.X.ToString(CultureInfo.InvariantCulture) + this.EncodeAorE(mUcp) + "," +
+                                mUcp.Y.ToString(CultureInfo.InvariantCulture) + "," +
+                                mMcp.X.ToString(CultureInfo.InvariantCulture) + this.EncodeAorE(mMcp) + "," +
+                                mMcp.Y.ToString(CultureInfo.InvariantCulture) + "," +
+                                mLcp.X.ToString(CultureInfo.InvariantCulture) + this.EncodeAorE(mLcp) + "," +
+                                mLcp.Y.ToString(CultureInfo.InvariantCulture) + mAuxAndAux2;
 
                             mSw.WriteLine(mLine1);
 
