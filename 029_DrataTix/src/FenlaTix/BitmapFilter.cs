@@ -27,7 +27,7 @@ namespace FenlaTix
                                                       new float[] {0, 1, 0, 0, 0},
                                                       new float[] {0, 0, 1, 0, 0},
                                                       new float[] {0, 0, 0, 1, 0},
-                                                      new float[] {a, a, a, 1, 1},});
+                                                      new float[] {a, a, a, 0, 1},});
             ImageAttributes attributes = new ImageAttributes();
             Rectangle destRect = new Rectangle(0, 0, img.Width, img.Height);
             Graphics graphics = Graphics.FromImage(img);
@@ -80,7 +80,7 @@ namespace FenlaTix
                                                       new float[] {0, -1, 0, 0, 0},
                                                       new float[] {0, 0, -1, 0, 0},
                                                       new float[] {0, 0, 0, 1, 0},
-                                                      new float[] {1, 1, 1, 1, 1},});
+                                                      new float[] {1, 1, 1, 0, 1},});
             ImageAttributes attributes = new ImageAttributes();
             Rectangle destRect = new Rectangle(0, 0, img.Width, img.Height);
             Graphics graphics = Graphics.FromImage(img);
