@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Text;
@@ -48,9 +49,9 @@ namespace Soil_Lookup
             lRequest.Append("Filter=<Filter><DWithin><PropertyName>Geometry</PropertyName><gml:Point><gml:coordinates>");
             // The WFS point is given as longitude,latitude. The cache lookup passes its arguments
             // in the same order.
-            lRequest.Append(pLongitude.ToString());
+            lRequest.Append(pLongitude.ToString(CultureInfo.InvariantCulture));
             lRequest.Append(",");
-            lRequest.Append(pLatitude.ToString());
+            lRequest.Append(pLatitude.ToString(CultureInfo.InvariantCulture));
             // A distance of 0 m selects only the map-unit polygons that contain the point itself.
             lRequest.Append("</gml:coordinates></gml:Point><Distance units='m'>0</Distance></DWithin></Filter>&");
             lRequest.Append("SRSNAME=EPSG:4326&");
@@ -58,7 +59,8 @@ namespace Soil_Lookup
 
             WebRequest lWebRequest = WebRequest.Create(lRequest.ToString());
             lWebRequest.Method = "GET";
-            using (XmlReader lXMLReader = XmlReader.Create(lWebRequest.GetResponse().GetResponseStream()))
+            using (WebResponse lWebResponse = lWebRequest.GetResponse())
+            using (XmlReader lXMLReader = XmlReader.Create(lWebResponse.GetResponseStream(), new XmlReaderSettings { CloseInput = true }))
             {
                 SoilPolygonSet lSoilPolygonSet = SoilPolygonSet.Create(lXMLReader);
 
@@ -266,8 +268,8 @@ ORDER BY l.areaname, museq, comppct_r DESC, compname, hzdept_r --standard soil r
                         double lLatitude;
                         double lLongitude;
                         if ((lLatLon.Length == 2) &&
-                            (double.TryParse(lLatLon[0], out lLatitude) == true) &&
-                            (double.TryParse(lLatLon[1], out lLongitude) == true))
+                            (double.TryParse(lLatLon[0], NumberStyles.Float, CultureInfo.InvariantCulture, out lLatitude) == true) &&
+                            (double.TryParse(lLatLon[1], NumberStyles.Float, CultureInfo.InvariantCulture, out lLongitude) == true))
                         {
                             lSoilPolygon.cPoints.Add(new PointD(lLongitude, lLatitude));
                             if (lLongitude < lSoilPolygon.cMBR_Min.cLongitude) lSoilPolygon.cMBR_Min.cLongitude = lLongitude;
