@@ -344,9 +344,22 @@ namespace RenneRix
                         foreach (DataRow lrowInstance in ldtbInstance.Rows)
                         {
                             DataRow lrowCore = null;
-                            // A CoreId with no cached _Common row leaves lrowCore null, and the
-                            // element then takes only instance values.
-                            cCoreCache.TryGetValue(new Guid(lrowInstance["CoreId"].ToString()), out lrowCore);
+                            // A CoreId with no cached _Common row is read from the table and
+                            // cached. If no row exists lrowCore stays null, and the element then
+                            // takes only instance values.
+                            Guid lidCore = new Guid(lrowInstance["CoreId"].ToString());
+                            if (!cCoreCache.TryGetValue(lidCore, out lrowCore))
+                            {
+                                DataTable ldtbCore = new DataTable();
+                                SqlDataAdapter lsdaCore = new SqlDataAdapter("SELECT * FROM " + MakeLegalSqlName(lobjPair.Key) + "_Common WHERE Guid=@VGuid", cSqlConnection);
+                                lsdaCore.SelectCommand.Parameters.AddWithValue("@VGuid", lidCore);
+                                lsdaCore.Fill(ldtbCore);
+                                if (ldtbCore.Rows.Count > 0)
+                                {
+                                    lrowCore = ldtbCore.Rows[0];
+                                    cCoreCache[lidCore] = lrowCore;
+                                }
+                            }
 
                             ElementWrapper lewPair;
                             lewPair.cAttachedTo = new Guid(lrowInstance["AttachedTo"].ToString());
@@ -495,8 +508,9 @@ namespace RenneRix
                     lstrConnect = lcsdDialog.connectString.Text;
                     lblnDropTables = lcsdDialog.dropDB.Checked;
                 }
-                cSqlConnection = new SqlConnection(lstrConnect);
-                cSqlConnection.Open();
+                SqlConnection lsqlConnection = new SqlConnection(lstrConnect);
+                lsqlConnection.Open();
+                cSqlConnection = lsqlConnection;
 
                 // Built before the tables are created or dropped. The bit assignment depends only
                 // on the model's object order.

@@ -1,7 +1,7 @@
 // Stand-in for the database of the SQL Server that 036 uses (Server.cs speaks to the client): its tables, kept in memory
 // while the server runs, and only the statements 036 and the client's column list send: CREATE TABLE (uniqueidentifier,
 // bit, int, bigint, numeric, varchar; not null, primary key, default), DROP TABLE, INSERT ... VALUES (@parameters),
-// SELECT * FROM T [WHERE column='text'] and sys.sp_columns_managed (its TABLE_NAME and COLUMN_NAME), with SQL Server's
+// SELECT * FROM T [WHERE column='text' or @parameter] and sys.sp_columns_managed (its TABLE_NAME and COLUMN_NAME), with SQL Server's
 // error numbers where it refuses them.
 using System;
 using System.Collections.Generic;
@@ -72,14 +72,14 @@ namespace SqlServerStandIn
                 }
                 if ((lMatch = Statement(pSql, @"INSERT\s+INTO\s+(\w+)\s*\(([^)]*)\)\s*VALUES\s*\(([^)]*)\)")).Success)
                     return Insert(Find(lMatch.Groups[1].Value), lMatch.Groups[2].Value.Split(','), lMatch.Groups[3].Value.Split(','), pParameters);
-                if ((lMatch = Statement(pSql, @"SELECT\s+\*\s+FROM\s+(\w+)(?:\s+WHERE\s+(\w+)\s*=\s*'([^']*)')?")).Success)
+                if ((lMatch = Statement(pSql, @"SELECT\s+\*\s+FROM\s+(\w+)(?:\s+WHERE\s+(\w+)\s*=\s*(?:'([^']*)'|(@\w+)))?")).Success)
                 {
                     Table lTable = Find(lMatch.Groups[1].Value);
                     List<object[]> lRows = lTable.Rows;
                     if (lMatch.Groups[2].Success)
                     {
                         int lIndex = lTable.IndexOf(lMatch.Groups[2].Value);
-                        object lValue = To(lTable.Columns[lIndex], lMatch.Groups[3].Value);
+                        object lValue = To(lTable.Columns[lIndex], lMatch.Groups[3].Success ? lMatch.Groups[3].Value : Parameter(pParameters, lMatch.Groups[4].Value));
                         lRows = lRows.Where(r => Same(r[lIndex], lValue)).ToList();
                     }
                     return new Result { Columns = lTable.Columns, Rows = new List<object[]>(lRows) };
@@ -140,6 +140,13 @@ namespace SqlServerStandIn
             return new Result();
         }
 
+        static object Parameter(Dictionary<string, object> pParameters, string pName)
+        {
+            object lValue;
+            if (!pParameters.TryGetValue(pName, out lValue)) throw new SqlError(137, 15, "Must declare the scalar variable \"" + pName + "\".");
+            return lValue;
+        }
+
         static Result Insert(Table pTable, string[] pNames, string[] pValues, Dictionary<string, object> pParameters)
         {
             if (pNames.Length != pValues.Length)
@@ -152,9 +159,7 @@ namespace SqlServerStandIn
                 int lIndex = pTable.IndexOf(pNames[i].Trim());
                 if (!lGiven.Add(lIndex))
                     throw new SqlError(264, 16, "The column name '" + pNames[i].Trim() + "' is specified more than once in the SET clause or column list of an INSERT. A column cannot be assigned more than one value in the same clause.");
-                object lValue;
-                if (!pParameters.TryGetValue(pValues[i].Trim(), out lValue)) throw new SqlError(137, 15, "Must declare the scalar variable \"" + pValues[i].Trim() + "\".");
-                lRow[lIndex] = To(pTable.Columns[lIndex], lValue);
+                lRow[lIndex] = To(pTable.Columns[lIndex], Parameter(pParameters, pValues[i].Trim()));
             }
             for (int i = 0; i < lRow.Length; i++)
             {
