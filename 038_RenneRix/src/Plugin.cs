@@ -209,8 +209,9 @@ namespace RenneRix
                     {
                         if (pole.ReadWorkingDataStore("PoleVersionNumber") != null && pole.ReadWorkingDataStore("PoleVersionNumber")!= "" ) 
                         {
-                            bool res = int.TryParse(pole.ReadWorkingDataStore("PoleVersionNumber"), out aMaxNum);
-                            if (res) { aMaxNum++; }
+                            int aVerNum;
+                            bool res = int.TryParse(pole.ReadWorkingDataStore("PoleVersionNumber"), out aVerNum);
+                            if (res && aVerNum >= aMaxNum) { aMaxNum = aVerNum + 1; }
                         } 
                         else
                         {
@@ -365,8 +366,9 @@ namespace RenneRix
                     {
                         if (pole.ReadWorkingDataStore("PoleVersionNumber") != null && pole.ReadWorkingDataStore("PoleVersionNumber") != "")
                         {
-                            bool res = int.TryParse(pole.ReadWorkingDataStore("PoleVersionNumber"), out aMaxNum);
-                            if (res) { aMaxNum++; }
+                            int aVerNum;
+                            bool res = int.TryParse(pole.ReadWorkingDataStore("PoleVersionNumber"), out aVerNum);
+                            if (res && aVerNum >= aMaxNum) { aMaxNum = aVerNum + 1; }
                         }
                         else
                         {
@@ -538,10 +540,11 @@ namespace RenneRix
                                     if (aElem == aCurSelPole) { element2.SetValue("HoldingStrength", holdingStrength);
                                         int i = 0;
                                         // Tensions are copied by position, so the target anchor's
-                                        // guys must line up in count and order with this anchor's
-                                        // guys.
+                                        // guys must line up in order with this anchor's guys; its
+                                        // guys past this anchor's count keep their tension.
                                         foreach (PPLGuyBrace guyBrace in element2.Children)
                                         {
+                                            if (i >= aNumList.Count) { break; }
                                             guyBrace.SetValue("Tension", aNumList[i]); 
                                             i++;
                                         }
