@@ -1,4 +1,4 @@
-// Stand-in for what the host's load case and load info (PPL_Lib) give the report parts beyond issue 4's pieces:
+// Stand-in for what the host's load case and load info (PPL_Lib) give the report parts:
 // the GO 95 crossarm allowance of a load case (from its environment's "GO95 Arm Deduction" in lbs) and the vertical
 // load on the pole above a height. Plain: taken from the elements' weights.
 namespace PPL_Lib

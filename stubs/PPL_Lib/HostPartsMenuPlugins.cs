@@ -1,4 +1,4 @@
-// Stand-in for host pieces the PartsB plug-ins call (006, 009, 024, 037, ...): message box overloads, legal file
+// Stand-in for host pieces the menu plug-ins call (006, 009, 024, 037, ...): message box overloads, legal file
 // names, the load of a pole file with its flags, and the 3-D view's display meshes of an element (the host builds
 // them with WPF Media3D; here a plain box for a pole or a crossarm, in inches, Y up). Written from how the parts call it.
 using System;
