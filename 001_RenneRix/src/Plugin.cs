@@ -110,21 +110,21 @@ namespace RenneRix
                     XMLFileDialog.Title = "Add Pole as Version";
 
                     //create registry key to remember the folder.
-                    string cRegistryPath = PPLMain.cRegistryBase + "AddPoleAsVersion";
-                    string cRegKeyString = "Last";
-                    PPLMain.PPLRegistry.RegistryKey XMLFileFolder = PPLMain.PPLRegistry.Registry.CurrentUser.OpenSubKey(cRegistryPath);
-                    if (XMLFileFolder == null)
-                        XMLFileFolder = PPLMain.PPLRegistry.Registry.CurrentUser.CreateSubKey(cRegistryPath);
+                    string lRegistryPath = PPLMain.cRegistryBase + "AddPoleAsVersion";
+                    string lValueName = "Last";
+                    PPLMain.PPLRegistry.RegistryKey lFolderKey = PPLMain.PPLRegistry.Registry.CurrentUser.OpenSubKey(lRegistryPath);
+                    if (lFolderKey == null)
+                        lFolderKey = PPLMain.PPLRegistry.Registry.CurrentUser.CreateSubKey(lRegistryPath);
                     // When no folder has been saved yet, the dialog falls back to the
                     // application's calc files folder.
-                    XMLFileDialog.InitialDirectory = XMLFileFolder.GetValue(
-                        cRegKeyString, cPPLMain.GetFolderPath(PPLMain.PPLFolder.MaximumCalcFiles)).ToString();
+                    XMLFileDialog.InitialDirectory = lFolderKey.GetValue(
+                        lValueName, cPPLMain.GetFolderPath(PPLMain.PPLFolder.MaximumCalcFiles)).ToString();
 
                     if (XMLFileDialog.ShowDialog() == DialogResult.OK)
                     {
                         //Set The folder in the registry.
-                        XMLFileFolder = PPLMain.PPLRegistry.Registry.CurrentUser.CreateSubKey(cRegistryPath);
-                        XMLFileFolder.SetValue(cRegKeyString, Path.GetDirectoryName(XMLFileDialog.FileName));
+                        lFolderKey = PPLMain.PPLRegistry.Registry.CurrentUser.CreateSubKey(lRegistryPath);
+                        lFolderKey.SetValue(lValueName, Path.GetDirectoryName(XMLFileDialog.FileName));
 
                         // dump the pole out of it.
                         using (XmlTextReader pXMLTRD = new XmlTextReader(XMLFileDialog.FileName))
