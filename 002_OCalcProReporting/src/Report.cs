@@ -38,8 +38,7 @@ namespace OCalcProReporting
                     // with no break, only trimmed.
                     if (cColumnHeaderName.Contains('('))
                     {//added a line break because Grid Column Names are too long to print all on the same line.
-                        string formatted = cColumnHeaderName.Trim().Replace(" (", "\n(");
-                        return formatted;
+                        return cColumnHeaderName.Trim().Replace(" (", "\n(");
                     }
                     else
                     {
