@@ -121,14 +121,14 @@ namespace Bill_of_Materials
 
                     cColumns = new List<string>();
 
-                    // Holds the last used column index, not a row count. Headers are read from
+                    // Holds the last used column index. Headers are read from
                     // column 1 up to it, blanks included: an end column of 3 gives three entries.
-                    int rowCount = sl.GetWorksheetStatistics().EndColumnIndex;
+                    int lastColumn = sl.GetWorksheetStatistics().EndColumnIndex;
 
                     // Header row; SpreadsheetLight indexes are 1-based.
                     int ndx = 1;
 
-                    for (int colno = 1; colno <= rowCount; colno++)
+                    for (int colno = 1; colno <= lastColumn; colno++)
                     {
                         string value = sl.GetCellValueAsString(ndx, colno);
                         cColumns.Add(value);
@@ -215,11 +215,11 @@ namespace Bill_of_Materials
                 PPLElement e = pTreeGridNode.Tag as PPLElement;
                 foreach (string s in cColumns)
                 {
-                    string vv = e.ReadWorkingDataStore(s);
+                    string value = e.ReadWorkingDataStore(s);
                     // Null means nothing is stored for this column, so the cell stays empty.
-                    if (vv != null)
+                    if (value != null)
                     {
-                        pTreeGridNode.Cells[s].Value = vv;
+                        pTreeGridNode.Cells[s].Value = value;
                     }
                 }
 			}
@@ -237,16 +237,16 @@ namespace Bill_of_Materials
             if (e.KeyCode == Keys.V && e.Modifiers == Keys.Control && Clipboard.ContainsText())
             {
                 string s = Clipboard.GetText();
-                string[] rows = s.TrimEnd('\r', '\n').Split('\t');
+                string[] fields = s.TrimEnd('\r', '\n').Split('\t');
                 if (dataGridView1.SelectedRows.Count == 1)
                 {
                     DataGridViewRow row = dataGridView1.SelectedRows[0];
                     for (int i = 1; i < dataGridView1.Columns.Count; i++)
                     {
                         int j = i - 1;
-                        if (j < rows.Length)
+                        if (j < fields.Length)
                         {
-                            row.Cells[i].Value = rows[j];
+                            row.Cells[i].Value = fields[j];
                         }
                     }
                 }
@@ -285,12 +285,12 @@ namespace Bill_of_Materials
                 for (int i = 1; i < pNode.Cells.Count; i++)
                 {
                     string s = dataGridView1.Columns[i].Name;
-                    Object oo = pNode.Cells[i].Value;
+                    Object cellValue = pNode.Cells[i].Value;
                     // Null or empty cells are never written, so clearing a cell leaves the stored
                     // value as it was.
-                    if (oo != null && oo.ToString() != string.Empty)
+                    if (cellValue != null && cellValue.ToString() != string.Empty)
                     {
-                        e.WriteWorkingDataStore(s, oo.ToString());
+                        e.WriteWorkingDataStore(s, cellValue.ToString());
                     }
                 }
 			}
