@@ -27,7 +27,7 @@ namespace RenneRix
 		}
 
 		private PPLMain cPPLMain;
-		private ToolStripMenuItem cShowOnGoogleEarthButton;
+		private ToolStripMenuItem cExportToColladaButton;
 		private List<Mesh> cMeshes;
 
 		public PLUGIN_TYPE Type
@@ -63,7 +63,7 @@ namespace RenneRix
 		public void AddToMenu(PPLMain pPPLMain, ToolStrip pToolStrip)
 		{
 			cPPLMain = pPPLMain;
-			cShowOnGoogleEarthButton = new ToolStripMenuItem(Name);
+			cExportToColladaButton = new ToolStripMenuItem(Name);
 
 			int lMenuIndex = 0;
 
@@ -74,17 +74,17 @@ namespace RenneRix
 				ToolStripDropDownButton lTSB = pToolStrip.Items[lMenuIndex] as ToolStripDropDownButton;
 				// Inserting twice at Count-1 leaves the order as command, separator, then the
 				// drop-down's original last item.
-				lTSB.DropDownItems.Insert(lTSB.DropDownItems.Count - 1, cShowOnGoogleEarthButton);
+				lTSB.DropDownItems.Insert(lTSB.DropDownItems.Count - 1, cExportToColladaButton);
 
 				lTSB.DropDownItems.Insert(lTSB.DropDownItems.Count - 1, new ToolStripSeparator());
 
 				lTSB.DropDownOpened += new EventHandler(tsb_DropDownOpened);
 			}
 
-			cShowOnGoogleEarthButton.Click += new EventHandler(showOnGoogleEarth_Click);
+			cExportToColladaButton.Click += new EventHandler(exportToCollada_Click);
 		}
 
-		private void showOnGoogleEarth_Click(object sender, EventArgs e)
+		private void exportToCollada_Click(object sender, EventArgs e)
 		{
 			try
 			{
@@ -103,7 +103,7 @@ namespace RenneRix
 			bool lBool = false;
 			if (cPPLMain != null)
 				lBool = cPPLMain.GetMainStructure() != null;
-			cShowOnGoogleEarthButton.Enabled = lBool;
+			cExportToColladaButton.Enabled = lBool;
 		}
 
 		public PPLClearance.ClearanceSagProvider GetClearanceSagProvider(PPLMain pMain)
