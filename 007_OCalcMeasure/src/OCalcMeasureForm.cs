@@ -369,8 +369,7 @@ namespace OCalcMeasure
                     string str = ("#FF" + c.R.ToString("x2") + c.G.ToString("x2") + c.B.ToString("x2")).ToUpper();
                     str = GetRegistryValueString("FontColor", str);
                     ColorConverter cnv = new ColorConverter();
-                    Color cc = (Color)cnv.ConvertFromString(str);
-                    cMeasurementColor = cc;
+                    cMeasurementColor = (Color)cnv.ConvertFromString(str);
                 }
                 return cMeasurementColor.Value;
             }
@@ -733,9 +732,9 @@ namespace OCalcMeasure
         }
 
 
-        int idx = 0;
+        int cReportNumber = 0;
         /// <summary>
-        /// idx gives each report a new temp file name within the session. An existing file of that
+        /// cReportNumber gives each report a new temp file name within the session. An existing file of that
         /// name is deleted first, and the report is opened with the shell's Open verb for .txt
         /// files.
         /// </summary>
@@ -743,8 +742,8 @@ namespace OCalcMeasure
         {
             try
             {
-                string uniquePath = Path.Combine(Path.GetTempPath(), "Measurements" + idx.ToString() + ".txt");
-                ++idx;
+                string uniquePath = Path.Combine(Path.GetTempPath(), "Measurements" + cReportNumber.ToString() + ".txt");
+                ++cReportNumber;
                 try
                 {
                     File.Delete(uniquePath);
@@ -1085,7 +1084,7 @@ namespace OCalcMeasure
             RegistryKey rk = Registry.CurrentUser.OpenSubKey(poleKey);
             if (rk == null)
                 rk = Registry.CurrentUser.CreateSubKey(poleKey);
-            dialog.InitialDirectory = rk.GetValue(poleKeyValue, System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal).ToString()).ToString();
+            dialog.InitialDirectory = rk.GetValue(poleKeyValue, System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal)).ToString();
 
 
             if (dialog.ShowDialog() == DialogResult.OK)
@@ -1353,8 +1352,7 @@ namespace OCalcMeasure
                                 }
                                 var cs = sr.ReadLine();
                                 ColorConverter cnv = new ColorConverter();
-                                Color c = (Color)cnv.ConvertFromString(cs);
-                                d.cColor = c;
+                                d.cColor = (Color)cnv.ConvertFromString(cs);
                                 d.cFontSize = Convert.ToDouble(sr.ReadLine());
                                 d.cExternalId = sr.ReadLine();
                             }
