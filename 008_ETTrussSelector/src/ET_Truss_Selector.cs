@@ -101,7 +101,7 @@ namespace ET_Truss_Selector
 
                 try
                 {
-                    lDomainName = Environment.UserDomainName.ToString().ToUpper().Trim();
+                    lDomainName = Environment.UserDomainName.ToUpper().Trim();
                 }
                 catch
                 {
@@ -721,7 +721,7 @@ namespace ET_Truss_Selector
                     {
                         PPLPoleClassSolver.SolverPoleData lClassPole;
                         double lRadiusAtGL;
-                        double lAreaAtGL;
+                        double lMomentOfInertiaAtGL;
                         double lModulusOfElasticity;
                         double lAppliedMOR;
                         double lBendingMomentCapacityAtGL;
@@ -730,7 +730,7 @@ namespace ET_Truss_Selector
                         // The setting depth is the distance from the butt to groundline.
                         lRadiusAtGL = RadiusAtDistanceFromButt(lClassPole, cPole.SettingDepth);
                         // π·r⁴/4 is the second moment of area of a solid circular section.
-                        lAreaAtGL = Math.PI * Math.Pow(lRadiusAtGL, 4) / 4.0;
+                        lMomentOfInertiaAtGL = Math.PI * Math.Pow(lRadiusAtGL, 4) / 4.0;
                         lModulusOfElasticity = cPole.ModulusOfElasticity;
 
                         lAppliedMOR = cPPLMain.CurrentPoleLoadInfo.GetAppliedModulusOfRuptureAtHeight(0);
@@ -762,11 +762,11 @@ namespace ET_Truss_Selector
             double lRadTip = pPole.TipCircum / (2 * Math.PI);
             double l6ftRadius = pPole.SixFtCircum / (2 * Math.PI);
 
-            const double lStripLenft = 6 * 12;
+            const double lStripLengthIn = 6 * 12;
 
-            double lLength = (double)cPole.LengthInInches;
+            double lLength = cPole.LengthInInches;
 
-            double lTaper = (l6ftRadius - lRadTip) / (lLength - lStripLenft);
+            double lTaper = (l6ftRadius - lRadTip) / (lLength - lStripLengthIn);
             double lDistFromTip = lLength - pDistanceToButt;
             double lRadiusAtGL = lRadTip + lDistFromTip * lTaper;
 
@@ -888,7 +888,7 @@ namespace ET_Truss_Selector
             for (int l = 0; l < 60; l++)
             {
                 lTrussCapacityFactor = cTrussCalcs.cSelectedTruss.CapacityPercentAtHeight(l * 12);
-                sb.Append(((int)(l * 12)).ToString());
+                sb.Append((l * 12).ToString());
                 sb.Append(",");
                 sb.Append(Math.Round(lRestorationCapacity * lTrussCapacityFactor).ToString());
                 sb.Append(";");
