@@ -49,11 +49,11 @@ namespace RenneRix
 
             cFEMbutton = new ToolStripMenuItem(Name);
 
-            int iDownloadExport = 0;
+            int lToolbarIndex = 0;
 
-            if (pToolStrip.Items[iDownloadExport] is ToolStripDropDownButton)
+            if (pToolStrip.Items[lToolbarIndex] is ToolStripDropDownButton)
             {
-                ToolStripDropDownButton tsb = pToolStrip.Items[iDownloadExport] as ToolStripDropDownButton;
+                ToolStripDropDownButton tsb = pToolStrip.Items[lToolbarIndex] as ToolStripDropDownButton;
                 tsb.DropDownItems.Insert(tsb.DropDownItems.Count - 1, cFEMbutton);
 
                 tsb.DropDownItems.Insert(tsb.DropDownItems.Count - 1, new System.Windows.Forms.ToolStripSeparator());
@@ -112,7 +112,7 @@ namespace RenneRix
                 {
                     sfd.Filter = "Frame3DD control file|*.f3dd";
                     sfd.Title = "Frame3DD";
-                    sfd.InitialDirectory = cPPLMain.GetRegistryValueString("Plugins/Frame3DD", "Path", Environment.GetFolderPath(Environment.SpecialFolder.Personal).ToString());
+                    sfd.InitialDirectory = cPPLMain.GetRegistryValueString("Plugins/Frame3DD", "Path", Environment.GetFolderPath(Environment.SpecialFolder.Personal));
                     if (sfd.ShowDialog() == DialogResult.OK)
                     {
                         try
@@ -167,10 +167,9 @@ namespace RenneRix
                                             // for the chosen constants, or the export stops.
                                             if (!(pPole is PPLLatticeStructure))
                                             {
-                                                PPLPole pMainPole = (PPLPole)pPole;
-                                                PoleLoadInfo pPoleLoadInfo = pMainPole.GetPoleLoadInfo(pLAC, true);
+                                                PoleLoadInfo pPoleLoadInfo = pPole.GetPoleLoadInfo(pLAC, true);
                                                 if (pPoleLoadInfo is PoleLoadInfoFEM)
-                                                    pMainPole.SetFiniteElementCapacities(wFrame3DD, pPoleLoadInfo as PoleLoadInfoFEM);
+                                                    pPole.SetFiniteElementCapacities(wFrame3DD, pPoleLoadInfo as PoleLoadInfoFEM);
                                                 else
                                                 {
                                                     PPLMessageBox.Show("Pole is not FEM capable.");
@@ -233,7 +232,7 @@ namespace RenneRix
                         // The chosen folder is remembered and becomes the dialog's starting folder
                         // next time. This only happens when no early return was taken, and it also
                         // runs after a save error.
-                        cPPLMain.SetRegistryValue("Plugins/Frame3DD", "Path", Path.GetDirectoryName(sfd.FileName).ToString());
+                        cPPLMain.SetRegistryValue("Plugins/Frame3DD", "Path", Path.GetDirectoryName(sfd.FileName));
                     }
                 }
             }
