@@ -151,7 +151,7 @@ namespace OCalcProReporting
                         rgbParagraph.Format.Borders.Top.Color = MigraDocCore.DocumentObjectModel.Colors.Blue;
                         // The rule under each note is 0.025 inch thick and is drawn as the top
                         // border of a paragraph holding only a line break.
-                        rgbParagraph.Format.Borders.Top.Width = new Unit(Convert.ToDouble(0.025), UnitType.Inch);
+                        rgbParagraph.Format.Borders.Top.Width = new Unit(0.025, UnitType.Inch);
                         rgbParagraph.Format.Alignment = MigraDocCore.DocumentObjectModel.ParagraphAlignment.Center;
 
                         // Insert some description info
