@@ -271,17 +271,17 @@ namespace LiDAR_Viewer
 				cKey = PPLMain.PPLRegistry.Registry.CurrentUser.CreateSubKey(cRegistryBase);
 				cKey.SetValue(cRegistryKey, cSaveFileDialog.FileName);
 				// Sweet, a vanilla implementation of _text_ file read/write
-				using (StreamWriter cReader = new StreamWriter(cSaveFileDialog.FileName))
+				using (StreamWriter cWriter = new StreamWriter(cSaveFileDialog.FileName))
 				{
 					foreach (Point3D cPt in cPointCloud)
 					{
 						// One "X,Y,Z" line per point, numbers with a '.' decimal point whatever the
 						// culture, so that the ',' separates fields only.
-						cReader.Write(cPt.X.ToString(CultureInfo.InvariantCulture));
-						cReader.Write(",");
-						cReader.Write(cPt.Y.ToString(CultureInfo.InvariantCulture));
-						cReader.Write(",");
-						cReader.WriteLine(cPt.Z.ToString(CultureInfo.InvariantCulture));
+						cWriter.Write(cPt.X.ToString(CultureInfo.InvariantCulture));
+						cWriter.Write(",");
+						cWriter.Write(cPt.Y.ToString(CultureInfo.InvariantCulture));
+						cWriter.Write(",");
+						cWriter.WriteLine(cPt.Z.ToString(CultureInfo.InvariantCulture));
 					}
 				}
 				PPLMessageBox.Show("Point cloud written");

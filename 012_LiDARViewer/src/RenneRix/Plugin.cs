@@ -36,8 +36,7 @@ namespace RenneRix
 			cLiDAR = new LiDAR(cPPLMain);
 			// This fixed GUID keys the panel in the host's docked panel list and is the persist
 			// string, so a saved layout finds the same panel again.
-			Guid cGuid = new Guid("B0C2A824-55AD-4ace-A3BC-BCAE568A9F3A");
-			cLiDAR.cGuid = cGuid;
+			cLiDAR.cGuid = new Guid("B0C2A824-55AD-4ace-A3BC-BCAE568A9F3A");
 			cPPLMain.cDockedPanels.Add(cLiDAR.cGuid.ToString(), cLiDAR);
 			
 			foreach (Control cTemp in cPPLMain.Controls)
