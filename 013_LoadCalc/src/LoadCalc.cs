@@ -32,7 +32,7 @@ namespace LoadCalc
             Clear();
             // The stored count alone sets how many load cases are read back, so it must equal the
             // number written by Save.
-            int loadCaseCount = (int)pReader.GetAttrInt("Count");
+            int loadCaseCount = pReader.GetAttrInt("Count");
             int i;
             for (i = 0; i < loadCaseCount; i++)
             {
@@ -131,15 +131,15 @@ namespace LoadCalc
             }
 
             cPoles.Clear();
-            int PoleCount = (int)pReader.GetAttrInt("Count");
+            int PoleCount = pReader.GetAttrInt("Count");
             int i;
             for (i = 0; i < PoleCount; i++)
             {
-                WoodPole wooddPL = new WoodPole();
-                wooddPL.Restore(pReader);
+                WoodPole lPole = new WoodPole();
+                lPole.Restore(pReader);
                 // Poles are keyed by their key path after restoring, the same key Add uses, so a
                 // repeated path throws.
-                cPoles.Add(wooddPL.GetKeyPath(), wooddPL);
+                cPoles.Add(lPole.GetKeyPath(), lPole);
             }
         }
 

@@ -126,9 +126,9 @@ namespace LoadCalc
         {
             pWriter.StartBlock("ManufacturedPoles");
             pWriter.SetAttr("Count", cPoles.Count.ToString());
-            foreach (KeyValuePair<string, ManufacturedPole> lJick in cPoles)
+            foreach (KeyValuePair<string, ManufacturedPole> lEntry in cPoles)
             {
-                lJick.Value.Save(pWriter);
+                lEntry.Value.Save(pWriter);
             }
             pWriter.EndBlock();
         }
@@ -190,9 +190,9 @@ namespace LoadCalc
 
         public IEnumerator<ManufacturedPole> GetEnumerator()
         {
-            foreach (KeyValuePair<string, ManufacturedPole> lJack in cPoles)
+            foreach (KeyValuePair<string, ManufacturedPole> lEntry in cPoles)
             {
-                yield return lJack.Value;
+                yield return lEntry.Value;
             }
         }
 
