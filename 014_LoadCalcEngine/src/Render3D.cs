@@ -402,17 +402,14 @@ namespace LoadCalcEngine
             // Scales so that the pole's height above groundline spans 2.25 view units. For
             // example, with a 45 ft pole, 6 ft becomes 6 / 45 * 2.25 = 0.3. A height of zero gives
             // infinities or NaN.
-            double retval = pFeet / cPoleRealHeighFt * cPoleViewHeight;
-            return retval;
+            return pFeet / cPoleRealHeighFt * cPoleViewHeight;
         }
 
         private double HeightToView(double pHeightFt)
         {
             // Shifts by half of 2.25 so that groundline sits at -1.125 and the pole top at +1.125,
             // centred on the origin.
-            double retval = FeetToView(pHeightFt) -1.125;
-
-            return retval;
+            return FeetToView(pHeightFt) -1.125;
         }
 
         private void SetBoundingBox(double Xmin, double Xmax, double
@@ -444,18 +441,18 @@ namespace LoadCalcEngine
 
         public void Render(int pWidth, int pHeight, double rho, double phi, double zoom)
 		{
-            RectangleGeometry retg = new RectangleGeometry();
-            retg.Width = pWidth;
-            retg.Height = pHeight;
+            RectangleGeometry viewport = new RectangleGeometry();
+            viewport.Width = pWidth;
+            viewport.Height = pHeight;
             // Viewports smaller than 10 pixels in either dimension draw nothing.
-            if (retg.Width < 10 || retg.Height < 10)
+            if (viewport.Width < 10 || viewport.Height < 10)
                 return;
             // Rotations are applied to copies of the vertex list, yaw (phi) before pitch (rho), so
             // the built scene is never changed and Render can be called repeatedly.
-            List<Point3D> wrtv = RotateY(phi, vertex);
-            wrtv = RotateX(rho, wrtv);
+            List<Point3D> rotatedVertices = RotateY(phi, vertex);
+            rotatedVertices = RotateX(rho, rotatedVertices);
             // zoom is accepted but not used in projection.
-            List<PointPair> newEdge = Project2D(wrtv, retg, zoom);
+            List<PointPair> newEdge = Project2D(rotatedVertices, viewport, zoom);
             for (int k = 0; k < newEdge.Count; k++)
 			{
 				RenderLine(newEdge[k]);
@@ -609,10 +606,10 @@ namespace LoadCalcEngine
 			public double Y;
 			public double Dist;
 
-			public Point(double eX, double wY, double dist)
+			public Point(double pX, double pY, double dist)
 			{
-				X = eX;
-				Y = wY;
+				X = pX;
+				Y = pY;
 				Dist = dist;
 			}
 		}
@@ -623,11 +620,11 @@ namespace LoadCalcEngine
             public double Y;
             public double Z;
 
-            public Point3D(double eX, double wY, double Ze)
+            public Point3D(double pX, double pY, double pZ)
             {
-                X = eX;
-                Y = wY;
-                Z = Ze;
+                X = pX;
+                Y = pY;
+                Z = pZ;
             }
         }
 
