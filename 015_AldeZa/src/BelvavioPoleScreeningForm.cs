@@ -363,11 +363,11 @@ namespace AldeZa
             {
                 if (node.Tag is PPLGuyBrace)
                 {
-                    PPLGuyBrace span = (node.Tag as PPLGuyBrace).CopyElement() as PPLGuyBrace;
-                    string sGuy = span.TypeString;
+                    PPLGuyBrace guy = (node.Tag as PPLGuyBrace).CopyElement() as PPLGuyBrace;
+                    string sGuy = guy.TypeString;
                     if (!guys.ContainsKey(sGuy))
                     {
-                        guys.Add(sGuy, span);
+                        guys.Add(sGuy, guy);
                     }
                 }
 
@@ -1225,8 +1225,8 @@ namespace AldeZa
 
                 // Millimetres are converted to inches and multiplied by π. For example, 300 mm
                 // gives 11.81 in and 37.11 in.
-                double groundlineRadius = PPLGridModel.Attribute.MillimetersToInches(GetDouble(properties, "E - Diameter at GL (mm)"));
-                pPoleDef.cGroundlineCircumference = groundlineRadius * Math.PI;
+                double groundlineDiameter = PPLGridModel.Attribute.MillimetersToInches(GetDouble(properties, "E - Diameter at GL (mm)"));
+                pPoleDef.cGroundlineCircumference = groundlineDiameter * Math.PI;
 
                 #region READ JSON DATA
 
