@@ -49,7 +49,7 @@ namespace OCalcLE_Configuration
                 string lDomain;
                 try
                 {
-                    lDomain = Environment.UserDomainName.ToString().ToUpper().Trim();
+                    lDomain = Environment.UserDomainName.ToUpper().Trim();
                 }
                 catch
                 {
@@ -903,7 +903,7 @@ namespace OCalcLE_Configuration
             if (elemOver == null)
                 return;
 
-            if (!(elemOver as PPLElement is PPLCatalogFolder))
+            if (!(elemOver is PPLCatalogFolder))
                 return;
 
             using (PPLNewCatalogFolderForm dlg = new PPLNewCatalogFolderForm())
@@ -1165,14 +1165,14 @@ namespace OCalcLE_Configuration
                     }
                 }
 
-                TreeNode lYes = FindTreeNode(lElement2, pplTreeBase1.Nodes);
+                TreeNode lFoundNode = FindTreeNode(lElement2, pplTreeBase1.Nodes);
 
                 // the edit might not change the name, so always check the node text as well
-                if (lYes != null)
+                if (lFoundNode != null)
                 {
-                    lYes.Text = lElement.DisplayedName(PPLElement.DISPLAY_NAME_MODE.VERBOSE);
+                    lFoundNode.Text = lElement.DisplayedName(PPLElement.DISPLAY_NAME_MODE.VERBOSE);
 
-                    lYes.ImageIndex     = lYes.SelectedImageIndex = lElement.ImageIndex(cPPLMain, PPLElement.DISPLAY_NAME_MODE.VERBOSE);
+                    lFoundNode.ImageIndex     = lFoundNode.SelectedImageIndex = lElement.ImageIndex(cPPLMain, PPLElement.DISPLAY_NAME_MODE.VERBOSE);
                 }
             }
         }
@@ -2255,7 +2255,7 @@ namespace OCalcLE_Configuration
 
                     if (lBrowse.ShowDialog() == DialogResult.OK)
                     {
-                        PPLMain.PPLRegistry.SetValue("LoadCalcIncompleteConfigPath", "Last", (object)Path.GetDirectoryName(lBrowse.FileName));
+                        PPLMain.PPLRegistry.SetValue("LoadCalcIncompleteConfigPath", "Last", Path.GetDirectoryName(lBrowse.FileName));
 
                         LoadCalc.Schema lSchema = new LoadCalc.Schema();
 

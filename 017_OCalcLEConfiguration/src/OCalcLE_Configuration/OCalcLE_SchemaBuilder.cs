@@ -471,7 +471,7 @@ namespace OCalcLE_Configuration
                 lColor = Color.Blue;
             }
 
-            return lColor.R.ToString() + ",". ToString() + lColor.G.ToString() + ",". ToString() + lColor.B.ToString() + ",". ToString() + pSymbol.Trim();
+            return lColor.R.ToString() + "," + lColor.G.ToString() + "," + lColor.B.ToString() + "," + pSymbol.Trim();
         }
 
         private void AddAvailableSpansOrDrops(LoadCalc.LoadCase pLoadCase, PPLCatalogFolder pFolder, bool pDrops)
@@ -488,8 +488,8 @@ namespace OCalcLE_Configuration
 
                     lCategory.Name = lChild.DisplayedName();
 
-                    String lSymbValue = MakeSymbolToken(ReadFromWS(lChild, "Symbol Color", "Blue").ToString(),
-                                                        ReadFromWS(lChild, "Symbol Text", "S").ToString());
+                    String lSymbValue = MakeSymbolToken(ReadFromWS(lChild, "Symbol Color", "Blue"),
+                                                        ReadFromWS(lChild, "Symbol Text", "S"));
 
                     lCategory.Symbol = new LoadCalc.LoadCase.SymbolDef(lSymbValue);
 
@@ -742,8 +742,8 @@ namespace OCalcLE_Configuration
 
                     LoadCalc.LoadCase.EquipmentTemplateCollection lCategory = new LoadCalc.LoadCase.EquipmentTemplateCollection();
 
-                    String lSymbValue = MakeSymbolToken(ReadFromWS(lChild, "Symbol Color", "Blue").ToString(),
-                                                        ReadFromWS(lChild, "Symbol Text", "S").ToString());
+                    String lSymbValue = MakeSymbolToken(ReadFromWS(lChild, "Symbol Color", "Blue"),
+                                                        ReadFromWS(lChild, "Symbol Text", "S"));
 
                     lCategory.Symbol = new LoadCalc.LoadCase.SymbolDef(lSymbValue);
 
@@ -1035,8 +1035,8 @@ namespace OCalcLE_Configuration
 
                                 // The symbol color and text are read from the "Other" folder
                                 // itself, so every record in it shares one symbol.
-                                String lSymbStr = MakeSymbolToken(ReadFromWS(pFolder, "Symbol Color", "Lavender").ToString(),
-                                                                  ReadFromWS(pFolder, "Symbol Text", "U").ToString());
+                                String lSymbStr = MakeSymbolToken(ReadFromWS(pFolder, "Symbol Color", "Lavender"),
+                                                                  ReadFromWS(pFolder, "Symbol Text", "U"));
 
                                 lTemplate.Symbol = new LoadCalc.LoadCase.SymbolDef(lSymbStr);
 
