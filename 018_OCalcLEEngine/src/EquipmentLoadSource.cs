@@ -63,7 +63,7 @@ namespace OCalcLE_Engine
                 var lGrf = Grf(lHeight);
                 // Pressure is 0.00256 times the square of the wind speed; at 39.53 mph that is
                 // about 4 psf before Kz, Grf, drag and factor.
-                lWindPressureForceLbs = .00256 * lDragArea * Math.Pow(pLoadCase.WindSpeedMPH, 2) * lKz * lGrf * WindDragCoefficient * lFS;
+                lWindPressureForceLbs = GlobalOverrides.DfPress * lDragArea * Math.Pow(pLoadCase.WindSpeedMPH, 2) * lKz * lGrf * WindDragCoefficient * lFS;
                 lForceSummary.cWindLoadComponent.cKz = lKz;
                 lForceSummary.cWindLoadComponent.cGrf = lGrf;
             }

@@ -31,8 +31,7 @@ namespace OCalcLE_Engine
             return false;
         }
         /// <summary>
-        /// Averages as unit vectors so 350 and 10 degrees give 0 rather than 180; the sine and
-        /// cosine sums are named the other way round but go to Atan2 in the right order. An empty
+        /// Averages as unit vectors so 350 and 10 degrees give 0 rather than 180. An empty
         /// group divides by zero and gives NaN.
         /// </summary>
         public double MeanAngleDegrees()
@@ -44,11 +43,11 @@ namespace OCalcLE_Engine
             foreach (Guy lGuy in Guys)
             {
                 double angle_r = lGuy.LeadAngleDegrees * Math.PI / 180;
-                sum_sin += Math.Cos(angle_r);
-                sum_cos += Math.Sin(angle_r);
+                sum_cos += Math.Cos(angle_r);
+                sum_sin += Math.Sin(angle_r);
                 lCount++;
             }
-            return (Math.Atan2(sum_cos / lCount, sum_sin / lCount)) * 180 / Math.PI;
+            return (Math.Atan2(sum_sin / lCount, sum_cos / lCount)) * 180 / Math.PI;
         }
 
         public bool TestGuysOverloaded(double pBendingMomentTotal)

@@ -50,11 +50,11 @@ namespace OCalcLE_Engine
         {
             get
             {
-                return Math.Sqrt(WindPressurePSF / 0.00256);
+                return Math.Sqrt(WindPressurePSF / GlobalOverrides.DfPress);
             }
             set
             {
-                WindPressurePSF = Math.Pow(value, 2) * .00256;
+                WindPressurePSF = Math.Pow(value, 2) * GlobalOverrides.DfPress;
             }
         }
 

@@ -157,7 +157,7 @@ namespace OCalcLE_Engine
             double _poleLength = Math.Abs(LengthInInches);
             double _poleSettingdDepth = Math.Abs(SettingDepthInInches);
 
-            double _windPresure = pLoadCase.PoleWindLoadFactor;
+            double _windLoadFactor = pLoadCase.PoleWindLoadFactor;
 
             double _height = _poleLength - _poleSettingdDepth;
             // Kz and Grf are taken once at the full pole height and applied to every strip, not
@@ -176,10 +176,10 @@ namespace OCalcLE_Engine
                 // The counter is an int, so the step is truncated to whole inches.
                 i += (int)(GlobalOverrides.InFt*3);
 
-                // Despite the name, this is the top of the strip, and the force is applied there.
-                double _heightCenter = Math.Min(i,_height);
+                // This is the top of the strip, and the force is applied there.
+                double _heightTop = Math.Min(i,_height);
 
-                double _avgSpan = _heightCenter - _heightBottom;
+                double _avgSpan = _heightTop - _heightBottom;
 
                 // Uses the diameter at the strip's bottom, the widest point. Dividing by 144
                 // converts square inches to square feet.
@@ -187,7 +187,7 @@ namespace OCalcLE_Engine
 
                 ForceSummary _forceSummary = new ForceSummary();
 
-                _forceSummary.cHeightOfForceApplicationAboveGLinInches = _heightCenter;
+                _forceSummary.cHeightOfForceApplicationAboveGLinInches = _heightTop;
                 _forceSummary.cHeightOfActualForceAboveGLinInches = _forceSummary.cHeightOfForceApplicationAboveGLinInches;
                 _forceSummary.cElement = this;
 
@@ -200,14 +200,14 @@ namespace OCalcLE_Engine
                         {
                             // Under Rule 250C, the pressure is scaled by height exposure, gust
                             // response, drag and the pole wind load factor.
-                            double _rule250CForce = _surface * pLoadCase.WindPressurePSF * _poleKz * _poleGrf * WindDragCoefficicent * _windPresure;
-                            _forceSummary.cWindLoadComponent.SetHorizontalForce(pLoadCase.GetWindAngleRadians(), _rule250CForce, _windPresure);
+                            double _rule250CForce = _surface * pLoadCase.WindPressurePSF * _poleKz * _poleGrf * WindDragCoefficicent * _windLoadFactor;
+                            _forceSummary.cWindLoadComponent.SetHorizontalForce(pLoadCase.GetWindAngleRadians(), _rule250CForce, _windLoadFactor);
                             _lods.Add(_forceSummary);
                         }
                         else
                         {
-                            double _forceToApply = _surface * pLoadCase.WindPressurePSF * WindDragCoefficicent * _windPresure;
-                            _forceSummary.cWindLoadComponent.SetHorizontalForce(pLoadCase.GetWindAngleRadians(), _forceToApply, _windPresure);
+                            double _forceToApply = _surface * pLoadCase.WindPressurePSF * WindDragCoefficicent * _windLoadFactor;
+                            _forceSummary.cWindLoadComponent.SetHorizontalForce(pLoadCase.GetWindAngleRadians(), _forceToApply, _windLoadFactor);
                             _lods.Add(_forceSummary);
                         }
                         break;
@@ -216,7 +216,7 @@ namespace OCalcLE_Engine
                         // Other standards use bare area times pressure, with no drag coefficient,
                         // no Kz and no Grf. The factor is still stored so raw values can be
                         // recovered.
-                        _forceSummary.cWindLoadComponent.SetHorizontalForce(pLoadCase.GetWindAngleRadians(), _surface * pLoadCase.WindPressurePSF, _windPresure);
+                        _forceSummary.cWindLoadComponent.SetHorizontalForce(pLoadCase.GetWindAngleRadians(), _surface * pLoadCase.WindPressurePSF, _windLoadFactor);
 
                         _lods.Add(_forceSummary);
 
@@ -241,8 +241,8 @@ namespace OCalcLE_Engine
             double _len = LengthInInches;
             // The taper is per inch of length, from the tip radius to the radius at the 6 ft mark.
             // The butt radius is then extrapolated over the full length.
-            double _dbl = (_rt6 - _rtr) / (_len - 6 * GlobalOverrides.InFt);
-            double _rbu = _rtr + _len * _dbl;
+            double _taperPerInch = (_rt6 - _rtr) / (_len - 6 * GlobalOverrides.InFt);
+            double _rbu = _rtr + _len * _taperPerInch;
 
             RadiusAtButtInInches = _rbu;
         }
@@ -253,9 +253,9 @@ namespace OCalcLE_Engine
             double _rbu = RadiusAtButtInInches;
             double _len = LengthInInches;
             // Interpolates linearly between tip and butt at the groundline.
-            double _dbl = (_rbu - _rtr) / _len;
-            double _mfg = _len - SettingDepthInInches;
-            double _rgl = _rtr + _mfg * _dbl;
+            double _taperPerInch = (_rbu - _rtr) / _len;
+            double _lengthAboveGround = _len - SettingDepthInInches;
+            double _rgl = _rtr + _lengthAboveGround * _taperPerInch;
 
             RadiusAtGroundlineInInches = _rgl;
         }
@@ -265,14 +265,14 @@ namespace OCalcLE_Engine
 
             double _rtr = RadiusAtTipInInches;
             double _rgl = RadiusAtGroundlineInInches;
-            double _mgg = SettingDepthInInches;
+            double _settingDepth = SettingDepthInInches;
             double _len = LengthInInches;
             // The taper comes from the tip and groundline radii, so it reflects any groundline
             // value set directly. Below ground it extrapolates past the groundline radius.
-            double _dbl = (_rgl - _rtr) / (_len - _mgg);
-            double _mtr = _len - pDistanceToButt;
-            double _ruq = _rtr + _mtr * _dbl;
-            return _ruq;
+            double _taperPerInch = (_rgl - _rtr) / (_len - _settingDepth);
+            double _distanceFromTip = _len - pDistanceToButt;
+            double _radius = _rtr + _distanceFromTip * _taperPerInch;
+            return _radius;
         }
 
         public double Kz(double pHeightAboveGLinInches)

@@ -85,11 +85,10 @@ namespace OCalcLE_Engine
 
                 lFactor = Math.Cos(lDeltaXYAngle);
 
-                // Despite its name this holds the vertical share of tension; the variable is
-                // reused for wind force further on.
-                lWindForce = lTensionLoadLbs * lFactor * lLoadAdditionalFactor;
+                // The vertical share of tension.
+                double lVerticalTensionLbs = lTensionLoadLbs * lFactor * lLoadAdditionalFactor;
 
-                lForceSummary.cTensionLoadComponent.SetForceVertical(lWindForce, lLoadAdditionalFactor);
+                lForceSummary.cTensionLoadComponent.SetForceVertical(lVerticalTensionLbs, lLoadAdditionalFactor);
 
                 var lSinLDeltaXY = Math.Abs(Math.Sin(lDeltaXYAngle));
 
@@ -154,7 +153,7 @@ namespace OCalcLE_Engine
                 // Grf here works from span length, not the pole height used for equipment; a zero
                 // height divides by zero.
                 var lGrf = Grf(lHeightFromGL);
-                lWindForce = .00256 * lSpanProjectedArea * Math.Pow(pLoadCase.WindSpeedMPH, 2.0) * lKz * lGrf * lWindDragCoefficient * lLoadAdditionalFactor * lPerpendicularEffective;
+                lWindForce = GlobalOverrides.DfPress * lSpanProjectedArea * Math.Pow(pLoadCase.WindSpeedMPH, 2.0) * lKz * lGrf * lWindDragCoefficient * lLoadAdditionalFactor * lPerpendicularEffective;
                 lForceSummary.cWindLoadComponent.cKz = lKz;
                 lForceSummary.cWindLoadComponent.cGrf = lGrf;
             }

@@ -41,11 +41,11 @@ namespace OCalcLE_Engine
                 {
                     double _ggAngle = _group.MeanAngleDegrees() * Math.PI / 180;
 
-                    double _guyReferenceAngle = _moment.RelativeMagnitude(_ggAngle);
+                    double _guyProjectedMoment = _moment.RelativeMagnitude(_ggAngle);
 
                     // A negative projection means the load pulls away from the guy group, so only
                     // then does the guy take load.
-                    if (_guyReferenceAngle < 0)
+                    if (_guyProjectedMoment < 0)
                     {
                         double _initAngle = _moment.BendingAngle;
 
@@ -56,11 +56,11 @@ namespace OCalcLE_Engine
                         double _mxxAngle = Math.Cos(_initAngle) + Math.Cos(_ggAngle);
                         double _mxyAngle = Math.Sin(_initAngle) + Math.Sin(_ggAngle);
                         double _resultAngle = Math.Atan2(_mxyAngle / 2, _mxxAngle / 2);
-                        _moment.AddBending(_ggAngle, Math.Abs(_guyReferenceAngle), 1);
-                        _moment.AddBending(_resultAngle, Math.Abs(_guyReferenceAngle) * _referenceMultiplier, 1);
+                        _moment.AddBending(_ggAngle, Math.Abs(_guyProjectedMoment), 1);
+                        _moment.AddBending(_resultAngle, Math.Abs(_guyProjectedMoment) * _referenceMultiplier, 1);
 
                         if (!cGuysOverloaded)
-                            if (_group.TestGuysOverloaded(Math.Abs(_guyReferenceAngle)))
+                            if (_group.TestGuysOverloaded(Math.Abs(_guyProjectedMoment)))
                                 cGuysOverloaded = true;
                     }
                 }
@@ -78,7 +78,7 @@ namespace OCalcLE_Engine
                     cWorstWindAngleDegrees = cLoadCase.cWindAngleDegrees;
                 }
 
-                cLoadCase.cWindAngleDegrees += 10;
+                cLoadCase.cWindAngleDegrees += LoadCase.cWindIncrementDegrees;
             }
             // Ratio of applied moment to capacity, where 1.0 means full use. Zero capacity gives
             // infinity or NaN.
@@ -243,16 +243,16 @@ namespace OCalcLE_Engine
             double _cffDist = 0;
 
             //Set Up results..
-            double _abs = cPole.AllowableBendingStressAtGroundlinePsi(_mo, _ssf, _linemanAllowance);
+            double _allowableStress = cPole.AllowableBendingStressAtGroundlinePsi(_mo, _ssf, _linemanAllowance);
 
             //set up wind pressures
             double _windPressure = cLoadCase.WindPressurePSF;
 
             //Get Area of base
             double _radius = cPole.RadiusAtGroundlineInInches;
-            // Despite the name, this is the section modulus in cubic inches used to turn moments
+            // This is the section modulus in cubic inches used to turn moments
             // into stress.
-            double _I = Math.PI * Math.Pow(_radius, 3) / 4;
+            double _sectionModulus = Math.PI * Math.Pow(_radius, 3) / 4;
 
             double _gravityBending = 0;
             double _wireBending = 0;
@@ -263,19 +263,19 @@ namespace OCalcLE_Engine
                 double _resolvedForce = ResolveToReportingAngle(_fs.cOffsetBendingLoadComponent);
                 // Each component is projected onto the wind direction, so loads across the wind
                 // add nothing to the stress here.
-                double _axialMoment_InLb = _resolvedForce * GlobalOverrides.InFt / _I;
+                double _axialMoment_InLb = _resolvedForce * GlobalOverrides.InFt / _sectionModulus;
 
                 _gravityBending += _axialMoment_InLb;
 
                 double _resolvedWireForce = ResolveToReportingAngle(_fs.cTensionLoadComponent);
                 double _netArmWire = (_fs.cHeightOfActualForceAboveGLinInches - _cffDist) / GlobalOverrides.InFt;
-                double _wireMoment_InLb = _netArmWire * _resolvedWireForce * GlobalOverrides.InFt / _I;
+                double _wireMoment_InLb = _netArmWire * _resolvedWireForce * GlobalOverrides.InFt / _sectionModulus;
 
                 _wireBending += _wireMoment_InLb;
 
                 double _resolvedWindForce = ResolveToReportingAngle(_fs.cWindLoadComponent);
                 double _resolvedWindArm = (_fs.cHeightOfActualForceAboveGLinInches - _cffDist) / GlobalOverrides.InFt;
-                double _windMoment_InLb = _resolvedWindArm * _resolvedWindForce * GlobalOverrides.InFt / _I;
+                double _windMoment_InLb = _resolvedWindArm * _resolvedWindForce * GlobalOverrides.InFt / _sectionModulus;
 
                 _windBending += _windMoment_InLb;
 
@@ -320,7 +320,7 @@ namespace OCalcLE_Engine
 
             // The stress left for wind, clamped at zero. Stress scales linearly with pressure, so
             // the current pressure is scaled by remaining stress over wind stress.
-            double _balancingStress = Math.Max(0, _abs - _gravityBending - _wireBending - _gravitySurface);
+            double _balancingStress = Math.Max(0, _allowableStress - _gravityBending - _wireBending - _gravitySurface);
             double _balancingPressure = _windPressure * (_balancingStress / _windBending); //dp over dm
 
             // Speed follows from pressure being proportional to speed squared. Abs keeps a
@@ -377,14 +377,14 @@ namespace OCalcLE_Engine
                 double _cffDist = 0;
 
                 //Set Up results..
-                double _abs = cPole.AllowableBendingStressAtGroundlinePsi(_mo, _ssf, _linemanAllowance);
+                double _allowableStress = cPole.AllowableBendingStressAtGroundlinePsi(_mo, _ssf, _linemanAllowance);
 
                 //set up wind pressures
                 double _windPressure = cLoadCase.WindPressurePSF;
 
                 //Get Area of base
                 double _radius = cPole.RadiusAtGroundlineInInches;
-                double _I = Math.PI * Math.Pow(_radius, 3) / 4;
+                double _sectionModulus = Math.PI * Math.Pow(_radius, 3) / 4;
 
                 double _gravityBending = 0;
                 double _wireBending = 0;
@@ -393,19 +393,19 @@ namespace OCalcLE_Engine
                 foreach (ForceSummary _fs in Forces())
                 {
                     double _resolvedForce = ResolveToReportingAngle(_fs.cOffsetBendingLoadComponent);
-                    double _axialMoment_InLb = _resolvedForce * GlobalOverrides.InFt / _I;
+                    double _axialMoment_InLb = _resolvedForce * GlobalOverrides.InFt / _sectionModulus;
 
                     _gravityBending += _axialMoment_InLb;
 
                     double _resolvedWireForce = ResolveToReportingAngle(_fs.cTensionLoadComponent);
                     double _netArmWire = (_fs.cHeightOfActualForceAboveGLinInches - _cffDist) / GlobalOverrides.InFt;
-                    double _wireMoment_InLb = _netArmWire * _resolvedWireForce * GlobalOverrides.InFt / _I;
+                    double _wireMoment_InLb = _netArmWire * _resolvedWireForce * GlobalOverrides.InFt / _sectionModulus;
 
                     _wireBending += _wireMoment_InLb;
 
                     double _resolvedWindForce = ResolveToReportingAngle(_fs.cWindLoadComponent);
                     double _resolvedWindArm = (_fs.cHeightOfActualForceAboveGLinInches - _cffDist) / GlobalOverrides.InFt;
-                    double _windMoment_InLb = _resolvedWindArm * _resolvedWindForce * GlobalOverrides.InFt / _I;
+                    double _windMoment_InLb = _resolvedWindArm * _resolvedWindForce * GlobalOverrides.InFt / _sectionModulus;
 
                     _windBending += _windMoment_InLb;
 
@@ -415,7 +415,7 @@ namespace OCalcLE_Engine
                     _gravitySurface += _gravityVerticalAxialLoad;
                 }
 
-                double _balancingStress = Math.Max(0, _abs - _gravityBending - _wireBending - _gravitySurface);
+                double _balancingStress = Math.Max(0, _allowableStress - _gravityBending - _wireBending - _gravitySurface);
                 double _balancingPressure = _windPressure * (_balancingStress / _windBending); //dp over dm
 
                 double _windSpeed = Math.Sqrt(Math.Abs(_balancingPressure) / GlobalOverrides.DfPress);
@@ -431,7 +431,7 @@ namespace OCalcLE_Engine
         double ConvertMPHtoPSF(double mph)
         {
             // 0.00256 v^2 converts mph to psf, so 100 mph gives 25.6 psf.
-            return Math.Pow(mph, 2) * .00256;
+            return Math.Pow(mph, 2) * GlobalOverrides.DfPress;
         }
         double ConvertPSFtoPSI(double psf)
         {
