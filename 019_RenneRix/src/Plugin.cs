@@ -538,9 +538,9 @@ namespace RenneRix
                                 // overwritten.
                                 string outputFilePath = outputPath + Path.GetFileNameWithoutExtension(inputPath) + ".pplx";
 
-                                using (StreamWriter sr = new StreamWriter(outputFilePath))
+                                using (StreamWriter sw = new StreamWriter(outputFilePath))
                                 {
-                                    cPPLMain.SavePoleToStream(sr.BaseStream);
+                                    cPPLMain.SavePoleToStream(sw.BaseStream);
                                 }
 
                                 // Closing after the save leaves no batch pole open when the loop
