@@ -1456,8 +1456,8 @@ cAnalysis.Guys)
                 lTemplatePole.SetValue("Species", lHelper.cWoodPole.Name);
                 lTemplatePole.SetValue("PoleMfgLength", lTotalPoleLength);
                 lTemplatePole.SetValue("Table No", lHelper.cWoodPole.Table);
-                lTemplatePole.SetValue("Modulus of Rupture", (double)lHelper.cWoodPole.MOR);
-                lTemplatePole.SetValue("Modulus of Elasticity", (double)lHelper.cWoodPole.MOE);
+                lTemplatePole.SetValue("Modulus of Rupture", lHelper.cWoodPole.MOR);
+                lTemplatePole.SetValue("Modulus of Elasticity", lHelper.cWoodPole.MOE);
                 // The density is divided by 1728, the number of cubic inches in a cubic foot. This
                 // converts it from per cubic foot to per cubic inch.
                 lTemplatePole.SetValue("Density", lHelper.cWoodPole.Density / 1728.0);
