@@ -278,27 +278,27 @@ namespace QuadTree
         public void Add(T pItemToIndex)
         {
             GeoCoordinate item = pItemToIndex as GeoCoordinate;
-            int tempA = (int)item.cLatitude & (int)PrimaryTile.primaryMask;
-            int tempB = (int)item.cLongitude & (int)PrimaryTile.primaryMask;
-            uint pKey = (uint)tempA;
+            int lPrimaryBaseLat = item.cLatitude & (int)PrimaryTile.primaryMask;
+            int lPrimaryBaseLon = item.cLongitude & (int)PrimaryTile.primaryMask;
+            uint pKey = (uint)lPrimaryBaseLat;
             pKey >>= 16;
-            pKey |= (uint)tempB;
+            pKey |= (uint)lPrimaryBaseLon;
             PrimaryTile pTile=null;
             if (!this.cPrimaryTiles.TryGetValue(pKey,out pTile))
             {
-                pTile = new PrimaryTile(tempA, tempB,(int)PrimaryTile.primaryWidth);
+                pTile = new PrimaryTile(lPrimaryBaseLat, lPrimaryBaseLon,(int)PrimaryTile.primaryWidth);
                 this.cPrimaryTiles.Add(pKey, pTile);
             }
 
-            int tempC = (int)item.cLatitude & (int)SecondaryTile.secondaryMask;
-            int tempD = (int)item.cLongitude & (int)SecondaryTile.secondaryMask;
-            uint sKey = (uint)tempC;
+            int lSecondaryBaseLat = item.cLatitude & (int)SecondaryTile.secondaryMask;
+            int lSecondaryBaseLon = item.cLongitude & (int)SecondaryTile.secondaryMask;
+            uint sKey = (uint)lSecondaryBaseLat;
             sKey >>= 16;
-            sKey |= (uint)tempD;
+            sKey |= (uint)lSecondaryBaseLon;
             SecondaryTile sTile = null;
             if (!pTile.cSecondaryTiles.TryGetValue(sKey, out sTile))
             {
-                sTile = new SecondaryTile(tempC, tempD, (int)SecondaryTile.secondaryWidth);
+                sTile = new SecondaryTile(lSecondaryBaseLat, lSecondaryBaseLon, (int)SecondaryTile.secondaryWidth);
                 pTile.cSecondaryTiles.Add(sKey, sTile);
             }
             // Adding an instance that is already present is a no-op, so Count does not change.
