@@ -156,12 +156,12 @@ namespace OCalcProReporting
             Row row = table.AddRow();
             row.Height = Unit.FromInch(0.125);
 
-            string lFileNameNoPathOrExtension = string.Empty;
+            string lFileNameNoPath = string.Empty;
             if (cPPLMain.LoadedPolePath != string.Empty) 
-                try { lFileNameNoPathOrExtension = System.IO.Path.GetFileName(cPPLMain.LoadedPolePath); } catch {}
+                try { lFileNameNoPath = System.IO.Path.GetFileName(cPPLMain.LoadedPolePath); } catch {}
 
             row[0].AddParagraph(DateTime.Now.ToShortDateString());
-            row[1].AddParagraph(lFileNameNoPathOrExtension);
+            row[1].AddParagraph(lFileNameNoPath);
             row[2].AddParagraph(Environment.UserName);
 
             section.Footers.Primary = footer;
@@ -273,9 +273,9 @@ namespace OCalcProReporting
             // The environment thresholds are stored as limits, and this turns each one into a
             // percent-used cutoff. For example, a threshold of 0 becomes 100. The three cutoffs
             // are passed to the colour function in the order near, at, inadequate.
-            double lVFactor = 100d - cPPLMain.CurrentPoleLoadInfo.cLAC.cEnvironment.GetValueDouble("Guy Inadequate Thresh");
-            double lVFactor2 = 100d - cPPLMain.CurrentPoleLoadInfo.cLAC.cEnvironment.GetValueDouble("Guy At Cap Thresh");
-            double lVFactor3 = 100d - cPPLMain.CurrentPoleLoadInfo.cLAC.cEnvironment.GetValueDouble("Guy Near Cap Thresh");
+            double lInadequateCutoff = 100d - cPPLMain.CurrentPoleLoadInfo.cLAC.cEnvironment.GetValueDouble("Guy Inadequate Thresh");
+            double lAtCapCutoff = 100d - cPPLMain.CurrentPoleLoadInfo.cLAC.cEnvironment.GetValueDouble("Guy At Cap Thresh");
+            double lNearCapCutoff = 100d - cPPLMain.CurrentPoleLoadInfo.cLAC.cEnvironment.GetValueDouble("Guy Near Cap Thresh");
 
 
             // Struts are listed only under guys, and guys only under anchors. A pole with guys but
@@ -284,8 +284,8 @@ namespace OCalcProReporting
                 return;
 
             //Create table
-            int x = 18;
-            CreateTable(ReportFont.cPageWidth, x);
+            int lColumns = 18;
+            CreateTable(ReportFont.cPageWidth, lColumns);
             cCurrentTable.Borders.Visible = true;
 
    
@@ -342,9 +342,9 @@ namespace OCalcProReporting
                             , new CellDefinition(1) { cText = "L:" + Math.Round((double)row["Offset"], 2).ToString("0.#") + "' A:" + Convert.ToDouble(row["Angle"]).ToString("0.#") + "°", cWidthInCells = 2, cBackgroundColor = Colors.White, cAllignment = JustifyRight, cFontBold = false }
                             , new CellDefinition(1) { cText = Math.Round(lAllowable).ToString(), cWidthInCells = 2, cBackgroundColor = Colors.White, cAllignment = JustifyCenter, cFontBold = false }
                             , new CellDefinition(1) { cText = Math.Round(lConsumed).ToString(), cWidthInCells = 2, cBackgroundColor = Colors.White, cAllignment = JustifyCenter, cFontBold = false }
-                            , new CellDefinition(1) { cText = Math.Round(lRatio, 2).ToString("0.#") + "%", cWidthInCells = 1, cBackgroundColor = Yellow, cAllignment = JustifyRight, cFont = StandardFont, cFontBold = true, cTextColor = GetColorFromValueAndTolerance(lRatio, lVFactor3, lVFactor2, lVFactor) }
+                            , new CellDefinition(1) { cText = Math.Round(lRatio, 2).ToString("0.#") + "%", cWidthInCells = 1, cBackgroundColor = Yellow, cAllignment = JustifyRight, cFont = StandardFont, cFontBold = true, cTextColor = GetColorFromValueAndTolerance(lRatio, lNearCapCutoff, lAtCapCutoff, lInadequateCutoff) }
                             , new CellDefinition(1) { cText = Math.Round(lMaxCapacity).ToString(), cWidthInCells = 2, cBackgroundColor = Colors.White, cAllignment = JustifyCenter, cFontBold = false }
-                            , new CellDefinition(1) { cText = Math.Round(lMaxRatio, 2).ToString("0.#") + "%", cWidthInCells = 1, cBackgroundColor = Yellow, cAllignment = JustifyRight, cFont = StandardFont, cFontBold = true, cTextColor = GetColorFromValueAndTolerance(lMaxRatio, lVFactor3, lVFactor2, lVFactor) }
+                            , new CellDefinition(1) { cText = Math.Round(lMaxRatio, 2).ToString("0.#") + "%", cWidthInCells = 1, cBackgroundColor = Yellow, cAllignment = JustifyRight, cFont = StandardFont, cFontBold = true, cTextColor = GetColorFromValueAndTolerance(lMaxRatio, lNearCapCutoff, lAtCapCutoff, lInadequateCutoff) }
 
                 );
 
@@ -381,9 +381,9 @@ namespace OCalcProReporting
                             , new CellDefinition(1) { cText = "H:" + Math.Round((double)lGuyRow["Height"], 2).ToString("0.0") + "'", cWidthInCells = 2, cBackgroundColor = Colors.White, cAllignment = JustifyRight, cFontBold = false }
                             , new CellDefinition(1) { cText = Math.Round(lLoadAllowable).ToString(), cWidthInCells = 2, cBackgroundColor = Colors.White, cAllignment = JustifyCenter, cFontBold = false }
                             , new CellDefinition(1) { cText = Math.Round(lLoad).ToString(), cWidthInCells = 2, cBackgroundColor = Colors.White, cAllignment = JustifyCenter, cFontBold = false }
-                            , new CellDefinition(1) { cText = Math.Round(lLoadRatio, 2).ToString("0.#") + "%", cWidthInCells = 1, cBackgroundColor = Yellow, cAllignment = JustifyRight, cFont = StandardFont, cFontBold = true, cTextColor = GetColorFromValueAndTolerance(lLoadRatio, lVFactor3, lVFactor2, lVFactor) }
+                            , new CellDefinition(1) { cText = Math.Round(lLoadRatio, 2).ToString("0.#") + "%", cWidthInCells = 1, cBackgroundColor = Yellow, cAllignment = JustifyRight, cFont = StandardFont, cFontBold = true, cTextColor = GetColorFromValueAndTolerance(lLoadRatio, lNearCapCutoff, lAtCapCutoff, lInadequateCutoff) }
                             , new CellDefinition(1) { cText = Math.Round(lMaxLoad).ToString(), cWidthInCells = 2, cBackgroundColor = Colors.White, cAllignment = JustifyCenter, cFontBold = false }
-                            , new CellDefinition(1) { cText = Math.Round(lMaxLoadRatio, 2).ToString("0.#") + "%", cWidthInCells = 1, cBackgroundColor = Yellow, cAllignment = JustifyRight, cFont = StandardFont, cFontBold = true, cTextColor = GetColorFromValueAndTolerance(lMaxLoadRatio, lVFactor3, lVFactor2, lVFactor) }
+                            , new CellDefinition(1) { cText = Math.Round(lMaxLoadRatio, 2).ToString("0.#") + "%", cWidthInCells = 1, cBackgroundColor = Yellow, cAllignment = JustifyRight, cFont = StandardFont, cFontBold = true, cTextColor = GetColorFromValueAndTolerance(lMaxLoadRatio, lNearCapCutoff, lAtCapCutoff, lInadequateCutoff) }
                             );
 
 
@@ -412,9 +412,9 @@ namespace OCalcProReporting
                                 , new CellDefinition(1) { cText = Math.Round((double)lStrutRow["StrutLength"], 2).ToString("0.0") + " H:" + Math.Round((double)lStrutRow["StrutHeight"], 2).ToString("0.0") + "'", cWidthInCells = 2, cBackgroundColor = Colors.White, cAllignment = JustifyRight, cFontBold = false }
                                 , new CellDefinition(1) { cText = Math.Round(lStrutAllowable).ToString(), cWidthInCells = 2, cBackgroundColor = Colors.White, cAllignment = JustifyCenter, cFontBold = false }
                                 , new CellDefinition(1) { cText = Math.Round(lStrutLoad).ToString(), cWidthInCells = 2, cBackgroundColor = Colors.White, cAllignment = JustifyCenter, cFontBold = false }
-                                , new CellDefinition(1) { cText = Math.Round(lStrutRatio, 2).ToString("0.#") + "%", cWidthInCells = 1, cBackgroundColor = Yellow, cAllignment = JustifyRight, cFont = StandardFont, cFontBold = true, cTextColor = GetColorFromValueAndTolerance(lStrutRatio, lVFactor3, lVFactor2, lVFactor) }
+                                , new CellDefinition(1) { cText = Math.Round(lStrutRatio, 2).ToString("0.#") + "%", cWidthInCells = 1, cBackgroundColor = Yellow, cAllignment = JustifyRight, cFont = StandardFont, cFontBold = true, cTextColor = GetColorFromValueAndTolerance(lStrutRatio, lNearCapCutoff, lAtCapCutoff, lInadequateCutoff) }
                                 , new CellDefinition(1) { cText = Math.Round(lStrutMaxLoad).ToString().ToString(), cWidthInCells = 2, cBackgroundColor = Colors.White, cAllignment = JustifyCenter, cFontBold = false }
-                                , new CellDefinition(1) { cText = Math.Round(lMaxStrutRatio, 2).ToString("0.#") + "%", cWidthInCells = 1, cBackgroundColor = Yellow, cAllignment = JustifyRight, cFont = StandardFont, cFontBold = true, cTextColor = GetColorFromValueAndTolerance(lMaxStrutRatio, lVFactor3, lVFactor2, lVFactor) }
+                                , new CellDefinition(1) { cText = Math.Round(lMaxStrutRatio, 2).ToString("0.#") + "%", cWidthInCells = 1, cBackgroundColor = Yellow, cAllignment = JustifyRight, cFont = StandardFont, cFontBold = true, cTextColor = GetColorFromValueAndTolerance(lMaxStrutRatio, lNearCapCutoff, lAtCapCutoff, lInadequateCutoff) }
                                 );
                         }
                     }
@@ -433,7 +433,7 @@ namespace OCalcProReporting
             //Key
 
  
-            AddRow(new CellDefinition(1) { cText = "Key:  L = Length,   A = Lead Angle,  H = Install Height", cWidthInCells = x, cBackgroundColor = Colors.White, cAllignment = JustifyCenter });
+            AddRow(new CellDefinition(1) { cText = "Key:  L = Length,   A = Lead Angle,  H = Install Height", cWidthInCells = lColumns, cBackgroundColor = Colors.White, cAllignment = JustifyCenter });
             
 
             // This table keeps its heading with up to 20 following rows so the guy and anchor
@@ -598,7 +598,7 @@ namespace OCalcProReporting
                 );
 
             AddRow(new CellDefinition(1) { cText = "Setting Depth", cAllignment = JustifyLeft }
-                , new CellDefinition(1) { cText = Math.Round((double)RP.Pole_SettingDepth, 2).ToString("N2"), cBackgroundColor = Yellow, cAllignment = JustifyRight }
+                , new CellDefinition(1) { cText = Math.Round(RP.Pole_SettingDepth, 2).ToString("N2"), cBackgroundColor = Yellow, cAllignment = JustifyRight }
                 , new CellDefinition(1) { cText = string.Empty, cWidthInCells = 2 }
                 , new CellDefinition(1) { cText = string.Empty }
                 , new CellDefinition(1) { cText = string.Empty }
@@ -742,7 +742,7 @@ namespace OCalcProReporting
             Color Green = Colors.Green;
             Color Red = Colors.Red;
             Color Orange = Colors.Orange;
-            Color DeepPink = Colors.Magenta;
+            Color Magenta = Colors.Magenta;
 
             switch (pGuyStatus.ToUpper())
             {
@@ -753,7 +753,7 @@ namespace OCalcProReporting
                 case "NEAR CAP":
                     return Orange;
                 case "AT CAPACITY":
-                    return DeepPink;
+                    return Magenta;
                 default:
                     return Colors.Black;
             }
@@ -1094,8 +1094,7 @@ namespace OCalcProReporting
 
         private void SchematicViewAndElementInfo(ReportItems.ReportParameters RP, PPLPole pPole, ReportItems pReportItems, PoleLoadInfo pPoleLoadInfo)
         {         
-            PPLPole lPole = pPole;
-            PoleSideView lPoleSideView = new PoleSideView(lPole, cPPLMain);
+            PoleSideView lPoleSideView = new PoleSideView(pPole, cPPLMain);
             lPoleSideView.cDraftWithPoleBreak = true;
             lPoleSideView.cDrawLegendNumbers = true;
             lPoleSideView.cDrawSpanButtons = false;
@@ -1226,7 +1225,7 @@ namespace OCalcProReporting
             List<PPLElement> lPoleChildren = new List<PPLElement>();
 
             //Data Rows
-            foreach (PPLElement element in ((PPLElement)pPole).Children)
+            foreach (PPLElement element in pPole.Children)
             {
                 // Only direct children of these types are listed. Spans under insulators and
                 // crossarms are reached through their parents.
@@ -1349,11 +1348,11 @@ namespace OCalcProReporting
 
             // The image cell is the first spacer column, at index 5. It is merged down through all
             // rows, so this has to run after padding.
-            int h = cCurrentTable.Columns.Count - lSpacerColumn;
-            cCurrentTable.Rows[0].Cells[h].MergeDown = cCurrentTable.Rows.Count - 1;
-            cCurrentTable.Rows[0].Cells[h].VerticalAlignment = MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment.Top;
+            int lImageColumn = cCurrentTable.Columns.Count - lSpacerColumn;
+            cCurrentTable.Rows[0].Cells[lImageColumn].MergeDown = cCurrentTable.Rows.Count - 1;
+            cCurrentTable.Rows[0].Cells[lImageColumn].VerticalAlignment = MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment.Top;
 
-            Image image = cCurrentTable.Rows[0].Cells[h].AddImage(ImageSource.FromFile(lFullPath));
+            Image image = cCurrentTable.Rows[0].Cells[lImageColumn].AddImage(ImageSource.FromFile(lFullPath));
             image.Width = new Unit(2.85, UnitType.Inch);
             image.Height = new Unit(2.75, UnitType.Inch);
             image.WrapFormat.DistanceTop = Unit.FromInch(-0.1);
