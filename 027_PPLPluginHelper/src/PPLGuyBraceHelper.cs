@@ -42,11 +42,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(string)cElement.GetValueString("Description");
+                return	cElement.GetValueString("Description");
             }
             set
             {
-                cElement.SetValue("Description",	(string)value);
+                cElement.SetValue("Description",	value);
             }
         }
         [Category("Standard"), DescriptionAttribute("Owner")]
@@ -54,11 +54,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(string)cElement.GetValueString("Owner");
+                return	cElement.GetValueString("Owner");
             }
             set
             {
-                cElement.SetValue("Owner",	(string)value);
+                cElement.SetValue("Owner",	value);
             }
         }
 
@@ -149,11 +149,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("CoordinateZ");
+                return	cElement.GetValueDouble("CoordinateZ");
             }
             set
             {
-                cElement.SetValue("CoordinateZ",	(double)value);
+                cElement.SetValue("CoordinateZ",	value);
             }
         }
         /// <summary>
@@ -165,11 +165,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("StrutHeightInInches");
+                return	cElement.GetValueDouble("StrutHeightInInches");
             }
             set
             {
-                cElement.SetValue("StrutHeightInInches",	(double)value);
+                cElement.SetValue("StrutHeightInInches",	value);
             }
         }
         /// <summary>
@@ -181,11 +181,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("LowerStrutHeightInInches");
+                return	cElement.GetValueDouble("LowerStrutHeightInInches");
             }
             set
             {
-                cElement.SetValue("LowerStrutHeightInInches",	(double)value);
+                cElement.SetValue("LowerStrutHeightInInches",	value);
             }
         }
         [Category("Sidewalk"), DescriptionAttribute("StrutLengthInInches")]
@@ -193,11 +193,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("StrutLengthInInches");
+                return	cElement.GetValueDouble("StrutLengthInInches");
             }
             set
             {
-                cElement.SetValue("StrutLengthInInches",	(double)value);
+                cElement.SetValue("StrutLengthInInches",	value);
             }
         }
         [Category("Sidewalk"), DescriptionAttribute("StrutDiameter")]
@@ -205,11 +205,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("StrutDiameter");
+                return	cElement.GetValueDouble("StrutDiameter");
             }
             set
             {
-                cElement.SetValue("StrutDiameter",	(double)value);
+                cElement.SetValue("StrutDiameter",	value);
             }
         }
         [Category("Sidewalk"), DescriptionAttribute("StrutWeightPerIn")]
@@ -217,11 +217,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("StrutWeightPerIn");
+                return	cElement.GetValueDouble("StrutWeightPerIn");
             }
             set
             {
-                cElement.SetValue("StrutWeightPerIn",	(double)value);
+                cElement.SetValue("StrutWeightPerIn",	value);
             }
         }
         [Category("Sidewalk"), DescriptionAttribute("StrutCapacity")]
@@ -229,11 +229,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("StrutCapacity");
+                return	cElement.GetValueDouble("StrutCapacity");
             }
             set
             {
-                cElement.SetValue("StrutCapacity",	(double)value);
+                cElement.SetValue("StrutCapacity",	value);
             }
         }
         [Category("Sidewalk"), DescriptionAttribute("StrutBendingMomentMax")]
@@ -241,11 +241,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("StrutBendingMomentMax");
+                return	cElement.GetValueDouble("StrutBendingMomentMax");
             }
             set
             {
-                cElement.SetValue("StrutBendingMomentMax",	(double)value);
+                cElement.SetValue("StrutBendingMomentMax",	value);
             }
         }
 
@@ -302,11 +302,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(bool)cElement.GetValueBoolean("MergeStruts");
+                return	cElement.GetValueBoolean("MergeStruts");
             }
             set
             {
-                cElement.SetValue("MergeStruts",	(bool)value);
+                cElement.SetValue("MergeStruts",	value);
             }
         }
         [Category("Standard"), DescriptionAttribute("DeltaHeightInInches")]
@@ -314,11 +314,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("DeltaHeightInInches");
+                return	cElement.GetValueDouble("DeltaHeightInInches");
             }
             set
             {
-                cElement.SetValue("DeltaHeightInInches",	(double)value);
+                cElement.SetValue("DeltaHeightInInches",	value);
             }
         }
         [Category("Standard"), DescriptionAttribute("Diameter")]
@@ -326,11 +326,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("Diameter");
+                return	cElement.GetValueDouble("Diameter");
             }
             set
             {
-                cElement.SetValue("Diameter",	(double)value);
+                cElement.SetValue("Diameter",	value);
             }
         }
         [Category("Standard"), DescriptionAttribute("PercentSolid")]
@@ -338,11 +338,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("PercentSolid");
+                return	cElement.GetValueDouble("PercentSolid");
             }
             set
             {
-                cElement.SetValue("PercentSolid",	(double)value);
+                cElement.SetValue("PercentSolid",	value);
             }
         }
         [Category("Standard"), DescriptionAttribute("PreTension")]
@@ -350,11 +350,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("PreTension");
+                return	cElement.GetValueDouble("PreTension");
             }
             set
             {
-                cElement.SetValue("PreTension",	(double)value);
+                cElement.SetValue("PreTension",	value);
             }
         }
         [Category("Control"), DescriptionAttribute("VerticalOffset")]
@@ -362,11 +362,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("VerticalOffset");
+                return	cElement.GetValueDouble("VerticalOffset");
             }
             set
             {
-                cElement.SetValue("VerticalOffset",	(double)value);
+                cElement.SetValue("VerticalOffset",	value);
             }
         }
         [Category("Control"), DescriptionAttribute("HorizontalOffset")]
@@ -374,11 +374,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("HorizontalOffset");
+                return	cElement.GetValueDouble("HorizontalOffset");
             }
             set
             {
-                cElement.SetValue("HorizontalOffset",	(double)value);
+                cElement.SetValue("HorizontalOffset",	value);
             }
         }
         [Category("Control"), DescriptionAttribute("LateralOffset")]
@@ -386,11 +386,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("LateralOffset");
+                return	cElement.GetValueDouble("LateralOffset");
             }
             set
             {
-                cElement.SetValue("LateralOffset",	(double)value);
+                cElement.SetValue("LateralOffset",	value);
             }
         }
 
@@ -451,11 +451,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("Tension");
+                return	cElement.GetValueDouble("Tension");
             }
             set
             {
-                cElement.SetValue("Tension",	(double)value);
+                cElement.SetValue("Tension",	value);
             }
         }
         /// <summary>
@@ -466,11 +466,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("RTS Strength");
+                return	cElement.GetValueDouble("RTS Strength");
             }
             set
             {
-                cElement.SetValue("RTS Strength",	(double)value);
+                cElement.SetValue("RTS Strength",	value);
             }
         }
         #endregion Standard
@@ -480,11 +480,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("PoundsPerInch");
+                return	cElement.GetValueDouble("PoundsPerInch");
             }
             set
             {
-                cElement.SetValue("PoundsPerInch",	(double)value);
+                cElement.SetValue("PoundsPerInch",	value);
             }
         }
         [Category("Phys. Consts"), DescriptionAttribute("ModulusOfElasticity")]
@@ -492,11 +492,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("ModulusOfElasticity");
+                return	cElement.GetValueDouble("ModulusOfElasticity");
             }
             set
             {
-                cElement.SetValue("ModulusOfElasticity",	(double)value);
+                cElement.SetValue("ModulusOfElasticity",	value);
             }
         }
         [Category("Phys. Consts"), DescriptionAttribute("PoissonsRatio")]
@@ -504,11 +504,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("PoissonsRatio");
+                return	cElement.GetValueDouble("PoissonsRatio");
             }
             set
             {
-                cElement.SetValue("PoissonsRatio",	(double)value);
+                cElement.SetValue("PoissonsRatio",	value);
             }
         }
         /// <summary>
@@ -520,11 +520,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("WindDragCoef");
+                return	cElement.GetValueDouble("WindDragCoef");
             }
             set
             {
-                cElement.SetValue("WindDragCoef",	(double)value);
+                cElement.SetValue("WindDragCoef",	value);
             }
         }
         [Category("Phys. Consts"), DescriptionAttribute("ThermalCoefficient")]
@@ -532,11 +532,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("ThermalCoefficient");
+                return	cElement.GetValueDouble("ThermalCoefficient");
             }
             set
             {
-                cElement.SetValue("ThermalCoefficient",	(double)value);
+                cElement.SetValue("ThermalCoefficient",	value);
             }
         }
         #endregion Phys. Consts
@@ -549,11 +549,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(string)cElement.GetValueString("GuyMaterial");
+                return	cElement.GetValueString("GuyMaterial");
             }
             set
             {
-                cElement.SetValue("GuyMaterial",	(string)value);
+                cElement.SetValue("GuyMaterial",	value);
             }
         }
         [Category("Material Override"), DescriptionAttribute("StrutMaterial")]
@@ -561,11 +561,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(string)cElement.GetValueString("StrutMaterial");
+                return	cElement.GetValueString("StrutMaterial");
             }
             set
             {
-                cElement.SetValue("StrutMaterial",	(string)value);
+                cElement.SetValue("StrutMaterial",	value);
             }
         }
         #endregion Material Override

@@ -41,11 +41,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("CoordinateX");
+                return	cElement.GetValueDouble("CoordinateX");
             }
             set
             {
-                cElement.SetValue("CoordinateX",	(double)value);
+                cElement.SetValue("CoordinateX",	value);
             }
         }
         [Category("Standard"), DescriptionAttribute("Description")]
@@ -53,11 +53,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(string)cElement.GetValueString("Description");
+                return	cElement.GetValueString("Description");
             }
             set
             {
-                cElement.SetValue("Description",	(string)value);
+                cElement.SetValue("Description",	value);
             }
         }
         [Category("Standard"), DescriptionAttribute("Owner")]
@@ -65,11 +65,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(string)cElement.GetValueString("Owner");
+                return	cElement.GetValueString("Owner");
             }
             set
             {
-                cElement.SetValue("Owner",	(string)value);
+                cElement.SetValue("Owner",	value);
             }
         }
 
@@ -153,11 +153,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("CoordinateZ");
+                return	cElement.GetValueDouble("CoordinateZ");
             }
             set
             {
-                cElement.SetValue("CoordinateZ",	(double)value);
+                cElement.SetValue("CoordinateZ",	value);
             }
         }
         [Category("Standard"), DescriptionAttribute("CoordinateA")]
@@ -165,11 +165,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("CoordinateA");
+                return	cElement.GetValueDouble("CoordinateA");
             }
             set
             {
-                cElement.SetValue("CoordinateA",	(double)value);
+                cElement.SetValue("CoordinateA",	value);
             }
         }
         [Category("Standard"), DescriptionAttribute("LengthInInches")]
@@ -177,11 +177,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("LengthInInches");
+                return	cElement.GetValueDouble("LengthInInches");
             }
             set
             {
-                cElement.SetValue("LengthInInches",	(double)value);
+                cElement.SetValue("LengthInInches",	value);
             }
         }
         [Category("Standard"), DescriptionAttribute("ArmDiameterInInches")]
@@ -189,11 +189,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("ArmDiameterInInches");
+                return	cElement.GetValueDouble("ArmDiameterInInches");
             }
             set
             {
-                cElement.SetValue("ArmDiameterInInches",	(double)value);
+                cElement.SetValue("ArmDiameterInInches",	value);
             }
         }
         [Category("Standard"), DescriptionAttribute("ArmRiseInInches")]
@@ -201,11 +201,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("ArmRiseInInches");
+                return	cElement.GetValueDouble("ArmRiseInInches");
             }
             set
             {
-                cElement.SetValue("ArmRiseInInches",	(double)value);
+                cElement.SetValue("ArmRiseInInches",	value);
             }
         }
         [Category("Standard"), DescriptionAttribute("CanDiameterInInches")]
@@ -213,11 +213,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("CanDiameterInInches");
+                return	cElement.GetValueDouble("CanDiameterInInches");
             }
             set
             {
-                cElement.SetValue("CanDiameterInInches",	(double)value);
+                cElement.SetValue("CanDiameterInInches",	value);
             }
         }
         [Category("Standard"), DescriptionAttribute("CanHeightInInches")]
@@ -225,11 +225,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("CanHeightInInches");
+                return	cElement.GetValueDouble("CanHeightInInches");
             }
             set
             {
-                cElement.SetValue("CanHeightInInches",	(double)value);
+                cElement.SetValue("CanHeightInInches",	value);
             }
         }
         [Category("Standard"), DescriptionAttribute("Weight")]
@@ -237,11 +237,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("Weight");
+                return	cElement.GetValueDouble("Weight");
             }
             set
             {
-                cElement.SetValue("Weight",	(double)value);
+                cElement.SetValue("Weight",	value);
             }
         }
         [Category("Standard"), DescriptionAttribute("WindDragCoef")]
@@ -249,11 +249,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("WindDragCoef");
+                return	cElement.GetValueDouble("WindDragCoef");
             }
             set
             {
-                cElement.SetValue("WindDragCoef",	(double)value);
+                cElement.SetValue("WindDragCoef",	value);
             }
         }
         #endregion Standard

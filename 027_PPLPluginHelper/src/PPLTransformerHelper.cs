@@ -48,11 +48,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("CoordinateX");
+                return	cElement.GetValueDouble("CoordinateX");
             }
             set
             {
-                cElement.SetValue("CoordinateX",	(double)value);
+                cElement.SetValue("CoordinateX",	value);
             }
         }
         [Category("Standard"), DescriptionAttribute("Description")]
@@ -60,11 +60,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(string)cElement.GetValueString("Description");
+                return	cElement.GetValueString("Description");
             }
             set
             {
-                cElement.SetValue("Description",	(string)value);
+                cElement.SetValue("Description",	value);
             }
         }
         [Category("Standard"), DescriptionAttribute("Owner")]
@@ -72,11 +72,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(string)cElement.GetValueString("Owner");
+                return	cElement.GetValueString("Owner");
             }
             set
             {
-                cElement.SetValue("Owner",	(string)value);
+                cElement.SetValue("Owner",	value);
             }
         }
         [Category("Standard"), DescriptionAttribute("CoordinateZ")]
@@ -84,11 +84,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("CoordinateZ");
+                return	cElement.GetValueDouble("CoordinateZ");
             }
             set
             {
-                cElement.SetValue("CoordinateZ",	(double)value);
+                cElement.SetValue("CoordinateZ",	value);
             }
         }
         [Category("Standard"), DescriptionAttribute("CoordinateA")]
@@ -96,11 +96,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("CoordinateA");
+                return	cElement.GetValueDouble("CoordinateA");
             }
             set
             {
-                cElement.SetValue("CoordinateA",	(double)value);
+                cElement.SetValue("CoordinateA",	value);
             }
         }
         [Category("Standard"), DescriptionAttribute("Pole Gap")]
@@ -108,11 +108,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("Pole Gap");
+                return	cElement.GetValueDouble("Pole Gap");
             }
             set
             {
-                cElement.SetValue("Pole Gap",	(double)value);
+                cElement.SetValue("Pole Gap",	value);
             }
         }
 
@@ -252,11 +252,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(int)cElement.GetValueInt("Qty");
+                return	cElement.GetValueInt("Qty");
             }
             set
             {
-                cElement.SetValue("Qty",	(int)value);
+                cElement.SetValue("Qty",	value);
             }
         }
         /// <summary>
@@ -268,11 +268,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("Array Angle");
+                return	cElement.GetValueDouble("Array Angle");
             }
             set
             {
-                cElement.SetValue("Array Angle",	(double)value);
+                cElement.SetValue("Array Angle",	value);
             }
         }
         [Category("Standard"), DescriptionAttribute("Rack Spacing")]
@@ -280,11 +280,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("Rack Spacing");
+                return	cElement.GetValueDouble("Rack Spacing");
             }
             set
             {
-                cElement.SetValue("Rack Spacing",	(double)value);
+                cElement.SetValue("Rack Spacing",	value);
             }
         }
         [Category("Standard"), DescriptionAttribute("DiameterInInches")]
@@ -292,11 +292,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("DiameterInInches");
+                return	cElement.GetValueDouble("DiameterInInches");
             }
             set
             {
-                cElement.SetValue("DiameterInInches",	(double)value);
+                cElement.SetValue("DiameterInInches",	value);
             }
         }
         [Category("Standard"), DescriptionAttribute("HeightInInches")]
@@ -304,11 +304,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("HeightInInches");
+                return	cElement.GetValueDouble("HeightInInches");
             }
             set
             {
-                cElement.SetValue("HeightInInches",	(double)value);
+                cElement.SetValue("HeightInInches",	value);
             }
         }
         [Category("Standard"), DescriptionAttribute("DepthInInches")]
@@ -316,11 +316,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("DepthInInches");
+                return	cElement.GetValueDouble("DepthInInches");
             }
             set
             {
-                cElement.SetValue("DepthInInches",	(double)value);
+                cElement.SetValue("DepthInInches",	value);
             }
         }
         [Category("Standard"), DescriptionAttribute("Weight")]
@@ -328,11 +328,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("Weight");
+                return	cElement.GetValueDouble("Weight");
             }
             set
             {
-                cElement.SetValue("Weight",	(double)value);
+                cElement.SetValue("Weight",	value);
             }
         }
         [Category("Standard"), DescriptionAttribute("WindDragCoef")]
@@ -340,11 +340,11 @@ namespace PPL_Plugin_Helper
         {
             get
             {
-                return	(double)cElement.GetValueDouble("WindDragCoef");
+                return	cElement.GetValueDouble("WindDragCoef");
             }
             set
             {
-                cElement.SetValue("WindDragCoef",	(double)value);
+                cElement.SetValue("WindDragCoef",	value);
             }
         }
         #endregion Standard
