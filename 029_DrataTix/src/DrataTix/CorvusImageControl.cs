@@ -568,7 +568,7 @@ namespace DrataTix
                     regKey = Registry.CurrentUser.CreateSubKey(keyName);
                     // On first use the registry value is seeded in degrees, so a user can edit it
                     // by hand.
-                    regKey.SetValue(value, (double)(fov * 180.0 / Math.PI));
+                    regKey.SetValue(value, fov * 180.0 / Math.PI);
                 }
                 try
                 {
@@ -759,7 +759,7 @@ namespace DrataTix
             {
                 cvtFolder = cAlternateCameraCVTpath;
             }
-            string alternateCVTfolder = Path.Combine(cvtFolder, "SupportedCameras");
+            string cameraFolder = Path.Combine(cvtFolder, "SupportedCameras");
             cvtFolder = Path.Combine(cvtFolder, "SupportedCVTs");
             string[] filesCVT = null;
             try
@@ -774,7 +774,7 @@ namespace DrataTix
             string[] filesCam = null;
             try
             {
-                filesCam = Directory.GetFiles(alternateCVTfolder, "*.xml");
+                filesCam = Directory.GetFiles(cameraFolder, "*.xml");
             }
             catch
             {
@@ -828,14 +828,14 @@ namespace DrataTix
 
                     // Only an exact "M" selects metres. Any other unit token, including "m", is
                     // treated as feet.
-                    double unitsPerInch = 12;
+                    double inchesPerUnit = 12;
                     if (this.cRangePoleUnits == "M")
                     {
-                        unitsPerInch = 39.3701;
+                        inchesPerUnit = 39.3701;
                     }
 
                     //the range pole is taller that what one person can conveniently put there foot at, so ignore the space betweent the ground and the lowest calibration point.
-                    double totalHeight = this.cRangePoleLength * unitsPerInch - unitsPerInch;
+                    double totalHeight = this.cRangePoleLength * inchesPerUnit - inchesPerUnit;
 
                     int lowest = 0;
                     int highest = imageData.cRangePoleCalibrationPoints.Count - 1;
@@ -855,7 +855,7 @@ namespace DrataTix
                     this.cTargetDistAux2ToUpper = -1;
                     // For a range pole the "target height" is one unit, which is the height of the
                     // lowest clicked mark above the ground.
-                    this.cTargetHeight = unitsPerInch;
+                    this.cTargetHeight = inchesPerUnit;
                 }
             }
             else
@@ -1062,11 +1062,11 @@ namespace DrataTix
                     // EXIF strings can carry NUL padding. It is replaced so that the message text
                     // and the duplicate key match cleanly.
                     string MakeModel = make.Replace('\0', ' ').Trim() + " - " + model.Replace('\0', ' ').Trim();
-                    string ssss = "Camera type " + MakeModel +
-                       " is not among the cameras for which sensor size data and lens information are available.\n\nA default pin-hole lens model will be used.  This will reduce accuracy.\n\n" + alternateCVTfolder;
+                    string warningText = "Camera type " + MakeModel +
+                       " is not among the cameras for which sensor size data and lens information are available.\n\nA default pin-hole lens model will be used.  This will reduce accuracy.\n\n" + cameraFolder;
                     if (!gAlreadyIssuedWarnings.Contains(MakeModel))
                     {
-                        CorvusImage_MessageBox.Show(ssss, "Camera Type",
+                        CorvusImage_MessageBox.Show(warningText, "Camera Type",
                               MessageBoxButtons.OK,
                               MessageBoxIcon.Warning);
                         gAlreadyIssuedWarnings.Add(MakeModel);
@@ -1359,7 +1359,7 @@ namespace DrataTix
         {
             // The fit zoom is the larger of the two image-to-client ratios, so the whole image is
             // visible. Example: 4000×3000 in 800×500 gives max(5, 6) = 6.
-            this.cZoom = (float)Math.Max(1.0f / (this.ClientRectangle.Width / (float)this.cImage.Width), 1.0f / (this.ClientRectangle.Height / (float)this.cImage.Height));
+            this.cZoom = Math.Max(1.0f / (this.ClientRectangle.Width / (float)this.cImage.Width), 1.0f / (this.ClientRectangle.Height / (float)this.cImage.Height));
             float ww = (this.ClientRectangle.Width / 2.0f) * this.cZoom;
             float hh = (this.ClientRectangle.Height / 2.0f) * this.cZoom;
             float w = this.cImage.Width / 2.0f;
@@ -1451,8 +1451,8 @@ namespace DrataTix
 
                     using (Pen pen = new Pen(c, 2.0f))
                     {
-                        g.DrawLine(pen, (int)(p.X - 8), (int)(p.Y), (int)(p.X + 8), (int)(p.Y));
-                        g.DrawLine(pen, (int)(p.X), (int)(p.Y - 8), (int)(p.X), (int)(p.Y + 8));
+                        g.DrawLine(pen, p.X - 8, p.Y, p.X + 8, p.Y);
+                        g.DrawLine(pen, p.X, p.Y - 8, p.X, p.Y + 8);
                     }
                 }
             }
@@ -1577,7 +1577,7 @@ namespace DrataTix
                                         SizeF s = pGraphics.MeasureString(m.cLabel, f);
                                         // Labels start 20 px right of their point. The 6 px
                                         // inflate adds padding before collision testing.
-                                        RectangleF l = new RectangleF(p.X + 20, p.Y - (s.Height / 2), s.Width, s.Height);
+                                        RectangleF l = new RectangleF(p.X + cLabelOffset, p.Y - (s.Height / 2), s.Width, s.Height);
                                         l.Inflate(6, 6);
                                         RectangleF ll = DeCollide(p, l, labelBoxes);
                                         labelBoxes.Add(ll);
@@ -1623,7 +1623,7 @@ namespace DrataTix
                                                     using (Font f = new Font("Arial", (float)d.cFontSize))
                                                     {
                                                         SizeF s = pGraphics.MeasureString(d.cText, f);
-                                                        RectangleF l = new RectangleF(p.X + 20, p.Y - (s.Height / 2), s.Width, s.Height);
+                                                        RectangleF l = new RectangleF(p.X + cLabelOffset, p.Y - (s.Height / 2), s.Width, s.Height);
                                                         // Decoration labels are inflated after de-collision,
                                                         // unlike measurement labels above. The stored box is
                                                         // therefore larger than the box that was tested.
@@ -1751,7 +1751,7 @@ namespace DrataTix
                                         using (Font f = new Font("Arial", (float)d.cFontSize))
                                         {
                                             SizeF s = g.MeasureString(d.cText, f);
-                                            RectangleF l = new RectangleF(p.X + 20, p.Y - (s.Height / 2), s.Width, s.Height);
+                                            RectangleF l = new RectangleF(p.X + cLabelOffset, p.Y - (s.Height / 2), s.Width, s.Height);
                                             RectangleF ll = DeCollide(p, l, labelBoxes);
                                             ll.Inflate(6, 6);
                                             labelBoxes.Add(ll);
@@ -1834,11 +1834,11 @@ namespace DrataTix
                 {
                     if (pRectangle.Left > pCenter.X)
                     {
-                        pRectangle.X = pCenter.X - (pRectangle.Width + 20);
+                        pRectangle.X = pCenter.X - (pRectangle.Width + cLabelOffset);
                     }
                     else
                     {
-                        pRectangle.X = pCenter.X + 20;
+                        pRectangle.X = pCenter.X + cLabelOffset;
                         pRectangle.Y += 2;
                     }
                 }
@@ -2067,10 +2067,10 @@ namespace DrataTix
                 if (this.cIsRangePole)
                 {
 
-                    double unitsPerInch = 12;
+                    double inchesPerUnit = 12;
                     if (this.cRangePoleUnits == "M")
                     {
-                        unitsPerInch = 39.3701;
+                        inchesPerUnit = 39.3701;
                     }
 
                     orderedByHeight.Sort(
@@ -2086,7 +2086,7 @@ namespace DrataTix
                         // Heights count down from Count · unit. With 8 marks in feet, index 0 gets
                         // 96 inches and index 7 gets 12 inches. A mark therefore sits every unit
                         // above the unclicked bottom unit.
-                        this.cCalibrationRangePole[i].AbsHeightAGL = (this.cCalibrationRangePole.Count - i) * unitsPerInch;
+                        this.cCalibrationRangePole[i].AbsHeightAGL = (this.cCalibrationRangePole.Count - i) * inchesPerUnit;
                     }
 
                     for (int i = 0; i < this.cCalibrationRangePole.Count; ++i)
@@ -2322,8 +2322,7 @@ namespace DrataTix
                             {
                                 x = 0;
                             }
-                            double speciesPoly = pHeight - (control.cControlPointDeltaHeight * x);
-                            pHeight = speciesPoly;
+                            pHeight -= control.cControlPointDeltaHeight * x;
                         }
                         else
                         {
@@ -2341,8 +2340,7 @@ namespace DrataTix
                             {
                                 x = 0;
                             }
-                            double speciesPoly = pHeight - (control.cControlPointDeltaHeight * x);
-                            pHeight = speciesPoly;
+                            pHeight -= control.cControlPointDeltaHeight * x;
 
                         }
                     }
@@ -3084,13 +3082,13 @@ namespace DrataTix
                             // The diameter guide starts at 1/16 inch for drags up to 32 screen
                             // pixels. Every further 4 px adds 1/16 inch. Example: a 48 px drag
                             // gives (1 + 16/4) / 16 = 0.3125 inch.
-                            double killham4 = (1 + Math.Max(0.0f, ((lineLengthInPixels - begin) / increment))) / 16.0f;
-                            cCurrentMeasurement = (float)killham4;
+                            double guideDiameterInches = (1 + Math.Max(0.0f, ((lineLengthInPixels - begin) / increment))) / 16.0f;
+                            cCurrentMeasurement = (float)guideDiameterInches;
                             // The inch value times pixels per inch gives the pen width in screen
                             // pixels, so the translucent band matches the wire diameter being
                             // proposed.
-                            double killham8 = killham4 * ppi;
-                            DrawAlphaBlendedWireSelectionGuide(killham8);
+                            double guideWidthPixels = guideDiameterInches * ppi;
+                            DrawAlphaBlendedWireSelectionGuide(guideWidthPixels);
                         }
                     }
                     else if (this.cMode == MEASURE_MODE.ARBITRARY)
@@ -3522,7 +3520,7 @@ namespace DrataTix
             {
                 // A thumbnail click is mapped to image pixels by removing the thumbnail's margins
                 // and scaling by the image/thumbnail size ratio. The view then pans there.
-                PointF to = new PointF(((float)(e.X - (int)this.thumbnail.GetLeftAlley()) * this.cImage.Width) / (float)this.thumbnail.GetImageWidth(), ((float)(e.Y - (int)this.thumbnail.GetTopAlley()) * this.cImage.Height) / (float)this.thumbnail.GetImageHeight());
+                PointF to = new PointF(((float)(e.X - this.thumbnail.GetLeftAlley()) * this.cImage.Width) / (float)this.thumbnail.GetImageWidth(), ((float)(e.Y - this.thumbnail.GetTopAlley()) * this.cImage.Height) / (float)this.thumbnail.GetImageHeight());
                 this.PanToPoint(to);
                 SetFocus(this.thumbnail.Handle);
             }

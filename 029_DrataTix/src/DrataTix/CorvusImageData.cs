@@ -574,9 +574,9 @@ namespace DrataTix
             {
                 bool mMiddleMatch = this.cUpperCalibrationPoint.SameAs(this.cMiddleCalibrationPoint);
                 bool mAuxMatch = this.cUpperCalibrationPoint.SameAs(this.cAuxCalibrationPoint);
-                bool mAuxBMatch = this.cUpperCalibrationPoint.SameAs(this.cLowerCalibrationPoint);
+                bool mLowerMatch = this.cUpperCalibrationPoint.SameAs(this.cLowerCalibrationPoint);
                 bool mLowerNotZero = (this.cLowerCalibrationPoint.X != 0 && this.cLowerCalibrationPoint.Y != 0);
-                return mMiddleMatch & mAuxMatch & mAuxBMatch & mLowerNotZero;
+                return mMiddleMatch & mAuxMatch & mLowerMatch & mLowerNotZero;
             }
         }
 
