@@ -613,8 +613,7 @@ namespace GalvoLio
                     lN.SetValue("Contents", box.Rtf);
                     lN.SetValue("Description", "Pole Data");
                     lN.SetValue("Author", "PoleScreeningTool");
-                    string lDate = DateTime.Now.ToShortDateString();
-                    lN.SetValue("Date", lDate);
+                    lN.SetValue("Date", DateTime.Now.ToShortDateString());
                 }
                 cCurrentPole.AddChild(lN);
                 lSB = null;
@@ -943,7 +942,7 @@ namespace GalvoLio
                             #endregion
                             #region Create insulator for this crossarm
                             PPLElement lInsul = null;
-                            bool lIgnoreHeight = false;
+                            bool lZeroAngle = false;
                             string lIns1;
                             switch (pPoleAttachment.cInsulatorType)
                             {
@@ -954,10 +953,10 @@ namespace GalvoLio
                                 case PoleAttachment.INSULATOR.POST_INSULATOR:
                                     // Post and deadend insulators keep A = 0 instead of countering
                                     // the arm rotation.
-                                    lIgnoreHeight = true;
+                                    lZeroAngle = true;
                                     lIns1 = "Post Insulator"; break;
                                 case PoleAttachment.INSULATOR.DEADEND_INSULATOR:
-                                    lIgnoreHeight = true;
+                                    lZeroAngle = true;
                                     lIns1 = "Deadend Insulator"; break;
                                 case PoleAttachment.INSULATOR.UNDERHUNG_INSULATOR:
                                     lIns1 = "Underhung Insulator"; break;
@@ -970,7 +969,7 @@ namespace GalvoLio
                                 case PoleAttachment.INSULATOR.J_HOOK:
                                     lIns1 = "J-Hook"; break;
                                 default:
-                                    lIgnoreHeight = true; lIns1 = "Post Insulator";
+                                    lZeroAngle = true; lIns1 = "Post Insulator";
                                     break;
                             }
                             lInsul = GetElement(lIns1);
@@ -978,7 +977,7 @@ namespace GalvoLio
                             {
                                 lCa.AddChild(lInsul);
                                 lInsul.SetValue("CoordinateX", lInsX);
-                                if (lIgnoreHeight == true) lInsul.SetValue("CoordinateA", 0.0);
+                                if (lZeroAngle == true) lInsul.SetValue("CoordinateA", 0.0);
                                 else lInsul.SetValue("CoordinateA", -lCrossA);
                                 lInsul.SetValue("Side", "Street");
                                 lInsul.ConstrainCoordinates(string.Empty);
@@ -990,22 +989,22 @@ namespace GalvoLio
                                 if (lForeSpanLength > .5)
                                 {
                                     double lA = lForeSpanAngle * (Math.PI / 180.0);
-                                    PPLElement lSpan = pPoleAttachment.cElementTemplate.CopyElement() as PPLElement;
+                                    PPLElement lSpan = pPoleAttachment.cElementTemplate.CopyElement();
                                     lInsul.AddChild(lSpan);
                                     lSpan.SetValue("SpanDistanceInInches", lForeSpanLength * 12.0);
                                     lSpan.SetValue("MidspanDeflection", 6.0);
                                     lSpan.SetValue("Owner", pPoleAttachment.cOwner);
-                                    string sSs = pPoleAttachment.cElementTemplate.GetValueString("Tension Type");
+                                    string lTensionType = pPoleAttachment.cElementTemplate.GetValueString("Tension Type");
                                     // Sag-type templates scale midspan deflection in proportion to
                                     // span length. Example: 6 in at 1200 in gives 12 in at 2400
                                     // in. A zero template span distance divides by zero.
-                                    if (sSs.Contains("Sag"))
+                                    if (lTensionType.Contains("Sag"))
                                     {
-                                        double lSsMSdefIn = pPoleAttachment.cElementTemplate.GetValueDouble("SpanDistanceInInches");
+                                        double lTemplateSpanIn = pPoleAttachment.cElementTemplate.GetValueDouble("SpanDistanceInInches");
                                         double lUseMSdefaultIn = pPoleAttachment.cElementTemplate.GetValueDouble("MidspanDeflection");
                                         double lForeLenIn = lForeSpanLength * 12.0;
-                                        double lNewMSin = lUseMSdefaultIn / lSsMSdefIn * lForeLenIn;
-                                        lSpan.SetValue("Tension Type", sSs);
+                                        double lNewMSin = lUseMSdefaultIn / lTemplateSpanIn * lForeLenIn;
+                                        lSpan.SetValue("Tension Type", lTensionType);
                                         lSpan.SetValue("MidspanDeflection", lNewMSin);
                                     }
                                     else if (pPoleAttachment.cForeSpanTension == PoleAttachment.TENSION_TYPE.SLACK)
@@ -1027,27 +1026,27 @@ namespace GalvoLio
                                     PPLElement lSpan = null;
                                     if (pPoleAttachment.cBackSpanElementTemplate is PPLSpan)
                                     {
-                                        lSpan = pPoleAttachment.cBackSpanElementTemplate.CopyElement() as PPLElement;
+                                        lSpan = pPoleAttachment.cBackSpanElementTemplate.CopyElement();
                                         lSpan.SetValue("Owner", pPoleAttachment.cOwner);
                                     }
                                     else
                                     {
-                                        lSpan = pPoleAttachment.cElementTemplate.CopyElement() as PPLElement;
+                                        lSpan = pPoleAttachment.cElementTemplate.CopyElement();
                                         lSpan.SetValue("Owner", pPoleAttachment.cOwner);
                                     }
                                     lInsul.AddChild(lSpan);
                                     lSpan.SetValue("SpanDistanceInInches", lBackSpanLength * 12.0);
                                     lSpan.SetValue("MidspanDeflection", 6.0);
-                                    string sSs = pPoleAttachment.cElementTemplate.GetValueString("Tension Type");
-                                    if (sSs.Contains("Sag"))
+                                    string lTensionType = pPoleAttachment.cElementTemplate.GetValueString("Tension Type");
+                                    if (lTensionType.Contains("Sag"))
                                     {
-                                        double lSsMSdefIn = pPoleAttachment.cElementTemplate.GetValueDouble("SpanDistanceInInches");
+                                        double lTemplateSpanIn = pPoleAttachment.cElementTemplate.GetValueDouble("SpanDistanceInInches");
                                         double lUseMSdefaultIn = pPoleAttachment.cElementTemplate.GetValueDouble("MidspanDeflection");
                                         // The back span's sag and tension are derived from the
                                         // fore length and fore tension, not from the back values.
                                         double lForeLenIn = lForeSpanLength * 12.0;
-                                        double lNewMSin = lUseMSdefaultIn / lSsMSdefIn * lForeLenIn;
-                                        lSpan.SetValue("Tension Type", sSs);
+                                        double lNewMSin = lUseMSdefaultIn / lTemplateSpanIn * lForeLenIn;
+                                        lSpan.SetValue("Tension Type", lTensionType);
                                         lSpan.SetValue("MidspanDeflection", lNewMSin);
                                     }
                                     else if (pPoleAttachment.cForeSpanTension == PoleAttachment.TENSION_TYPE.SLACK)
@@ -1108,8 +1107,8 @@ namespace GalvoLio
                                 {
                                     lElName = "Pin Insulator";
                                     // Automatic primary: pin only at location 1 with quantity 1,
-                                    // otherwise post. Line 1026 below then overrides this to a pin
-                                    // at the pole top.
+                                    // otherwise post. The on-pole automatic check below then
+                                    // overrides this to a pin at the pole top.
                                     if (pPoleAttachment.cLocation != 1 || pPoleAttachment.cQuantity != 1) lElName = "Post Insulator";
                                 }
                                 else
@@ -1143,7 +1142,7 @@ namespace GalvoLio
                             lElName = "Pin Insulator";
                             lHeight = cCurrentPole.GetValueDouble("LengthInInches");
                         }
-                        bool lCrazyLoop = false;
+                        bool lForeSpanOnly = false;
                         lIns = GetElement(lElName);
                         if (lIns is PPLInsulator)
                         {
@@ -1171,19 +1170,19 @@ namespace GalvoLio
                             if (lForeSpanLength > .5)
                             {
                                 double lA = lForeSpanAngle * (Math.PI / 180.0);
-                                lSpan = pPoleAttachment.cElementTemplate.CopyElement() as PPLElement;
+                                lSpan = pPoleAttachment.cElementTemplate.CopyElement();
                                 lIns.AddChild(lSpan);
                                 lSpan.SetValue("SpanDistanceInInches", lForeSpanLength * 12.0);
                                 lSpan.SetValue("MidspanDeflection", 6.0);
                                 lSpan.SetValue("Owner", pPoleAttachment.cOwner);
-                                string sSs = pPoleAttachment.cElementTemplate.GetValueString("Tension Type");
-                                if (sSs.Contains("Sag"))
+                                string lTensionType = pPoleAttachment.cElementTemplate.GetValueString("Tension Type");
+                                if (lTensionType.Contains("Sag"))
                                 {
-                                    double lSsMSdefIn = pPoleAttachment.cElementTemplate.GetValueDouble("SpanDistanceInInches");
+                                    double lTemplateSpanIn = pPoleAttachment.cElementTemplate.GetValueDouble("SpanDistanceInInches");
                                     double lUseMSdefaultIn = pPoleAttachment.cElementTemplate.GetValueDouble("MidspanDeflection");
                                     double lForeLenIn = lForeSpanLength * 12.0;
-                                    double lNewMSin = lUseMSdefaultIn / lSsMSdefIn * lForeLenIn;
-                                    lSpan.SetValue("Tension Type", sSs);
+                                    double lNewMSin = lUseMSdefaultIn / lTemplateSpanIn * lForeLenIn;
+                                    lSpan.SetValue("Tension Type", lTensionType);
                                     lSpan.SetValue("MidspanDeflection", lNewMSin);
                                 }
                                 else if (pPoleAttachment.cForeSpanTension == PoleAttachment.TENSION_TYPE.SLACK)
@@ -1202,25 +1201,25 @@ namespace GalvoLio
                                 lSpan2 = null;
                                 if (pPoleAttachment.cBackSpanElementTemplate is PPLSpan)
                                 {
-                                    lSpan2 = pPoleAttachment.cBackSpanElementTemplate.CopyElement() as PPLElement;
+                                    lSpan2 = pPoleAttachment.cBackSpanElementTemplate.CopyElement();
                                     lSpan2.SetValue("Owner", pPoleAttachment.cOwner);
                                 }
                                 else
                                 {
-                                    lSpan2 = pPoleAttachment.cElementTemplate.CopyElement() as PPLElement;
+                                    lSpan2 = pPoleAttachment.cElementTemplate.CopyElement();
                                     lSpan2.SetValue("Owner", pPoleAttachment.cOwner);
                                 }
                                 lIns.AddChild(lSpan2);
                                 lSpan2.SetValue("SpanDistanceInInches", lBackSpanLength * 12.0);
                                 lSpan2.SetValue("MidspanDeflection", 6.0);
-                                string sSs = pPoleAttachment.cElementTemplate.GetValueString("Tension Type");
-                                if (sSs.Contains("Sag"))
+                                string lTensionType = pPoleAttachment.cElementTemplate.GetValueString("Tension Type");
+                                if (lTensionType.Contains("Sag"))
                                 {
-                                    double lSsMSdefIn = pPoleAttachment.cElementTemplate.GetValueDouble("SpanDistanceInInches");
+                                    double lTemplateSpanIn = pPoleAttachment.cElementTemplate.GetValueDouble("SpanDistanceInInches");
                                     double lUseMSdefaultIn = pPoleAttachment.cElementTemplate.GetValueDouble("MidspanDeflection");
                                     double lForeLenIn = lForeSpanLength * 12.0;
-                                    double lNewMSin = lUseMSdefaultIn / lSsMSdefIn * lForeLenIn;
-                                    lSpan2.SetValue("Tension Type", sSs);
+                                    double lNewMSin = lUseMSdefaultIn / lTemplateSpanIn * lForeLenIn;
+                                    lSpan2.SetValue("Tension Type", lTensionType);
                                     lSpan2.SetValue("MidspanDeflection", lNewMSin);
                                 }
                                 else if (pPoleAttachment.cForeSpanTension == PoleAttachment.TENSION_TYPE.SLACK)
@@ -1234,7 +1233,7 @@ namespace GalvoLio
                             {
                                 // A single fore span with no back span is flagged. A secondary
                                 // then reuses the prior height instead of stepping down.
-                                lCrazyLoop = true;
+                                lForeSpanOnly = true;
                             }
                             #endregion
                             // The insulator is aimed between its spans after both spans are added.
@@ -1255,7 +1254,7 @@ namespace GalvoLio
                         // below would then throw.
                         if (pPoleAttachment.IsSecServ())
                         {
-                            if (lCrazyLoop == true)
+                            if (lForeSpanOnly == true)
                             {
                                 lIns.SetValue("CoordinateZ", cPriorSecondaryHeight);
                             }
@@ -1303,13 +1302,13 @@ namespace GalvoLio
                     if (pPoleAttachment.cForeSpanLength > 1 || pPoleAttachment.cBackSpanLength > 1)
                     {
                         pPoleAttachment.cGuyZone = cCurrentZone;
-                        for (int sSs = 0; sSs < 2; sSs++)
+                        for (int lSide = 0; lSide < 2; lSide++)
                         {
-                            PPLElement lNew = pPoleAttachment.cElementTemplate.CopyElement() as PPLElement;
+                            PPLElement lNew = pPoleAttachment.cElementTemplate.CopyElement();
                             lNew.SetValue("Owner", pPoleAttachment.cOwner);
                             double lOr = pPoleAttachment.cForeSpanAngle;
                             double lDist = pPoleAttachment.cForeSpanLength;
-                            if (sSs == 1)
+                            if (lSide == 1)
                             {
                                 lOr = pPoleAttachment.cBackSpanAngle;
                                 lDist = pPoleAttachment.cBackSpanLength;
@@ -1362,7 +1361,7 @@ namespace GalvoLio
                         return;
                     }
                 }
-                PPLElement lGuy = pPoleAttachment.cElementTemplate.CopyElement() as PPLElement;
+                PPLElement lGuy = pPoleAttachment.cElementTemplate.CopyElement();
                 lGuy.SetValue("Owner", pPoleAttachment.cOwner);
                 double lOrIn = pPoleAttachment.cOrientation;
                 double lDist1 = pPoleAttachment.cLength;
@@ -1446,7 +1445,7 @@ namespace GalvoLio
             }
             else
             {
-                PPLElement lNewEl = pPoleAttachment.cElementTemplate.CopyElement() as PPLElement;
+                PPLElement lNewEl = pPoleAttachment.cElementTemplate.CopyElement();
                 lNewEl.SetValue("Owner", pPoleAttachment.cOwner);
                 // Only element types the pole accepts as children are added; any other throws.
                 if (cCurrentPole.LegalChildren_Contains(lNewEl.GetType()) == true)
