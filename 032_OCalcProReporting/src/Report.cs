@@ -472,23 +472,20 @@ namespace OCalcProReporting {
         private Color GetGuyColorFromStatus(string pGuyStatus) {
 
             Color GuyColor;
-            Color DarkGreen = Colors.Green;
-            Color DarkRed = Colors.Red;
-            Color DarkOrange = Colors.Orange;
             Color Magenta = Colors.Magenta;
 
             switch (pGuyStatus.ToUpper()) {
 
                 case "ADEQUATE":
-                    GuyColor = DarkGreen;
+                    GuyColor = Colors.Green;
                     break;
 
                 case "INADEQUATE":
-                    GuyColor = DarkRed;
+                    GuyColor = Colors.Red;
                     break;
 
                 case "NEAR CAP":
-                    GuyColor = DarkOrange;
+                    GuyColor = Colors.Orange;
                     break;
 
                 case "AT CAPACITY":
@@ -639,10 +636,10 @@ namespace OCalcProReporting {
             section = cPPLMain.BuildStandardReportHeader(cDocument, "SDG&E Header Page", true);
 
             // The elevation is stored in metres and shown in feet, rounded to 2 decimals.
-            double lTopOfPole = Math.Round(PPLGridModel.Attribute.MetersToFeet(cPPLMain.cCurrentGroundlineElement.cPoleLocation.Elevation),2);
+            double lElevationFt = Math.Round(PPLGridModel.Attribute.MetersToFeet(cPPLMain.cCurrentGroundlineElement.cPoleLocation.Elevation),2);
             string lHeader = "Latitude:" + cPPLMain.cCurrentGroundlineElement.cPoleLocation.Latitude.ToString();
             lHeader += "  Longitude:" + cPPLMain.cCurrentGroundlineElement.cPoleLocation.Longitude.ToString();
-            lHeader += "  Elevation:" + lTopOfPole.ToString();
+            lHeader += "  Elevation:" + lElevationFt.ToString();
             section.LastParagraph.AddFormattedText(lHeader);
             section.PageSetup.Orientation = Orientation.Landscape;
 
@@ -775,7 +772,7 @@ namespace OCalcProReporting {
             string uniColor = "Green";
             Color uniColor1 = Green;
 
-            double lcumax = Convert.ToDouble(s);
+            double lcumax = s;
             // A capacity of exactly 100 counts as Fail.
             if (lcumax >= 100) {
                 result = "Fail";
@@ -814,7 +811,7 @@ namespace OCalcProReporting {
             int ClearanceLabelCells = 2;
             int ClearanceResultCells = 1;
             int LoadTotalCells = LoadLabelCells + LoadValueCells + MCUScoreCells;
-            int nOfClear = 0;
+            int nOfLoadCases = 0;
 
             // The table has 6+1+3 = 10 columns: the load block, a gap and the clearance block.
             CreateTable(ReportFont.cPageWidth, LoadTotalCells + SpaceCells + ClearanceLabelCells + ClearanceResultCells);
@@ -822,12 +819,12 @@ namespace OCalcProReporting {
 
             foreach (PPLElement Child in pPole.Children) {
                 if (Child is PPLEnvironment)
-                    nOfClear++;
+                    nOfLoadCases++;
             }
             // The count is of PPLEnvironment children. With none, 1, or more than 2, the previous
             // results are cleared and only the current case is shown. Exactly 2 uses the stored
             // results so that both cases can appear.
-            if (nOfClear != 2) {
+            if (nOfLoadCases != 2) {
                 ResetDataStore(pPole);
 
                 AddRow(Cell("Loading Results", LoadTotalCells, JustifyCenter), Cell("", SpaceCells, JustifyLeft),
@@ -867,7 +864,7 @@ namespace OCalcProReporting {
                 }
                 
             }
-            if (nOfClear == 2) {
+            if (nOfLoadCases == 2) {
                 
                 int nOfWind = 0;
                 int nOfGO95Cases = 0;
@@ -1037,7 +1034,7 @@ namespace OCalcProReporting {
                 if (cPPLMain.GetPole().ReadWorkingDataStore("Loader") != null) {
                     return cPPLMain.GetPole().ReadWorkingDataStore("Loader");
                 } else {
-                    return Environment.UserName.ToString();
+                    return Environment.UserName;
                 }
             } catch {
                 return "UserNameNA";
