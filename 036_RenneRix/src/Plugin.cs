@@ -468,12 +468,12 @@ namespace RenneRix
 
             for (int i = 0; i < pstrSource.Length; ++i)
             {
-                char lchIndex = lchSourceNumberRay[i];
-                if (lchIndex < 'A' || lchIndex > 'Z')
+                char lchCurrent = lchSourceNumberRay[i];
+                if (lchCurrent < 'A' || lchCurrent > 'Z')
                 {
-                    if (lchIndex < 'a' || lchIndex > 'z')
+                    if (lchCurrent < 'a' || lchCurrent > 'z')
                     {
-                        if (lchIndex < '0' || lchIndex > '9')
+                        if (lchCurrent < '0' || lchCurrent > '9')
                         {
                             lchSourceNumberRay[i] = '_';
                         }
@@ -722,7 +722,7 @@ namespace RenneRix
                                     // Attribute types that are not listed here fall back to
                                     // VARCHAR(MAX).
                                     string lstrType = "VARCHAR(120)";
-                                    switch ((Model.Attribute.ATTR_TYPE)lattDsv.cAttrType)
+                                    switch (lattDsv.cAttrType)
                                     {
                                         case Model.Attribute.ATTR_TYPE.STRING:
                                             {
@@ -1065,11 +1065,10 @@ namespace RenneRix
                 if (lcol.Contains(lstrColName))
                 {
                     lstrInsert.Append(", ");
-                    string lstrValueName = lstrColName;
-                    lstrInsert.Append(lstrValueName);
+                    lstrInsert.Append(lstrColName);
 
                     lstrValueParams.Append(", @V");
-                    lstrValueParams.Append(lstrValueName);
+                    lstrValueParams.Append(lstrColName);
                 }
             }
             lstrInsert.Append(") VALUES ");
@@ -1129,11 +1128,10 @@ namespace RenneRix
                 if (lcol.Contains(lstrColName))
                 {
                     lstrInsert.Append(", ");
-                    string lstrValueName = lstrColName;
-                    lstrInsert.Append(lstrValueName);
+                    lstrInsert.Append(lstrColName);
 
                     lstrValueParams.Append(", @V");
-                    lstrValueParams.Append(lstrValueName);
+                    lstrValueParams.Append(lstrColName);
                 }
             }
             lstrInsert.Append(") VALUES ");
