@@ -12,7 +12,7 @@ namespace RenneRix
         #region PPLInterfaceFunctions
 
         private PPLMain cPPLMain;
-        private ToolStripMenuItem cShowOnGoogleEarthButton;
+        private ToolStripMenuItem cExportToSTLButton;
 
         public PLUGIN_TYPE Type
         {
@@ -37,7 +37,7 @@ namespace RenneRix
         public void AddToMenu(PPLMain pPPLMain, ToolStrip pToolStrip)
         {
             cPPLMain = pPPLMain;
-            cShowOnGoogleEarthButton = new ToolStripMenuItem(Name);
+            cExportToSTLButton = new ToolStripMenuItem(Name);
             {
                 int id = 0;
                 // Only the first item of the tool strip is tried. If it is not a drop-down button,
@@ -46,17 +46,17 @@ namespace RenneRix
                 {
                     ToolStripDropDownButton tsb = pToolStrip.Items[id] as ToolStripDropDownButton;
                     //Put it just before the last item.
-                    tsb.DropDownItems.Insert(tsb.DropDownItems.Count - 1, cShowOnGoogleEarthButton);
+                    tsb.DropDownItems.Insert(tsb.DropDownItems.Count - 1, cExportToSTLButton);
                     tsb.DropDownItems.Insert(tsb.DropDownItems.Count - 1, new ToolStripSeparator());
                     // The entry is re-enabled each time the drop-down opens, and only while a main
                     // structure exists.
                     tsb.DropDownOpened += new EventHandler(tsb_DropDownOpened);
                 }
             }
-            cShowOnGoogleEarthButton.Click += showOnGoogleEarth_Click;
+            cExportToSTLButton.Click += exportToSTL_Click;
         }
 
-        void showOnGoogleEarth_Click(object sender, EventArgs e)
+        void exportToSTL_Click(object sender, EventArgs e)
         {
             try
             {
@@ -75,7 +75,7 @@ namespace RenneRix
             {
                 enable = cPPLMain.GetMainStructure() != null;
             }
-            cShowOnGoogleEarthButton.Enabled = enable;
+            cExportToSTLButton.Enabled = enable;
         }
 
         public PPLClearance.ClearanceSagProvider GetClearanceSagProvider(PPLMain pMain)
