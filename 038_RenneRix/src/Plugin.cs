@@ -59,8 +59,7 @@ namespace RenneRix
             cForm = new PluginForm();
             // This fixed Guid is the dock-persistence key returned by GetPersistString, so
             // changing it loses the saved layout entry for this form.
-            Guid aGuid = new Guid("eb496b8c-ed4a-453e-ba32-097a49584782");
-            cForm.cGuid = aGuid;
+            cForm.cGuid = new Guid("eb496b8c-ed4a-453e-ba32-097a49584782");
             cPPLMain.cDockedPanels.Add(cForm.cGuid.ToString(),cForm);
             // Show the form as a document in every DockPanel of the main form
             foreach(Control c in cPPLMain.Controls)
@@ -224,9 +223,9 @@ namespace RenneRix
                     elemOver.WriteWorkingDataStore("PoleVersionNumber",aMaxNum.ToString()); // assigning version name in working data store
                     elemOver.WriteWorkingDataStore("StubOrParent", "Stub");
 
-                    PPLSchema element = new PPLSchema();
-                    element.BuildSchema();
-                    PPLWoodPole woodPole = new PPLWoodPole(element);
+                    PPLSchema schema = new PPLSchema();
+                    schema.BuildSchema();
+                    PPLWoodPole woodPole = new PPLWoodPole(schema);
                     // The third argument is passed as true for stub creation; the dialog either
                     // builds a new pole from its fields or hands back an existing element through
                     // Tag.
@@ -380,9 +379,9 @@ namespace RenneRix
                     elemOver.WriteWorkingDataStore("PoleVersionNumber", aMaxNum.ToString()); // assigning version name in working data store
                     elemOver.WriteWorkingDataStore("StubOrParent", "Stub");
 
-                    PPLSchema element = new PPLSchema();
-                    element.BuildSchema();
-                    PPLSteelPole steelPole = new PPLSteelPole(element);
+                    PPLSchema schema = new PPLSchema();
+                    schema.BuildSchema();
+                    PPLSteelPole steelPole = new PPLSteelPole(schema);
                     // The steel dialog returns the chosen pole through Tag; on any result other
                     // than OK nothing is built, although the anchor was already numbered above.
                     using (PPLNewElementForm form = new PPLNewElementForm(cPPLMain, steelPole, true))
