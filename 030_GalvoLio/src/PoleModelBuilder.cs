@@ -355,10 +355,9 @@ namespace GalvoLio
                     foreach (PoleAttachment lPA2 in pPoleAttachments)
                     {
                         // Keeps the span with the largest cLocation not above this attachment.
-                        // lClosestSpanLocation is never advanced, though, so every qualifying span
-                        // overwrites the zone and the last one in list order wins.
                         if ((lPA2.cElementTemplate is PPLSpan) && lPA2.cLocation <= lPA.cLocation && lPA2.cLocation > lClosestSpanLocation)
                         {
+                            lClosestSpanLocation = lPA2.cLocation;
                             switch (lPA2.cElementTemplate.GetValueAndConvertToString("SpanType"))
                             {
                                 case "Primary":
@@ -394,7 +393,7 @@ namespace GalvoLio
             // tables.
             if (cDefaultPolesOnly)
             {
-                lNewPole = CreatePole(pPoleDefinition);
+                lNewPole = CreatePole(pPoleDefinition, pPerformUnitsConversionForAS7000);
             }
             else
             {
@@ -410,7 +409,7 @@ namespace GalvoLio
                 {
                     lNewPole = new PPLWoodPole(cPPLMain.cSchema);
                     lNewPole.SetValue("Class", pPoleDefinition.cPoleClass);
-                    double lHP = pPoleDefinition.cPoleLength * 12.0;
+                    double lHP = pPoleDefinition.cPoleLength * (pPoleDefinition.cCode == PoleDefinition.CODE.AS7000 & pPerformUnitsConversionForAS7000 ? 39.3701 : 12.0);
                     lNewPole.SetValue("LengthInInches", lHP);
                     lNewPole.SetValue("BuryDepthInInches", lHP * .1 + 24.0);
                     lNewPole.SetValue("Species", pPoleDefinition.cSpecies);
@@ -1042,14 +1041,12 @@ namespace GalvoLio
                                     {
                                         double lTemplateSpanIn = pPoleAttachment.cElementTemplate.GetValueDouble("SpanDistanceInInches");
                                         double lUseMSdefaultIn = pPoleAttachment.cElementTemplate.GetValueDouble("MidspanDeflection");
-                                        // The back span's sag and tension are derived from the
-                                        // fore length and fore tension, not from the back values.
-                                        double lForeLenIn = lForeSpanLength * 12.0;
-                                        double lNewMSin = lUseMSdefaultIn / lTemplateSpanIn * lForeLenIn;
+                                        double lBackLenIn = lBackSpanLength * 12.0;
+                                        double lNewMSin = lUseMSdefaultIn / lTemplateSpanIn * lBackLenIn;
                                         lSpan.SetValue("Tension Type", lTensionType);
                                         lSpan.SetValue("MidspanDeflection", lNewMSin);
                                     }
-                                    else if (pPoleAttachment.cForeSpanTension == PoleAttachment.TENSION_TYPE.SLACK)
+                                    else if (pPoleAttachment.cBackSpanTension == PoleAttachment.TENSION_TYPE.SLACK)
                                         lSpan.SetValue("Tension Type", "Slack");
                                     else
                                         lSpan.SetValue("Tension Type", "Static");
@@ -1217,12 +1214,12 @@ namespace GalvoLio
                                 {
                                     double lTemplateSpanIn = pPoleAttachment.cElementTemplate.GetValueDouble("SpanDistanceInInches");
                                     double lUseMSdefaultIn = pPoleAttachment.cElementTemplate.GetValueDouble("MidspanDeflection");
-                                    double lForeLenIn = lForeSpanLength * 12.0;
-                                    double lNewMSin = lUseMSdefaultIn / lTemplateSpanIn * lForeLenIn;
+                                    double lBackLenIn = lBackSpanLength * 12.0;
+                                    double lNewMSin = lUseMSdefaultIn / lTemplateSpanIn * lBackLenIn;
                                     lSpan2.SetValue("Tension Type", lTensionType);
                                     lSpan2.SetValue("MidspanDeflection", lNewMSin);
                                 }
-                                else if (pPoleAttachment.cForeSpanTension == PoleAttachment.TENSION_TYPE.SLACK)
+                                else if (pPoleAttachment.cBackSpanTension == PoleAttachment.TENSION_TYPE.SLACK)
                                     lSpan2.SetValue("Tension Type", "Slack");
                                 else
                                     lSpan2.SetValue("Tension Type", "Static");
@@ -1555,7 +1552,7 @@ namespace GalvoLio
             }
         }
 
-        private PPLWoodPole CreatePole(PoleDefinition pPole)
+        private PPLWoodPole CreatePole(PoleDefinition pPole, bool pPerformUnitsConversionForAS7000)
         {
             if (cPoleClassData == null)
             {
@@ -1568,6 +1565,12 @@ namespace GalvoLio
             double lHP = pPole.cPoleLength * 12.0;
             string lTPC = pPole.cPoleClass.Trim();
             double lGLC = pPole.cGroundlineCircumference;
+            // AS7000 input in metres and millimetres is converted to inches, as for the catalog.
+            if (pPole.cCode == PoleDefinition.CODE.AS7000 & pPerformUnitsConversionForAS7000)
+            {
+                lHP = pPole.cPoleLength * 39.3701;
+                lGLC = pPole.cGroundlineCircumference * 0.0393701;
+            }
             string lST = pPole.cSpecies.Trim().ToUpper();
             foreach (DataRow lR in cPoleClassData.Rows)
             {
@@ -1726,16 +1729,16 @@ namespace GalvoLio
                                 if (Math.Min(lMatch, lMatchRed) < 3)
                                 {
                                     lSpeciesMatches = true;
+                                    // The measured groundline is set on a copy, so the cached
+                                    // candidate keeps the catalog's values for later poles.
+                                    PPLWoodPole lMatchedPole = lNew.CopyElement() as PPLWoodPole;
                                     if (!double.IsNaN(lGLC))
                                     {
-                                        // This sets the measured groundline on the cached
-                                        // candidate itself, so it changes that shared catalog
-                                        // copy.
-                                        lNew.SetValue("GLCircumMethod", "Measured");
-                                        lNew.SetValue("MeasuredRadiusGL", lGLC / (Math.PI * 2));
+                                        lMatchedPole.SetValue("GLCircumMethod", "Measured");
+                                        lMatchedPole.SetValue("MeasuredRadiusGL", lGLC / (Math.PI * 2));
                                     }
                                     noPoleReason = string.Empty;
-                                    return lNew;
+                                    return lMatchedPole;
                                 }
                             }
                         }
@@ -1751,7 +1754,7 @@ namespace GalvoLio
             {
                 try
                 {
-                    PPLWoodPole lTempPole = CreatePole(pPole);
+                    PPLWoodPole lTempPole = CreatePole(pPole, pPerformUnitsConversionForAS7000);
                     if (lTempPole != null)
                     {
                         noPoleReason = "Created but not matched";
