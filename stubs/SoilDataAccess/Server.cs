@@ -72,14 +72,14 @@ namespace SoilDataAccess
             lContext.Response.Close();
         }
 
-        /// <summary>The square around the filter's point "longitude,latitude", its ring given as latitude,longitude pairs.</summary>
+        /// <summary>The square around the filter's point "longitude,latitude", its ring given as longitude,latitude pairs.</summary>
         static string MapUnit(string pFilter)
         {
             string[] lPoint = Regex.Match(pFilter, "<gml:coordinates>(.*?)</gml:coordinates>").Groups[1].Value.Split(',');
             long lX = (long)Math.Floor(double.Parse(lPoint[0], CultureInfo.InvariantCulture) / cCell), lY = (long)Math.Floor(double.Parse(lPoint[1], CultureInfo.InvariantCulture) / cCell);
             StringBuilder lRing = new StringBuilder();
             foreach (int[] lCorner in new[] { new[] { 0, 0 }, new[] { 1, 0 }, new[] { 1, 1 }, new[] { 0, 1 }, new[] { 0, 0 } })
-                lRing.AppendFormat(CultureInfo.InvariantCulture, "{0:R},{1:R} ", (lY + lCorner[1]) * cCell, (lX + lCorner[0]) * cCell);
+                lRing.AppendFormat(CultureInfo.InvariantCulture, "{0:R},{1:R} ", (lX + lCorner[0]) * cCell, (lY + lCorner[1]) * cCell);
             string lMuKey = MuKey(lX, lY);
             return "<wfs:FeatureCollection xmlns:wfs=\"http://www.opengis.net/wfs\" xmlns:gml=\"http://www.opengis.net/gml\" xmlns:ms=\"http://mapserver.gis.umn.edu/mapserver\">"
                 + "<gml:featureMember><ms:MapunitPoly><ms:Geometry><gml:Polygon><gml:outerBoundaryIs><gml:LinearRing><gml:coordinates>" + lRing.ToString().Trim()

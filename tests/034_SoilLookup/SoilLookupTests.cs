@@ -63,10 +63,18 @@ namespace Tests
                     lBox.Close();
                 };
                 lTimer.Start();
-                try { ((ToolStripMenuItem)HostDriver.FindItem(lMain.cToolStrip, "Soil Data Lookup (NCRS)")).DropDownItems[0].PerformClick(); }
-                finally { lTimer.Dispose(); }
+                ToolStripItem lSummary = ((ToolStripMenuItem)HostDriver.FindItem(lMain.cToolStrip, "Soil Data Lookup (NCRS)")).DropDownItems[0];
+                try { lSummary.PerformClick(); }
+                finally { lTimer.Stop(); }
                 // The point's map unit is served the "Houston" soil of the stand-in's table: clay over silty clay.
                 Assert.Equal(("Soil Texture Summary", "Clay, Silty clay"), (lTitle, lText));
+                Assert.Equal(2, lServer.Requests);
+                // Asked again at the same point, the map unit's outline holds it: the answer comes without a request.
+                lTitle = null;
+                lTimer.Start();
+                try { lSummary.PerformClick(); }
+                finally { lTimer.Dispose(); }
+                Assert.Equal("Soil Texture Summary", lTitle);
                 Assert.Equal(2, lServer.Requests);
             }
         }

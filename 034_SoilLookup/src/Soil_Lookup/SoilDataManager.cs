@@ -262,14 +262,13 @@ ORDER BY l.areaname, museq, comppct_r DESC, compname, hzdept_r --standard soil r
 
                     foreach (string lCoordinate in lCoordinates)
                     {
-                        // The first value in each pair goes into lLatitude and the second into
-                        // lLongitude. PointD then stores them as (second, first).
+                        // Each pair is longitude,latitude, the order the request uses.
                         string[] lLatLon = lCoordinate.Split(',');
                         double lLatitude;
                         double lLongitude;
                         if ((lLatLon.Length == 2) &&
-                            (double.TryParse(lLatLon[0], NumberStyles.Float, CultureInfo.InvariantCulture, out lLatitude) == true) &&
-                            (double.TryParse(lLatLon[1], NumberStyles.Float, CultureInfo.InvariantCulture, out lLongitude) == true))
+                            (double.TryParse(lLatLon[0], NumberStyles.Float, CultureInfo.InvariantCulture, out lLongitude) == true) &&
+                            (double.TryParse(lLatLon[1], NumberStyles.Float, CultureInfo.InvariantCulture, out lLatitude) == true))
                         {
                             lSoilPolygon.cPoints.Add(new PointD(lLongitude, lLatitude));
                             if (lLongitude < lSoilPolygon.cMBR_Min.cLongitude) lSoilPolygon.cMBR_Min.cLongitude = lLongitude;
