@@ -86,8 +86,8 @@ namespace RenneRix
         #endregion
 
         /// <summary>
-        /// Writes an ASCII STL holding every mesh triangle of the main structure. The outer catch
-        /// swallows all failures, so a failed export is silent.
+        /// Writes an ASCII STL holding every mesh triangle of the main structure. A failure is
+        /// passed on to the click handler, which shows it.
         /// </summary>
         private void ExportToSTL()
         {
@@ -142,6 +142,7 @@ namespace RenneRix
             }
             catch
             {
+                throw;
             }
         }
 

@@ -1,5 +1,6 @@
 extern alias P006;
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using PPL_Lib;
@@ -10,8 +11,9 @@ namespace Tests
     public class ColladaExportTests
     {
         /// <summary>Joins an export plug-in to a host: its File menu entry is offered only with a structure; where WPF
-        /// runs (not under Mono) the entry writes the file named in the save dialog, whose text comes back, else null.</summary>
-        public static string Export(PPLPluginInterface pPlugin, string pItemText, string pFile)
+        /// runs (not under Mono) the entry writes the file named in the save dialog, whose text comes back, else null
+        /// (and, given pCaptions, the entry is tried there, its dialogs' captions added to them).</summary>
+        public static string Export(PPLPluginInterface pPlugin, string pItemText, string pFile, List<string> pCaptions = null)
         {
             PPLMain.FileDelete(pFile);
             using (PPLMain lMain = new PPLMain())
@@ -23,7 +25,11 @@ namespace Tests
                 Assert.False(HostDriver.Offered(lItem, lMenu));
                 lMain.LoadPoleFromFile(ReportDocument.Data("sample.pplx"));
                 Assert.True(HostDriver.Offered(lItem, lMenu));
-                if (Type.GetType("System.Windows.Media.Media3D.MeshGeometry3D, PresentationCore") == null) return null;
+                if (Type.GetType("System.Windows.Media.Media3D.MeshGeometry3D, PresentationCore") == null)
+                {
+                    if (pCaptions != null) pCaptions.AddRange(HostDriver.Answer(lMain, lItem.PerformClick, pFile + "|Save"));
+                    return null;
+                }
                 HostDriver.Answer(lMain, lItem.PerformClick, pFile + "|Save");
                 return File.ReadAllText(pFile);
             }
