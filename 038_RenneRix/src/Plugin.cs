@@ -237,8 +237,8 @@ namespace RenneRix
                             {
                                 try
                                 {
-                                    // Any conversion failure below is swallowed, and the pole
-                                    // keeps only the values set before the failing line.
+                                    // A value that does not convert is shown, and no stub pole
+                                    // is built.
                                     woodPole.SetValue("Class", form.comboBoxClass.Text);
                                     woodPole.SetValue("Circum6ft", Convert.ToDouble(form.comboBoxCircum6ft.Text));
                                     woodPole.SetValue("Species", form.comboBoxSpeciesType.Text);
@@ -261,9 +261,10 @@ namespace RenneRix
                                     woodPole.SetValue("LineOfLead", 0.0);
                                     
                                 }
-                                catch
+                                catch (Exception ex)
                                 {
-
+                                    MessageBox.Show(ex.Message);
+                                    return;
                                 }
                             }
                             else if (form.CreateMode == PPLNewWoodPoleForm.CreateModes.FromElement)

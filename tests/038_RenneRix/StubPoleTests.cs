@@ -123,6 +123,36 @@ namespace Tests
             }
         }
 
+        /// <summary>A value of the dialog that is not a number is shown, and no stub pole is built.</summary>
+        [Fact]
+        public void RefusesAStubWithAValueThatIsNotANumber()
+        {
+            using (PPLMain lMain = Start())
+            {
+                PPLPole lPole = lMain.GetPole();
+                PPLPopupMenu lMenu = lMain.BuildInventoryMenu(Anchor(lPole));
+                List<string> lSeen = new List<string>();
+                Timer lTimer = new Timer { Interval = 200 };
+                lTimer.Tick += delegate
+                {
+                    foreach (Form lForm in Application.OpenForms.Cast<Form>().ToList())
+                        if (lForm is PPLNewWoodPoleForm && lForm.Visible)
+                        {
+                            lSeen.Add(lForm.Text);
+                            ((PPLNewWoodPoleForm)lForm).comboBoxCircum6ft.Text = "37 in";
+                            ((Button)lForm.AcceptButton).PerformClick();
+                        }
+                        else if (lForm != lMain && lForm.Modal) { lSeen.Add(lForm.Text); lForm.Close(); }
+                };
+                lTimer.Start();
+                try { lMain.RunInventoryMenuItem(lMenu, Anchor(lPole), 3988); }
+                finally { lTimer.Dispose(); }
+                Assert.Equal(new[] { "New Stub Wood Pole", "" }, lSeen);
+                Assert.Same(lPole, lMain.GetPole());
+                Assert.Single(lPole.Parent.Children.OfType<PPLPole>());
+            }
+        }
+
         /// <summary>On the stub's linked termination: its holding strength goes to the termination on the parent pole.</summary>
         [Fact]
         public void AppliesCapacityToTheParentTermination()
