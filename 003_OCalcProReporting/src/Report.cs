@@ -81,7 +81,7 @@ namespace OCalcProReporting
 
         public override REPORT_TYPE Type
         {
-            get { return REPORT_TYPE.STANDALONE; }
+            get { return REPORT_TYPE.PER_POLE; }
         }
 
         public override string Name
@@ -313,7 +313,7 @@ namespace OCalcProReporting
         // Should NOT be called for this class:
         public override void ShowReport(PPLMain pPPLMain, PPLPole pPole)
         {
-            // This class reports itself as STANDALONE, so callers build it through CreateReport,
+            // This class reports itself as PER_POLE, so callers build it through CreateReport,
             // AddPole and GetReport rather than this method.
             throw new NotImplementedException("Report is not REPORT_TYPE.STANDALONE");
         }

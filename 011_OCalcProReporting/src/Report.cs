@@ -43,7 +43,7 @@ namespace OCalcProReporting
         {
             get
             {
-                return REPORT_TYPE.STANDALONE;
+                return REPORT_TYPE.PER_POLE;
             }
         }
 
@@ -194,7 +194,7 @@ namespace OCalcProReporting
         public override void ShowReport(PPLMain pPPLMain, PPLPole pPole)
         {
             // The report is built only through CreateReport, AddPole and GetReport, because Type
-            // reports it as standalone.
+            // reports it as per pole.
             throw new NotImplementedException(Name + " is not REPORT_TYPE.STANDALONE");
         }
 

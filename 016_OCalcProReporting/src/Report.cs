@@ -21,7 +21,7 @@ namespace OCalcProReporting
         /// No subtypes, so the report is offered as a single entry.
         /// </summary>
         public override int SubtypesCount { get { return 0; } }
-        public override REPORT_TYPE Type { get { return REPORT_TYPE.STANDALONE; } }
+        public override REPORT_TYPE Type { get { return REPORT_TYPE.PER_POLE; } }
         public override string Name { get { return "Make-Ready Report"; } }
         public override string Description { get { return Name; } }
         public override string ToString() { return Name; }

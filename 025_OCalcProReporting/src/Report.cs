@@ -38,7 +38,7 @@ namespace OCalcProReporting
 
         public override REPORT_TYPE Type
         {
-            get { return REPORT_TYPE.STANDALONE; }
+            get { return REPORT_TYPE.PER_POLE; }
         }
 
         public override string Name

@@ -29,7 +29,7 @@ namespace OCalcProReporting
 				else                    return "Pole Images (Annotated)";
 			}
 		}
-		public override REPORT_TYPE			Type { get { return REPORT_TYPE.STANDALONE;   } }
+		public override REPORT_TYPE			Type { get { return REPORT_TYPE.PER_POLE;     } }
 		public override string				Description { get { return "All Pole Images"; } }
 		public override string				ToString() { return Name; }
         public override bool                IsApplicable(PPLMain pPPLMain, PPLPole pPole)
@@ -229,7 +229,7 @@ namespace OCalcProReporting
 		}
 		public override void				ShowReport(PPLMain pPPLMain, PPLPole pPole)
 		{
-			// Standalone reports are built through CreateReport, AddPole and GetReport, never
+			// Per-pole reports are built through CreateReport, AddPole and GetReport, never
 			// through this method.
 			throw new NotImplementedException("Report is not REPORT_TYPE.STANDALONE");
 		}
