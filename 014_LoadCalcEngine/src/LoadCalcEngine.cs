@@ -123,11 +123,17 @@ namespace LoadCalcEngine
             {
                 double retVal = 0.0;
                 LoadCalc.ManufacturedPole ManPole;
+                LoadCalc.WoodPole SchemaWoodPole;
                 if (pSchema.ManufacturedPoles.TryGet(pAnalysis.PoleKey, out ManPole))
                 {
                     // Manufactured poles store their total length in feet; a 40 ft pole gives 480
                     // inches.
                     retVal = ManPole.TotalLenFt * 12.0;
+                }
+                else if (pSchema.WoodPoles.TryGet(pAnalysis.PoleKey, out SchemaWoodPole))
+                {
+                    // So do the schema's own wood poles.
+                    retVal = SchemaWoodPole.TotalLenFt * 12.0;
                 }
                 else
                 {

@@ -34,6 +34,10 @@ public class LoadCalcEngineTests
         var a = new Analysis { EnvironmentKey = "Heavy", PoleKey = "ANSI,50,2,SOUTHERN PINE" };
         Assert.Equal(pDepthIn, Helper.GetDefaultSettingDepthIn(a, schema), 6);
         Assert.Equal(600 - pDepthIn, Helper.GetDefaultLengthAglIn(a, schema), 6);
+        // A wood pole of the schema's own is found by its key, not parsed as a standard one.
+        schema.WoodPoles.Add(new WoodPole { Name = "Custom 50", Path = "own", TotalLenFt = 50 });
+        a.PoleKey = schema.WoodPoles.Single(p => p.Name == "Custom 50").GetKeyPath();
+        Assert.Equal(pDepthIn, Helper.GetDefaultSettingDepthIn(a, schema), 6);
     }
 
     [Fact]
