@@ -943,6 +943,18 @@ namespace RenneRix
             // as the analysis key.
             cAnalysisId = (cPPLMain.cCurrentGroundlineElement as PPLElement).Guid;
 
+            // An analysis stored before (exported again, or imported) is replaced: its analysis
+            // and instance rows go first.
+            foreach (KeyValuePair<string, HashSet<string>> ltblPair in cSchema)
+            {
+                if (ltblPair.Value.Contains("AnalysisId"))
+                {
+                    SqlCommand lcmdDelete = new SqlCommand("DELETE FROM " + ltblPair.Key + " WHERE AnalysisId=@VAnalysisId", cSqlConnection);
+                    lcmdDelete.Parameters.AddWithValue("@VAnalysisId", cAnalysisId);
+                    lcmdDelete.ExecuteNonQuery();
+                }
+            }
+
             StringBuilder lstrInsert = new StringBuilder();
             StringBuilder lstrValueParams = new StringBuilder();
 
@@ -1154,7 +1166,15 @@ namespace RenneRix
                     }
                 }
             }
-            lcmd.ExecuteNonQuery();
+            try
+            {
+                lcmd.ExecuteNonQuery();
+            }
+            catch (SqlException ex) when (ex.Number == 2627)
+            {
+                // The core id is a hash of the values, so the row already stored under it holds
+                // them.
+            }
 
             foreach (PPLElement lelChild in pElement.Children)
             {

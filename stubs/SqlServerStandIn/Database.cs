@@ -1,7 +1,7 @@
 // Stand-in for the database of the SQL Server that 036 uses (Server.cs speaks to the client): its tables, kept in memory
 // while the server runs, and only the statements 036 and the client's column list send: CREATE TABLE (uniqueidentifier,
 // bit, int, bigint, numeric, varchar; not null, primary key, default), DROP TABLE, INSERT ... VALUES (@parameters),
-// SELECT * FROM T [WHERE column='text' or @parameter] and sys.sp_columns_managed (its TABLE_NAME and COLUMN_NAME), with SQL Server's
+// SELECT * FROM T [WHERE column='text' or @parameter], DELETE FROM T WHERE column=@parameter and sys.sp_columns_managed (its TABLE_NAME and COLUMN_NAME), with SQL Server's
 // error numbers where it refuses them.
 using System;
 using System.Collections.Generic;
@@ -83,6 +83,13 @@ namespace SqlServerStandIn
                         lRows = lRows.Where(r => Same(r[lIndex], lValue)).ToList();
                     }
                     return new Result { Columns = lTable.Columns, Rows = new List<object[]>(lRows) };
+                }
+                if ((lMatch = Statement(pSql, @"DELETE\s+FROM\s+(\w+)\s+WHERE\s+(\w+)\s*=\s*(@\w+)")).Success)
+                {
+                    Table lTable = Find(lMatch.Groups[1].Value);
+                    int lIndex = lTable.IndexOf(lMatch.Groups[2].Value);
+                    object lValue = To(lTable.Columns[lIndex], Parameter(pParameters, lMatch.Groups[3].Value));
+                    return new Result { Count = lTable.Rows.RemoveAll(r => Same(r[lIndex], lValue)) };
                 }
                 if ((lMatch = Statement(pSql, @"EXEC\s+sys\.sp_columns_managed\b.*")).Success)
                 {

@@ -36,6 +36,14 @@ namespace Tests
                 System.Data.DataTable lCommon = new System.Data.DataTable();
                 new System.Data.SqlClient.SqlDataAdapter("SELECT * FROM PPLTransformer_Common", lServer.ConnectionString).Fill(lCommon);
                 Assert.Equal(2, lCommon.Rows.Count);
+                // Exported again without one transformer: the stored analysis is replaced, its core rows are kept
+                PPLPole lPole = lMain.GetPole();
+                lPole.Children.Remove(lPole.Children.OfType<PPLTransformer>().Last());
+                lBefore = Elements(lMain.cCurrentGroundlineElement, new Dictionary<Guid, PPLElement>());
+                Assert.Single(HostDriver.Answer(lMain, lSql.DropDownItems[1].PerformClick, "OK"));
+                System.Data.DataTable lInstances = new System.Data.DataTable();
+                new System.Data.SqlClient.SqlDataAdapter("SELECT * FROM PPLTransformer_Instance", lServer.ConnectionString).Fill(lInstances);
+                Assert.Single(lInstances.Rows);
                 lMain.DoClosePole();
                 Assert.Equal(new[] { "Select Analysis" }, HostDriver.Answer(lMain, lSql.DropDownItems[0].PerformClick, "OK"));
 
