@@ -337,6 +337,7 @@ namespace OCalcLE_ModelGen
         public void BuildPoleModel(LoadCalc.Schema pSchema, LoadCalc.Analysis pAnalysis, PPLCatalogFolder pRootElement, bool pFieldNote, bool pCreateNote, bool pCreateXMLinPoleWorkingDataStore)
         {
             cPole = null;
+            cPreviousArm = null;
             cSchema = pSchema;
             cAnalysis = pAnalysis;
             cRootElement = pRootElement;
@@ -649,8 +650,7 @@ cAnalysis.Spans)
                                 cPreviousArm = lCrossarm;
                                 if (lSpan.Orientation == CollectedSpan.OrientationCode.DIAGONAL)
                                 {
-                                    // A DIAGONAL orientation is marked with Offset 1.0. The bisect
-                                    // pass later resets every arm's Offset to 0.0.
+                                    // A DIAGONAL orientation is marked with Offset 1.0.
                                     lCrossarm.SetValue("Offset", 1.0);
                                 }
                                 int lCount = 1;
@@ -1133,11 +1133,12 @@ cAnalysis.Guys)
                 }
                 else if (lChild is PPLCrossArm)
                 {
-                    // The value read here is discarded. The Offset is then reset to 0 for every
-                    // crossarm, including diagonal arms that were given an Offset of 1.0 earlier.
-                    lChild.GetValueDouble("Offset");
+                    // The arm is aimed with no Offset, then keeps the Offset it had (1.0 for a
+                    // diagonal arm).
+                    double lOffset = lChild.GetValueDouble("Offset");
                     lChild.SetValue("Offset", 0.0);
                     (lChild as PPLCrossArm).BisectSpanAngles();
+                    lChild.SetValue("Offset", lOffset);
                 }
             }
 

@@ -58,11 +58,11 @@ namespace Tests
             return lPath;
         }
 
-        /// <summary>A collected pole: a 40 ft class 3 pine, a line through on a crossarm, a down guy, a transformer.</summary>
+        /// <summary>A collected pole: a 40 ft class 3 pine, a line through on a diagonal crossarm, a down guy, a transformer.</summary>
         internal static string WriteAnalysis(Guid pSchemaID)
         {
             Analysis lPole = new Analysis { SchemaID = pSchemaID, PoleID = "P-7", EnvironmentKey = "Heavy", PoleKey = "ANSI,40,3,SOUTHERN PINE", LengthAboveGroundlineIn = 408, Latitude = 45.5 };
-            CollectedSpan lSpan = new CollectedSpan { SpanTypeKey = "Power", SpanSizeKey = "1/0 ACSR", Count = 1, Construction = CollectedSpan.ConstructionCode.CROSSARM };
+            CollectedSpan lSpan = new CollectedSpan { SpanTypeKey = "Power", SpanSizeKey = "1/0 ACSR", Count = 1, Construction = CollectedSpan.ConstructionCode.CROSSARM, Orientation = CollectedSpan.OrientationCode.DIAGONAL };
             lSpan.HeightSpecification.DistanceInFeet = 30;
             lSpan.DistancesAndBearings.Add(new DistanceBearingPair(150, 10));
             lSpan.DistancesAndBearings.Add(new DistanceBearingPair(140, 170));
@@ -111,6 +111,7 @@ namespace Tests
                 PPLCrossArm lArm = lPole.Children.OfType<PPLCrossArm>().Single();
                 Assert.Equal(30 * 12 + 72, lArm.CoordinateZ, 6);
                 Assert.Equal(Math.PI / 2, lArm.CoordinateA, 6);
+                Assert.Equal(1, lArm.GetValueDouble("Offset"));
                 PPLElement[] lSpans = lArm.Children.Single().Children.ToArray();
                 Assert.Equal(new[] { 10.0, 170.0 }, lSpans.Select(s => Math.Round(s.GetRealWorldCoordinateA() * 180 / Math.PI, 6) % 360));
                 Assert.Equal(140 * 12, lSpans[1].GetValueDouble("SpanDistanceInInches"), 6);
@@ -125,6 +126,15 @@ namespace Tests
                 ToolStripItem lCurrent = ((ToolStripMenuItem)Item("Edit Analysis")).DropDownItems[0];
                 Assert.True(Offered("Edit Analysis") && lCurrent.Enabled);
                 Assert.Equal(new[] { "LoadCalc Analysis" }, HostDriver.Answer(lMain, lCurrent.PerformClick));
+
+                // The generator's own overloads start each pole afresh: a first span on the "same" arm gets an arm of the new pole
+                Analysis lCollected = new Analysis();
+                using (XmlReader lReader = XmlReader.Create(lAnalysis)) lCollected.Restore(new SerializationReaderXml(lReader));
+                OCalcLE_ModelGen.ModelGenerator lGenerator = new OCalcLE_ModelGen.ModelGenerator(lMain);
+                HostDriver.Answer(lMain, () => lGenerator.BuildPoleModel(lSchema, lCollected), "No");
+                lCollected.Spans[0].Construction = CollectedSpan.ConstructionCode.SAME;
+                HostDriver.Answer(lMain, () => lGenerator.BuildPoleModel(lSchema, lCollected), "No");
+                Assert.Single(lMain.cCurrentGroundlineElement.Children.OfType<PPLPole>().Single().Children.OfType<PPLCrossArm>());
 
                 // The built pole is unsaved (the host asks first); a pole collected under a configuration not loaded is refused with a message, no pole left open
                 WriteAnalysis(Guid.NewGuid());
