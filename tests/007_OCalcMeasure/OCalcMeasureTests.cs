@@ -156,6 +156,13 @@ namespace Tests.OCalcMeasureTests
                 HostDriver.Answer(f, () => Call(w, typeof(CorvusImageControl), "groundlineOffsetToolStripMenuItem_Click", null, EventArgs.Empty), "2.5|OK");
                 Drag(w, 800, 300, 800, 300);
                 Assert.InRange(Feet(rows.Items[2]), 43.6, 43.9);
+
+                // A line drawn across the photo measures the same when zoomed in.
+                w.buttonMeasureArbitrary.PerformClick();
+                Drag(w, 700, 600, 900, 600);
+                w.Zoom(true);
+                Drag(w, 700, 600, 900, 600);
+                Assert.Equal(Feet(rows.Items[3]), Feet(rows.Items[4]), 1);
             }
             Directory.Delete(dir, true);
         }

@@ -2356,11 +2356,12 @@ namespace DrataTix
                 PointF p = this.ViewToImage(pLocationInViweport);
                 Ike ike = new Ike(this.IkeVerticalFOVradians, cIkeRangeInches, this.cIkePitchRadians, this.cIkeRollRadians, this.cImage.Height);
                 // The inches covered by the one-pixel step just below this row give the local
-                // scale, and its reciprocal is pixels per inch. Because Ike scale depends on the
-                // row, the anchor row matters.
+                // scale, and its reciprocal is image pixels per inch. Because Ike scale depends on
+                // the row, the anchor row matters. Dividing by the zoom converts this to screen
+                // pixels.
                 double d = ike.PixelToInches(this.cImage.Height - p.Y);
                 d = d - ike.PixelToInches(this.cImage.Height - p.Y - 1);
-                return (float)(1.0 / d);
+                return (float)(1.0 / d / this.cZoom);
             }
             else
             {
@@ -2511,6 +2512,14 @@ namespace DrataTix
                                         {
                                             ++nGood;
                                         }
+                                    }
+                                    // As for a target, fewer than three ACTUAL marks restart
+                                    // calibration.
+                                    if (nGood < 3)
+                                    {
+                                        CorvusImage_MessageBox.Show("There must be at least three (3) good calibration points.", "Not enough calibration points");
+                                        this.buttonCalibrate_Click(this, new EventArgs());
+                                        return;
                                     }
                                     cCalibrationStage = 5;
                                     CorvusImageData img = (CorvusImageData)this.thumbnailsListBox.Items[this.thumbnailsListBox.SelectedIndex];
