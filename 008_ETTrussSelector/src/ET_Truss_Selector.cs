@@ -1389,13 +1389,13 @@ namespace ET_Truss_Selector
             
             AddRow(
                 Cell("Latitude:", lStretch*2, JustifyLeft), 
-                Cell(lParams.Pole_Latitude.ToString(), lStretch, JustifyRight),
+                CellStrictString(lParams.Pole_Latitude.ToString(), lStretch, JustifyRight),
                 Cell("Pole Class:", lStretch*2, JustifyLeft),
                 CellStrictString(lParams.Pole_Class, lStretch, JustifyRight));
 
             AddRow(
                 Cell("Longitude:", lStretch * 2, JustifyLeft),
-                Cell(lParams.Pole_Longitude.ToString(), lStretch, JustifyRight),
+                CellStrictString(lParams.Pole_Longitude.ToString(), lStretch, JustifyRight),
                 Cell("Species:", lStretch, JustifyLeft),
                 Cell(lParams.Pole_Species, lStretch*2, JustifyRight));
 

@@ -28,7 +28,7 @@ namespace Tests
         private void Load(double pTension)
         {
             string lFile = Path.GetTempFileName();
-            File.WriteAllText(lFile, "<PPL><PPLScene><PPLGroundLine><PPLWoodPole>" + Value("Pole Number", "T-1") + Value("Class", "3")
+            File.WriteAllText(lFile, "<PPL><PPLScene><PPLGroundLine>" + Value("Latitude", 33.955123) + Value("Longitude", -83.375456) + "<PPLWoodPole>" + Value("Pole Number", "T-1") + Value("Class", "3")
                 + Value("LengthInInches", 480) + Value("BuryDepthInInches", 72) + Value("CircumferenceGLInInches", 30) + Value("CircumferenceTopInInches", 22)
                 + "<PPLCrossArm>" + Value("CoordinateZ", 420) + "<PPLSpan>" + Value("Tension", pTension) + "</PPLSpan></PPLCrossArm></PPLWoodPole></PPLGroundLine></PPLScene></PPL>");
             cMain.LoadPoleFromFile(lFile);
@@ -139,6 +139,8 @@ namespace Tests
             Assert.Contains("ET Truss Size:", lTexts);
             Assert.Contains("ET-8", lTexts);
             Assert.Contains("68993", lTexts);
+            Assert.Contains("33.955123", lTexts);
+            Assert.Contains("-83.375456", lTexts);
             Assert.True(File.Exists(Assert.Single(lImages)));
             Assert.Equal(MigraDocCore.DocumentObjectModel.Orientation.Portrait, new Document().DefaultPageSetup.Orientation);
         }
