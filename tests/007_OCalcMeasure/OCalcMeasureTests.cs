@@ -168,6 +168,35 @@ namespace Tests.OCalcMeasureTests
         }
 
         [Fact]
+        public void RangePoleCalibrationNeedsThreeActualMarks()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "ocm" + Guid.NewGuid().ToString("N"));
+            string photo = MakePhoto(dir);
+            using (OCalcMeasureForm f = new OCalcMeasureForm())
+            {
+                f.Show();
+                Application.DoEvents();
+                CorvusImageControl w = Field<CorvusImageControl>(f, "corvusImageWrapper1");
+                // Mono's keyboard state, as X11 reports Shift held: the marks clicked meanwhile are estimated.
+                FieldInfo lKeyboard = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11").GetField("Keyboard", BindingFlags.Static | BindingFlags.NonPublic);
+                byte[] lKeys = (byte[])lKeyboard.FieldType.GetField("key_state_table", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(lKeyboard.GetValue(null));
+                Drop(f, w, photo);
+                // The photo's target is an 8 ft range pole (Tools > Target), one click a foot mark, two of them actual.
+                w.GetCurrentImageData().cCVT_Used = "8 ft Range Pole";
+                w.SetCurrentImage(0);
+                for (int i = 0; i < 8; i++)
+                {
+                    lKeys[(int)Keys.ShiftKey] = (byte)(i < 2 ? 0 : 0x80);
+                    try { Drag(w, 800, 300 + 100 * i, 800, 300 + 100 * i); }
+                    finally { lKeys[(int)Keys.ShiftKey] = 0; }
+                }
+                Assert.Equal(CorvusImageControl.MEASURE_MODE.CALIBRATE, w.cMode);
+                Assert.False(w.GetCurrentImageData().cHasBeenCalibrated);
+            }
+            Directory.Delete(dir, true);
+        }
+
+        [Fact]
         public void DroppedPoleFileBringsItsPhotos()
         {
             string dir = Path.Combine(Path.GetTempPath(), "ocm" + Guid.NewGuid().ToString("N"));
